@@ -1,0 +1,47 @@
+using UnityEngine;
+
+[AddComponentMenu("APB/Legacy/Light Trigger")]
+public class LightTriggerScript : MonoBehaviour {
+
+    public Animator lightController;
+    public GameObject TriggerObject;
+    public bool dimDirectionalLight;
+    public string TriggerName;
+
+	void OnTriggerEnter2D(Collider2D coll){
+        // Tests the configured TriggerObject's name, not the collider that entered, so any
+        // entering collider fires once the names match.
+        if (TriggerObject.name == TriggerName)
+        {
+            dimLights(dimDirectionalLight);
+        }
+	}
+    bool LayerCheck(GameObject obj)
+    {
+        int layer = obj.layer;
+        if (layer == 8)
+        {
+
+            return true;
+        }
+        return false;
+    }
+
+    void dimLights(bool pos)
+    {
+        lightController.SetBool("dimLights", pos);
+        // FindWithTag returns null when no object is tagged Player.
+        GameObject player = GameObject.FindWithTag("Player");
+        foreach (Transform child in player.transform)
+        {
+            if (child.gameObject.name == "Light")
+                child.gameObject.SetActive(pos);
+        }
+
+        player.SendMessage("weaponSwap", pos);
+    }
+
+
+
+
+}

@@ -1,0 +1,146 @@
+using System.Collections.Generic;
+using UnityEngine;
+using System;
+using System.Linq;
+using TELRATEC.APB.Game;
+
+public class SpokeTracker : MonoBehaviour
+{
+    public float beeRotation;
+    public float spokeRotation;
+    public int numberOfBees;
+    public GameObject beePrefab;
+    private List<float> aList = new List<float>();
+    private List<float> bList = new List<float>();
+    public float aRadius;
+    public float bRadius;
+    private List<BeeAi> beeList = new List<BeeAi>();
+
+    // Use this for initialization
+    void Start()
+    {
+        // The bees are built before the lists are filled; both use numberOfBees, so the indices
+        // line up.
+        BuildBees(beePrefab);
+        FillList();
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+        MoveSpokes();
+    }
+
+    void FillList()
+    {
+        // Each bee gets an even starting phase: with 4 bees the a phases are 0, 0.25, 0.5, 0.75
+        // and the b phases are double these.
+        float offset = 1f / numberOfBees;
+        aList = Enumerable.Range(0, numberOfBees).Select(x => x * offset).ToList();
+        bList = Enumerable.Range(0, numberOfBees).Select(x => 2 * x * offset).ToList();
+    }
+
+    void UpdateRotation()
+    {
+        float beeOffset = beeRotation * Time.deltaTime;
+        float spokeOffset = spokeRotation * Time.deltaTime;
+
+        for(int i = 0; i < aList.Count; i++)
+        {
+            aList[i] += beeOffset;
+            bList[i] += spokeOffset;
+            // The sign flips each pass, so neighbouring bees turn in opposite directions.
+            beeOffset = -beeOffset;
+            spokeOffset = -spokeOffset;
+
+        }
+
+    }
+
+    void MoveSpokes()
+    {
+        UpdateRotation();
+        for (int i = 0; i < beeList.Count; i++)
+        {
+            Vector3 basePosition = BeePosition(i);
+            Vector3 spokePosition = SpokePosition(i);
+        }
+    }
+
+    void BuildBees(GameObject b)
+    {
+        while (beeList.Count < numberOfBees)
+        {
+            beeList.Add(MakeBee());
+            // Each bee reports its death to Death, which drops the same index from all three
+            // lists.
+            beeList.Last().gameObject.GetEntityCore().Register(GameEvent.T.EntityDeath, Death);
+        }
+    }
+
+    BeeAi MakeBee()
+    {
+        GameObject newBee = Instantiate(beePrefab) as GameObject;
+        newBee.transform.parent = this.transform;
+        BeeAi s = newBee.GetComponent<BeeAi>();
+        if (s == null)
+        {
+            s = newBee.AddComponent<BeeAi>();
+        }
+
+        return s;
+    }
+
+    Vector3 BeePosition(int index)
+    {
+        Vector3 basePosition = CalculatePosition(aList[index], aRadius, Vector3.zero);
+        Vector3 position = CalculatePosition(aList[index], aRadius, basePosition);
+
+        return position;
+    }
+
+    Vector3 SpokePosition(int index)
+    {
+        Vector3 baseSpoke = CalculatePosition(bList[index], bRadius, Vector3.zero);
+        Vector3 spoke = CalculatePosition(bList[index], bRadius, baseSpoke);
+
+        return spoke;
+    }
+
+    /// <summary>
+    /// Calculates a point on a circle of the given radius around the center
+    /// </summary>
+    Vector3 CalculatePosition(float val, float radius, Vector3 center)
+    {
+        // This keeps only the fractional part, so the angle passed to Cos and Sin stays under one
+        // radian in magnitude.
+        val -= (float)Math.Truncate(val);
+
+        return new Vector3(Mathf.Cos(val), Mathf.Sin(val)) * radius + center;
+    }
+
+    private void Death(object source, GameEvent message)
+    {
+        if (source is MonoBehaviour)
+        {
+            MonoBehaviour monoBehaviourSource = (MonoBehaviour)source;
+            BeeAi beeAi = monoBehaviourSource.GetComponent<BeeAi>();
+            int index = beeList.IndexOf(beeAi);
+            if (index < 0)
+            {
+                return;
+            }
+            aList.RemoveAt(index);
+            bList.RemoveAt(index);
+            beeList.Remove(beeAi);
+            // When the last bee is gone the tracker destroys itself.
+            if (beeList.Count == 0)
+            {
+                Destroy(this.gameObject);
+            }
+        }
+    }
+
+}

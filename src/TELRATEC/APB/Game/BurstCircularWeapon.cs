@@ -1,0 +1,53 @@
+using UnityEngine;
+
+namespace TELRATEC.APB.Game {
+    public class BurstCircularWeapon : BasicWeapon {
+        [Tooltip("The radius that the bullets will fire out in. avoid 1 and 0!")]
+        [SerializeField, Range(-360, 360)]
+        private float rotationAngle = 0;
+        [SerializeField]
+        private float rateOfFire = 0.5f;
+        public int numberOfBursts = 1;
+        public float NumberOfBullets = 1;
+        private float _rof = 0;
+        private bool isFiring = false;
+        private float tempBurstCount = 0;
+
+        protected override void fire() {
+            var direction = Direction;
+            // Bullets are spread evenly by this step, e.g. 90 degrees over 3 bullets puts them at
+            // 0, 30 and 60 degrees from Direction.
+            float AForBullet = rotationAngle/NumberOfBullets;
+            // The starting rate is saved so the burst timer can be reset after each extra volley.
+            _rof = rateOfFire;
+
+            createBullet(Bullet, Offset, direction, Speed, Acceleration);
+
+            // The first bullet goes straight along Direction; each later one turns a further step.
+            for (int i = 1; i < NumberOfBullets; i++) {
+                direction = Quaternion.AngleAxis(AForBullet, Vector3.forward) * direction;
+                createBullet(Bullet, Offset, direction, Speed, Acceleration);
+            }
+        }
+
+        void FixedUpdate() {
+            if (isFiring == true) {
+                // Starts at 1 because the triggering Fire already counts as the first burst.
+                for (int burst = 1; burst < numberOfBursts; burst++) {
+                    rateOfFire -= Time.fixedDeltaTime;
+                    if (rateOfFire <= 0) {
+                        fire();
+                        rateOfFire = _rof;
+                    }
+                    if (tempBurstCount == numberOfBursts) {
+                        isFiring = false;
+                        tempBurstCount = 0;
+                    }
+                    else {
+                        tempBurstCount += 1;
+                    }
+                }
+            }
+        }
+    }
+}

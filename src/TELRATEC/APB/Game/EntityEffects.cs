@@ -1,0 +1,136 @@
+using UnityEngine;
+
+namespace TELRATEC.APB.Game
+{
+    /// <summary>
+    /// Holds at most one timed status effect; the effect chosen last replaces the one before, since
+    /// SetEffect overwrites the updater.
+    /// </summary>
+    public class EntityEffects : EntityMonoBehaviour
+    {
+        public enum Effect
+        {
+            Normal,
+            Freeze,
+            Slow,
+            Burning
+        }
+
+        
+
+        public Effect currentEffect;
+        public delegate void EffectUpdater();
+        public EffectUpdater updater;
+
+        private float effectTimer;
+
+        
+        void Start()
+        {
+            SpriteRenderer sm = this.gameObject.GetComponent<SpriteRenderer>();
+            Singleton<GameCore>.Instance.EntityEffect += EvaluateMessage;
+        }
+
+        /// <summary>
+        /// The message strings must match the effect names exactly, case included. Any other text
+        /// only logs an error.
+        /// </summary>
+        private void EvaluateMessage(object sender, GameEvent e)
+        {
+            switch(e.Message)
+            {
+                case "Freeze":
+                    SetEffect(Effect.Freeze);
+                    break;
+                case "Burning":
+                    SetEffect(Effect.Burning);
+                    break;
+                case "Slow":
+                    SetEffect(Effect.Slow);
+                    break;
+                default:
+                    Debug.LogError("No effect applied. Please chech the spelling on the Effects Sender component");
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The timer counts down in seconds and is reduced once per fixed step.
+        /// </summary>
+        private void SetEffect(Effect eft)
+        {
+            switch(eft)
+            {
+                case Effect.Normal:
+                    currentEffect = Effect.Normal;
+                    break;
+                case Effect.Freeze:
+                    currentEffect = Effect.Freeze;
+                    // Freeze lasts 3 s. At a fixed step of 0.02 s that is 150 steps.
+                    this.effectTimer = 3f;
+                    updater = new EffectUpdater(Freeze);
+                    break;
+                case Effect.Burning:
+                    currentEffect = Effect.Burning;
+                    this.effectTimer = 0;
+                    updater = new EffectUpdater(Burn);
+                    break;
+                case Effect.Slow:
+                    currentEffect = Effect.Slow;
+                    this.effectTimer = 0;
+                    updater = new EffectUpdater(Slow);
+                    break;
+            }
+        }
+
+        private void Slow()
+        {
+            Debug.Log("PK SLOW?!");
+            SpriteRenderer sm = this.GetComponent<SpriteRenderer>();
+            float cachedSpeed = this.motor.speed;
+            sm.color = Color.grey;
+            this.motor.speed = 100f;
+            this.effectTimer -= Time.fixedDeltaTime;
+            if(this.effectTimer < 0)
+            {
+                this.motor.speed = cachedSpeed;
+                sm.color = Color.white;
+            }
+        }
+
+        private void Burn()
+        {
+            Debug.Log("PK FIRE!");
+        }
+
+        private void Freeze()
+        {
+            Debug.Log("PK FREEZE!");
+            SpriteRenderer sm = this.GetComponent<SpriteRenderer>();
+            
+            float cachedSpeed = this.motor.speed;
+            sm.color = Color.cyan;
+            this.motor.speed = 0f;
+            this.effectTimer -= Time.fixedDeltaTime;
+            if (this.effectTimer < 0)
+            {
+                this.motor.speed = cachedSpeed;
+                sm.color = Color.white;
+            }
+        }
+
+
+
+        /// <summary>
+        /// Effects are stepped here rather than in Update, so the countdown uses
+        /// Time.fixedDeltaTime and does not depend on frame rate.
+        /// </summary>
+        private void FixedUpdate()
+        {
+            if(updater != null)
+            {
+                this.updater();
+            }
+        }
+    }
+}

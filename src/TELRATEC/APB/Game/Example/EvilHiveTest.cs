@@ -1,0 +1,48 @@
+using UnityEngine;
+
+
+namespace TELRATEC.APB.Game.Example
+{
+	[AddComponentMenu("APB/Behaviour Scripts/Basic Behaviour/Evile Hive Test")]
+	public class EvilHiveTest : BasicBehaviour
+	{
+		private BasicWeapon rifle;
+
+		private GameObject zenith;
+
+		public float bulletSpeedUp;
+
+		private void Start ()
+		{
+			rifle = GetComponent<BasicWeapon>();
+		}
+
+		public override void Update ()
+		{
+			if(rifle != null)
+			{
+				targetZenith();
+				rifle.Fire();
+			}
+
+			base.Update();
+		}
+
+		/// <summary>
+		/// Looks up the tag only once and caches it, so the player must exist on the first fire.
+		/// </summary>
+		private void targetZenith ()
+		{
+			if(zenith == null)
+			{
+				zenith = GameObject.FindGameObjectWithTag("Player");
+			}
+
+			// Aims from this object toward the player; acceleration grows bullets along the same
+			// line.
+			rifle.Direction = zenith.transform.position - transform.position;
+			rifle.Direction.Normalize();
+			rifle.Acceleration = rifle.Direction * bulletSpeedUp;
+		}
+	}
+}

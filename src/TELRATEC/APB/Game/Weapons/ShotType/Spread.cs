@@ -1,0 +1,24 @@
+using UnityEngine;
+
+namespace TELRATEC.APB.Game.Weapons.ShotType
+{
+    /// <summary>
+    /// This uses the same field set as Normal, and any change should be kept in line with the
+    /// sibling shot types.
+    /// </summary>
+    [System.Serializable]
+    public struct Spread
+    {
+        public GameObject bullet;
+
+        public int damageMod;
+
+        public float speed;
+
+        [Tooltip("Cooldown rate of the weapon.")]
+        public float fireWait;
+
+        public Vector2 Direction;
+        public Vector2 Acceleration;
+    }
+}
