@@ -36,8 +36,10 @@ public class LevelSelectController : MonoBehaviour
 
 		input = Singleton<InputController>.Instance;
 		// Registered after SetupNav so a selection already exists when the first press arrives.
-		input.Pressed.Add(InputCodes.ActionPrimary, LoadScene);
+		input.Pressed[InputCodes.ActionPrimary] = LoadScene;
 	}
+
+	void OnDestroy() { input.Pressed[InputCodes.ActionPrimary] -= LoadScene; }
 
 
 	/// <summary>

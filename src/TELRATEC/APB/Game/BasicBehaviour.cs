@@ -11,7 +11,7 @@ namespace TELRATEC.APB.Game
 		/// Kept sorted by timeToCall so the timer loop only inspects the head.
 		/// </summary>
 		private List<scheduledAction> scheduledActions = new List<scheduledAction>();
-		private Action nextAction = silence;
+		private System.Action nextAction = silence;
 
 		public static void silence ()
 		{
@@ -92,7 +92,7 @@ namespace TELRATEC.APB.Game
 			}
 		}
 
-		public void scheduleCallback (Action action, float time, bool isRepeating = false)
+		public void scheduleCallback (System.Action action, float time, bool isRepeating = false)
 		{
 			scheduledAction scheduled = new scheduledAction();
 			scheduled.action = action;
@@ -103,7 +103,7 @@ namespace TELRATEC.APB.Game
 			scheduledActions.Sort((a, b) => a.timeToCall.CompareTo(b.timeToCall));
 		}
 
-		public void descheduleCallback (Action pAction)
+		public void descheduleCallback (System.Action pAction)
 		{
 			scheduledActions.RemoveAll(x => x.action == pAction);
 		}
@@ -113,7 +113,7 @@ namespace TELRATEC.APB.Game
 			public float timeToCall;
 			public float wait;
 			public bool repeat;
-			public Action action;
+			public System.Action action;
 
 			public bool call (float currentTime)
 			{

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace TELRATEC.APB.Game
+namespace TELRATEC.APB.Game.Effects
 {
     public static class EffectManager
     {

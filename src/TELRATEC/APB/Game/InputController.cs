@@ -153,13 +153,13 @@ namespace TELRATEC.APB.Game {
 					// Each code holds one delegate. Listeners that want to share a code must
 					// combine their delegates with += on the dictionary entry.
 					if(Changed.ContainsKey(virtual_input_code)) {
-						Changed[virtual_input_code](virtual_input_code, value_now);
+						Changed[virtual_input_code]?.Invoke(virtual_input_code, value_now);
 					}
 					
 					if(!pressed_before && pressed_now && Pressed.ContainsKey(virtual_input_code)) {
-						Pressed[virtual_input_code](virtual_input_code);
+						Pressed[virtual_input_code]?.Invoke(virtual_input_code);
 					} else if(!pressed_now && pressed_before && Released.ContainsKey(virtual_input_code)) {
-						Released[virtual_input_code](virtual_input_code);
+						Released[virtual_input_code]?.Invoke(virtual_input_code);
 					}
 				}
 			}

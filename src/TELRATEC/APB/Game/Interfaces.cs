@@ -158,8 +158,8 @@ namespace TELRATEC.APB.Game
         /// <summary>
         /// isRepeating defaults to false, so a scheduled action runs once unless asked otherwise.
         /// </summary>
-        void scheduleCallback(Action action, float time, bool isRepeating = false);
-        void descheduleCallback(Action action);
+        void scheduleCallback(System.Action action, float time, bool isRepeating = false);
+        void descheduleCallback(System.Action action);
     }
     #endregion
 
@@ -189,7 +189,7 @@ namespace TELRATEC.APB.Game
     #region Motor
     public interface IMotor
     {
-        event Action MotorCycle;
+        event System.Action MotorCycle;
 
         float speed { get; set; }
         Vector2 direction { get; set; }
@@ -204,7 +204,7 @@ namespace TELRATEC.APB.Game
         /// By default a node is removed once within 2 units of the target and the callback fires; a
         /// speed of 0 is the default.
         /// </summary>
-        MoveNode MoveTo(Vector2 targetLocation, float nodeSpeed = 0, float distanceForCallback = 2, bool removeOnCallback = true, Action callback = null);
+        MoveNode MoveTo(Vector2 targetLocation, float nodeSpeed = 0, float distanceForCallback = 2, bool removeOnCallback = true, System.Action callback = null);
 
         void ClearMoveNodes();
         void RemoveMoveNode(MoveNode MoveNode);

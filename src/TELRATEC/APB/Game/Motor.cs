@@ -17,7 +17,7 @@ namespace TELRATEC.APB.Game
         public enum MoveType { Classic, Player }
         public bool boardTrainOnStart;
         public MoveType movementType;
-        public event Action MotorCycle;
+        public event System.Action MotorCycle;
 
         /// <summary>
         /// the direction of movement for this entity.
@@ -318,7 +318,7 @@ namespace TELRATEC.APB.Game
         /// <param name="callbackDistance"> distance to the target that the callback should be invoked. </param>
         /// <param name="removeOnCallback"> if true, this node will remove itself from the motor cycle when the entity is within 
         /// callbackDistance of the location</param>
-        public MoveNode MoveTo(Vector2 targetLocation, float nodeSpeed = 0f, float callbackDistance = 2f, bool removeOnCallback = true, Action callback = null)
+        public MoveNode MoveTo(Vector2 targetLocation, float nodeSpeed = 0f, float callbackDistance = 2f, bool removeOnCallback = true, System.Action callback = null)
         {
             var NSpeed = nodeSpeed;
             // A nodeSpeed of zero falls back to this motor's speed, so an explicit zero speed

@@ -16,6 +16,6 @@ namespace TELRATEC.APB.Game
         /// <summary>
         /// Not serialized by Unity, so it is only set from code.
         /// </summary>
-        public Action callback;
+        public System.Action callback;
     }
 }

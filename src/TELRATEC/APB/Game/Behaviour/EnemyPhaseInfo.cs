@@ -17,7 +17,7 @@ namespace TELRATEC.APB.Game.Behaviour
         public float loopCycles;
         public Ease easeType;
         public enum fireType {
-            fireAfterEveryMove, fireContinuously, noFire
+            fireAfterEveryMove, fireContinuously, noFire, fireOnce, fireEachMove
         }
         public fireType fireMethod;
         /// <summary>

@@ -22,7 +22,7 @@ namespace TELRATEC.APB.Game.Behaviour
 		private List <IWeapon> leftSet;
 		private List <IWeapon> middleSet;
 		private List <IWeapon> rightSet;
-		private Action moveDelegate;
+		private System.Action moveDelegate;
 		private int actionRepeats;
 		private float lastActionTime;
 		private float currentWaitTime;
@@ -89,7 +89,7 @@ namespace TELRATEC.APB.Game.Behaviour
 		private bool ready(float waitTime) {
 			return (Time.time-lastActionTime) >= waitTime;
 		}
-		private void transitionToAction(Action del, float delay = 1000f) {
+		private void transitionToAction(System.Action del, float delay = 1000f) {
 			currentWaitTime = delay;
 			lastActionTime = Time.time;
 			moveDelegate = del;

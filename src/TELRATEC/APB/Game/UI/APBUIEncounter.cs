@@ -474,7 +474,7 @@ namespace TELRATEC.APB.Game.UI
             // EncounterSuccess is reported only after the whole flash finishes, not when success
             // is first detected.
             yield return successSeq.WaitForCompletion();
-            GameCore.Instance.EncounterSuccess();
+            GameCore.Instance.EncounterSuccess.Invoke();
 
             if (amountEnc != null && amountEnc.gameObject.activeSelf)
             {
@@ -518,7 +518,7 @@ namespace TELRATEC.APB.Game.UI
                     .Append(victoryArrow.DOFade(0, 0.1f));
             failureSeq.Play();
             yield return failureSeq.WaitForCompletion();
-            GameCore.Instance.EncounterFail();
+            GameCore.Instance.EncounterFail.Invoke();
             
         }
 

@@ -7,6 +7,7 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
 
         private BasicWeapon weapon;
         private Animation anim;
+        private enum EnemyStages { entrance, wait, death }
         private EnemyStages currStage;
         /// <summary>
         /// Both fields are static, so the index and the cached stage values are shared by every
