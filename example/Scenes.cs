@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 namespace APB.Example
 {
-	public static class Scenes
+	public static partial class Scenes
 	{
 		public static readonly string[] Levels = { "Level1", "Level2", "Level3" };
 
@@ -16,10 +16,12 @@ namespace APB.Example
 		{
 			Host.AddScene("TitleScene", Title);
 			Host.AddScene("LevelSelectScene", LevelSelect);
-			foreach (var level in Levels) Host.AddScene(level, Level);
+			Host.AddScene(Levels[0], Level1);
+			Host.AddScene(Levels[1], Level2);
+			Host.AddScene(Levels[2], Level3);
 		}
 
-		static void MainCamera()
+		internal static void MainCamera()
 		{
 			var camera = new GameObject("Main Camera") { tag = "MainCamera" };
 			camera.transform.position = new Vector3(0, 0, -10);
@@ -50,11 +52,6 @@ namespace APB.Example
 			select.level1Scene = Levels[0];
 			select.level2Scene = Levels[1];
 			select.level3Scene = Levels[2];
-		}
-
-		static void Level()
-		{
-			MainCamera();
 		}
 	}
 }

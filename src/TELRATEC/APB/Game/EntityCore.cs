@@ -315,19 +315,14 @@ namespace TELRATEC.APB.Game
 			// same object re-enters the lock on the same thread, which Monitor allows.
 			lock (eventHandlers)
 			{
-				if (!eventHandlers.ContainsKey(args.EventType) || eventHandlers[args.EventType] == null)
-				{
-					// With no local handler for this type the method returns before the GameCore
-					// forward below, so GameCore subscribers only hear entity events from objects
-					// that have at least one local handler for that type.
-					return;
-				}
-
 				// If any handler throws, the rest of the chain and the GameCore forward are
 				// skipped.
-				eventHandlers[args.EventType](source, args);
+				if (eventHandlers.ContainsKey(args.EventType) && eventHandlers[args.EventType] != null)
+				{
+					eventHandlers[args.EventType](source, args);
+				}
 			}
-			// Events handled here are passed on to the main core as well.
+			// Every entity event is passed on to the main core as well, handled here or not.
 			Singleton<GameCore>.Instance.OnEvent(source, args);
 		}
 

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace APB.Example
+{
+	public static partial class Scenes
+	{
+		static void Level3()
+		{
+			MainCamera();
+		}
+	}
+}
