@@ -11,24 +11,75 @@ namespace TELRATEC.APB.Game.Data {
 
 		/// <summary>
 		/// The folder is relative to the process working directory, so it moves if the game is
-		/// started from somewhere else. The backslash separators assume Windows paths.
+		/// started from somewhere else.
 		/// </summary>
 		public string Path {
 			get {
-				return Directory.GetCurrentDirectory() + "\\bin";
+				return Directory.GetCurrentDirectory() + "/bin";
 			}
 		}
 
 		public void SaveUserPreferences (string userName, object[] userPrefs) {
 			// The user folder must already exist, because File.Create does not create missing
 			// directories.
-			String filePath = Path + "\\"+ userName + "\\userPrefs.dat";
+			String filePath = Path + "/"+ userName + "/userPrefs.dat";
 			Save(filePath, userPrefs);
 		}
 
 		public object[] LoadUserPreferences (string userName) {
-			String filePath = Path + "\\"+ userName + "\\userPrefs.dat";
+			String filePath = Path + "/"+ userName + "/userPrefs.dat";
 			return Load(filePath);
+		}
+
+		public void SaveGameData (string userName, int game, object[] levels) {
+			Save(gamePath(userName, game), levels);
+		}
+
+		/// <summary>
+		/// Loads the game, sets the level (growing the game to hold it) and saves the game again.
+		/// </summary>
+		public void SaveLevelData (string userName, int game, int levelID, object levelData) {
+			object[] levels = LoadGameData(userName, game);
+			if (levels.Length <= levelID) {
+				Array.Resize(ref levels, levelID + 1);
+			}
+			levels[levelID] = levelData;
+			SaveGameData(userName, game, levels);
+		}
+
+		public object[] LoadGameData (string userName, int game) {
+			return Load(gamePath(userName, game));
+		}
+
+		public void CreateNewGame (string userName, int game) {
+			SaveGameData(userName, game, new object[0]);
+		}
+
+		public void DeleteGameData (string userName, int game) {
+			File.Delete(gamePath(userName, game));
+		}
+
+		public void DeleteUserPreferences (string userName) {
+			File.Delete(Path + "/"+ userName + "/userPrefs.dat");
+		}
+
+		public void CopyGameData (string userName, int gameOld, int gameNew) {
+			File.Copy(gamePath(userName, gameOld), gamePath(userName, gameNew), true);
+		}
+
+		public void CreateUser (string userName) {
+			setupUser(userName);
+		}
+
+		public void DeleteUser (string userName) {
+			Directory.Delete(Path + "/"+ userName, true);
+		}
+
+		/// <summary>
+		/// Each game of a user is one file in the user's saves folder.
+		/// </summary>
+		private String gamePath (string userName, int game) {
+			return Path + "/"+ userName + "/saves/game" + game + ".dat";
 		}
 
 		/// <summary>
@@ -38,12 +89,11 @@ namespace TELRATEC.APB.Game.Data {
 		private void setupUser(String userName){
 			UserVideoPrefs vidPrefs = new UserVideoPrefs();
 			UserAudioPrefs audPrefs = new UserAudioPrefs();
-			String userPath = Path + "\\"+ userName; 
+			String userPath = Path + "/"+ userName; 
 			//create the saves directory of the user
-			Directory.CreateDirectory(userPath + "\\saves");
+			Directory.CreateDirectory(userPath + "/saves");
 			//save the user prefs
-			Save(userPath, vidPrefs.getUserVideoPrefs());
-			Save(userPath, audPrefs.getUserAudioPrefs());
+			Save(userPath + "/userPrefs.dat", new object[] { vidPrefs.getUserVideoPrefs(), audPrefs.getUserAudioPrefs() });
 		}
 
 		/// <summary>
