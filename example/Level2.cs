@@ -7,6 +7,7 @@ namespace APB.Example
 		static void Level2()
 		{
 			MainCamera();
+			AddSound();
 		}
 	}
 }

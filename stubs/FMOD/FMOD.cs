@@ -12,9 +12,7 @@ namespace FMOD
     {
         OK,
         ERR_INVALID_HANDLE,
-        ERR_INVALID_PARAM,
-        ERR_EVENT_NOTFOUND,
-        ERR_NOTREADY
+        ERR_EVENT_NOTFOUND
     }
 
     /// <summary>Low-level (core) system: only keeps the 3D settings.</summary>
@@ -31,14 +29,6 @@ namespace FMOD
             RolloffScale = rolloffscale;
             return RESULT.OK;
         }
-
-        public RESULT get3DSettings(out float dopplerscale, out float distancefactor, out float rolloffscale)
-        {
-            dopplerscale = DopplerScale;
-            distancefactor = DistanceFactor;
-            rolloffscale = RolloffScale;
-            return RESULT.OK;
-        }
     }
 }
 
@@ -46,7 +36,7 @@ namespace FMOD.Studio
 {
     public enum STOP_MODE { ALLOWFADEOUT, IMMEDIATE }
 
-    public enum PLAYBACK_STATE { PLAYING, SUSTAINING, STOPPED, STARTING, STOPPING }
+    public enum PLAYBACK_STATE { PLAYING, STOPPED }
 
     /// <summary>Studio system: hands out event descriptions and remembers the instances and one-shots.</summary>
     public class System
@@ -61,8 +51,6 @@ namespace FMOD.Studio
         /// <summary>Path of every one-shot played, in order.</summary>
         public IReadOnlyList<string> OneShots { get { return oneShots; } }
 
-        public FMOD.System LowLevelSystem { get { return lowLevel; } }
-
         /// <summary>Any non-empty path has a description (there are no banks here).</summary>
         public RESULT getEvent(string path, out EventDescription _event)
         {
@@ -75,11 +63,6 @@ namespace FMOD.Studio
         {
             system = lowLevel;
             return RESULT.OK;
-        }
-
-        public RESULT getCoreSystem(out FMOD.System system)
-        {
-            return getLowLevelSystem(out system);
         }
 
         internal void Track(EventInstance instance) { instances.Add(instance); }
@@ -104,14 +87,6 @@ namespace FMOD.Studio
             owner.Track(instance);
             return RESULT.OK;
         }
-
-        public RESULT getPath(out string path)
-        {
-            path = this.path;
-            return RESULT.OK;
-        }
-
-        public bool isValid() { return true; }
     }
 
     /// <summary>One playable event: created STOPPED, start makes it PLAYING, stop STOPPED; after release it answers ERR_INVALID_HANDLE.</summary>
@@ -147,14 +122,6 @@ namespace FMOD.Studio
             Released = true;
             return RESULT.OK;
         }
-
-        public RESULT getPlaybackState(out PLAYBACK_STATE state)
-        {
-            state = this.state;
-            return Released ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
-        }
-
-        public bool isValid() { return !Released; }
     }
 }
 
@@ -181,11 +148,6 @@ namespace FMODUnity
             }
             studioSystem.RecordOneShot(path);
             Debug.Log("FMOD: one-shot " + path);
-        }
-
-        public static void PlayOneShot(string path, Vector3 position)
-        {
-            PlayOneShot(path);
         }
     }
 }

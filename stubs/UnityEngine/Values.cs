@@ -583,10 +583,11 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Starts the clip (restarts it if playing; resumes it if paused).</summary>
+        /// <summary>Starts the clip (restarts it if playing; resumes it if paused). Nothing sounds: each play is logged.</summary>
         public void Play()
         {
             if (clip == null) return;
+            Debug.Log("Sound: " + clip.name + " (volume " + volume + ", pitch " + pitch + ")");
             Refresh();
             float from = m_Playing ? 0f : m_HeldPos;
             if (from >= clip.length) from = 0f;

@@ -34,9 +34,6 @@ namespace TELRATEC.APB.Game
         // only bother with the event and stop if necessary:
             if (!playOneshot)
             {
-                // Stop handler is registered on GameCore here and again in register() below, and
-                // unregister removes it only once.
-                Singleton<GameCore>.Instance.Register(stopEventType, stopPlayback);
                 fmodStudioSystem = FMODUnity.RuntimeManager.StudioSystem;
                 fmodStudioSystem.getEvent(fmodEvent, out fmodEventDescription);
                 fmodEventDescription.createInstance(out fmodEventInstance);
