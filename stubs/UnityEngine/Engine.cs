@@ -212,7 +212,7 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + name + " has no receiver!");
 		}
 
-		static void Broadcast(string name, params object[] args)
+		internal static void Broadcast(string name, params object[] args)
 		{
 			foreach (var g in SceneObjects())
 				foreach (var c in g.components.ToList())

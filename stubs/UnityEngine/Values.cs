@@ -882,12 +882,14 @@ namespace UnityEngine
         public static bool fullScreen { get; set; }
     }
 
-    /// <summary>Nothing is drawn.</summary>
+    /// <summary>Nothing is drawn; the lines are kept for Host.DrawGizmos.</summary>
     public static class Gizmos
     {
+        internal static readonly List<(Vector3, Vector3, Color)> lines = new List<(Vector3, Vector3, Color)>();
+
         public static Color color { get; set; } = Color.white;
 
-        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawLine(Vector3 from, Vector3 to) { lines.Add((from, to, color)); }
         public static void DrawSphere(Vector3 center, float radius) { }
         public static void DrawWireSphere(Vector3 center, float radius) { }
         public static void DrawCube(Vector3 center, Vector3 size) { }

@@ -107,13 +107,12 @@ namespace TELRATEC.APB.Game.Action
             return calculateDistanceList(start, _points.Count);
         }
         /// <summary>
-        /// A partial rebuild continues from the distance already stored at start, but only when
-        /// start is above 1.
+        /// A partial rebuild continues from the distance already stored just before start.
         /// </summary>
         public List<float> calculateDistanceList(int start, int stop)
         {
-            if (start > 1 && distanceAlongPath.Count > start)
-                return calculateDistanceList(start, stop, distanceAlongPath[start]);
+            if (start > 0 && distanceAlongPath.Count >= start)
+                return calculateDistanceList(start, stop, distanceAlongPath[start - 1] + Vector3.Distance(_points[start % _points.Count], _points[(start - 1) % _points.Count]));
             else
                 return calculateDistanceList(start,stop, 0);
         }
@@ -162,9 +161,8 @@ namespace TELRATEC.APB.Game.Action
             if (index >= 0 && index < pointCount)
             {
                 _points.RemoveAt(index);
-                // Keeps one more entry than addPoint does before recomputing from the removed
-                // index.
-                int i = distanceAlongPath.Count - index - 1;
+                // Discards the table entries from the removed index onward, then recomputes them.
+                int i = distanceAlongPath.Count - index;
                 if(i >= 0)
                     distanceAlongPath.RemoveRange(index, i);
                 distanceAlongPath.AddRange(calculateDistanceList(index));
