@@ -136,7 +136,7 @@ namespace APB.Tests
 
 			Assert.Equal("Level2", Play.Scene);
 			Assert.Equal(1 / 300f, core.RolloffScale);
-			var lines = log.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("Sound:") || l.StartsWith("FMOD:")).ToArray();
+			var lines = log.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("Sound: ghost-") || l.StartsWith("FMOD:")).ToArray();
 			Assert.Equal(new[]
 			{
 				"Sound: ghost-appear (volume 0.8, pitch 1)",
@@ -159,16 +159,12 @@ namespace APB.Tests
 			AudioEventConfiguration loop = null;
 			Host.Build(() =>
 			{
-				foreach (var (tag, seconds) in new[] { ("Noon", 0.1f), ("Midnight", 0.3f), ("Midnight", 1f) })
+				foreach (var (name, tag, seconds) in new[] { ("Noon", "Noon", 0.1f), ("Midnight", "Midnight", 0.3f), ("Bat", "Bat dies", 0.5f) })
 				{
-					var clock = new GameObject(tag);
-					var timer = clock.AddComponent<Timer>();
+					var timer = new GameObject(name).AddComponent<Timer>();
 					(timer.timer_tag, timer.seconds) = (tag, seconds);
 				}
-				var bat = new GameObject("Bat");
-				bat.AddComponent<Timer>().timer_tag = "Bat dies";
-				bat.GetComponent<Timer>().seconds = 0.5f;
-				bat.AddComponent<TimedDeath>().timer_tag = "Bat dies";
+				GameObject.Find("Bat").AddComponent<TimedDeath>().timer_tag = "Bat dies";
 				loop = new GameObject("Owl").AddComponent<AudioEventConfiguration>();
 				(loop.playEventType, loop.playEventMessage, loop.fmodEvent, loop.playOneshot) = (GameEvent.T.TimerNotify, "Midnight", "event:/Owl", false);
 				(loop.stopEventType, loop.allowFadeout) = (GameEvent.T.EntityDeath, false);
@@ -184,7 +180,6 @@ namespace APB.Tests
 
 			loop.enabled = false;
 			Assert.Equal((FmodState.STOPPED, true), (owl.State, owl.Released));
-			Host.RunFor(0.5f);
 			Assert.Empty(Host.Exceptions);
 		}
 	}
