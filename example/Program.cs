@@ -30,14 +30,16 @@ namespace APB.Example
 			Host.Reset();
 			Scenes.Register();
 			Host.LoadScene("TitleScene");
-			while (Time.time < end)
+			// Unscaled: the clock of the input runs on while the game is paused.
+			while (Time.unscaledTime < end)
 			{
-				foreach (var e in events.Where(e => e.time <= Time.time + 1e-4f).ToList())
+				foreach (var e in events.Where(e => e.time <= Time.unscaledTime + 1e-4f).ToList())
 				{
 					events.Remove(e);
 					if (e.down) Host.Press(e.key); else Host.Release(e.key);
 				}
 				Host.Step();
+				Scenes.PrintScreen();
 			}
 		}
 

@@ -15,10 +15,10 @@ public class TitleScreenController : MonoBehaviour {
 	void Start ()
 	{
 		// Relies on Awake, which runs before Start, having already set input.
-		input.Pressed.Add(InputCodes.ActionPrimary, LoadNext);
-		input.Pressed.Add(InputCodes.ActionSecondary, LoadNext);
-		input.Pressed.Add(InputCodes.ActionTertiary, LoadNext);
-		input.Pressed.Add(InputCodes.ActionQuaternary, LoadNext);
+		input.Pressed[InputCodes.ActionPrimary] = LoadNext;
+		input.Pressed[InputCodes.ActionSecondary] = LoadNext;
+		input.Pressed[InputCodes.ActionTertiary] = LoadNext;
+		input.Pressed[InputCodes.ActionQuaternary] = LoadNext;
 	}
 
 	void Awake()

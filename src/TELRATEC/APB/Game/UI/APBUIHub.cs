@@ -35,8 +35,6 @@ namespace TELRATEC.APB.Game.UI {
             gameCore.UIHeartCountUpdate += UpdateHearts;
             gameCore.UISpellCountUpdate += UpdateSpellCount;
             gameCore.SceneEnd += sceneEndListener;
-            // Calling InitializeUI again on respawn adds every handler a second time, so each
-            // event then reaches its handler once per call.
             gameCore.EntitySpawn += ReInitializeUI;
             
         }
@@ -46,6 +44,7 @@ namespace TELRATEC.APB.Game.UI {
             // Only the exact message "RespawnPlayer" triggers this.
             if(args.Message == "RespawnPlayer")
             {
+                CleanUpUI();
                 InitializeUI();
             }
         }

@@ -41,7 +41,7 @@ namespace TELRATEC.APB.Game.UI
             if( titleloadButtonPresses >= 2 )
             {
                 titleloadButtonPresses = 0;
-                Application.LoadLevel( "TitleScene" );
+                Singleton<GameCore>.Instance.LoadLevel( "TitleScene" );
             }
         }
         void OnDestroy()
