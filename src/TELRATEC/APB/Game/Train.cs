@@ -79,7 +79,7 @@ namespace TELRATEC.APB.Game
 					currentSequence.Kill();					
 				}
 				//retrieve a new train sequence from the dictionary and register a callback at the end
-				Sequence seq = DoPath.Paths[pathName].GetSequence(transform);
+				Sequence seq = currentSequence = DoPath.Paths[pathName].GetSequence(transform);
 				// The callback is appended after the last move, so it runs only when the path
 				// finishes. Killing the sequence skips it.
 				seq.AppendCallback(SequenceStopped);				
