@@ -229,11 +229,11 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
             }
             if (e.Message == "JoinTogether")
             {
-                TurnInvisible("visible");
                 // Stops the running pattern tweens so the restarted main pattern does not compete
-                // with them.
+                // with them; the fade in below starts after, so it is not cleared with them.
                 DOTween.Clear();
                 DOTween.Validate();
+                TurnInvisible("visible");
                 currentStage = EnemyStages.joinedTogether;
                 currentPattern = movementPatterns.mainPattern;
                 StageChange();

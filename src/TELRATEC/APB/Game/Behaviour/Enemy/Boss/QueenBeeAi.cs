@@ -345,6 +345,7 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
                 {
                     if(_loopcycles == 0)
                     {
+                        currentMoveIndex = -1;
                         StageChange();
                     
                     }

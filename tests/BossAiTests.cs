@@ -1,0 +1,227 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TELRATEC.APB.Game;
+using TELRATEC.APB.Game.Behaviour;
+using TELRATEC.APB.Game.Behaviour.Enemy.Boss;
+using TELRATEC.APB.Game.UI;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static APB.Tests.BossTests;
+using Stage = TELRATEC.APB.Game.Behaviour.Enemy.Boss.QueenBeeAi.EnemyStagePlusStageInfoPair;
+using Fire = TELRATEC.APB.Game.Behaviour.EnemyPhaseInfo.fireType;
+
+namespace APB.Tests
+{
+	/// <summary>The bosses: Queen Bee (both), Blackwood Ghost, Wendigo Says, Flame Serpent.</summary>
+	public class BossAiTests
+	{
+		/// <summary>A camera, a player and a boss with an Animator, hearts and one weapon tagged as given.</summary>
+		static GameObject Boss(string name, string weaponTag)
+		{
+			new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+			new GameObject("Player") { tag = "Player" }.transform.position = new Vector3(0, -100);
+			var bullet = Host.Prefab(weaponTag);
+			bullet.AddComponent<Rigidbody2D>();
+			var boss = new GameObject(name);
+			boss.AddComponent<Animator>();
+			Host.Set(boss.AddComponent<BasicHealth>(), "hearts", 10);
+			var weapon = boss.AddComponent<BasicWeapon>();
+			weapon.Bullet = bullet;
+			weapon.Speed = 50;
+			Host.Set(weapon, "tags", new List<string> { weaponTag });
+			boss.AddComponent<BasicWeaponManager>();
+			return boss;
+		}
+
+		static int Clones(string prefix) { return UnityEngine.Object.FindObjectsOfType<GameObject>().Count(g => g.name.StartsWith(prefix + "(Clone)")); }
+
+		/// <summary>Steps for the given time, adding each position the object takes.</summary>
+		static List<Vector3> Track(Transform t, float seconds, List<Vector3> track = null)
+		{
+			track = track ?? new List<Vector3>();
+			float end = Time.time + seconds;
+			while (Time.time < end - 1e-4f) { Host.Step(); track.Add(t.position); }
+			return track;
+		}
+
+		/// <summary>The track passes each point, in this order.</summary>
+		static void Visits(List<Vector3> track, params Vector3[] points)
+		{
+			int at = 0;
+			foreach (var p in points)
+			{
+				at = track.FindIndex(at, q => (q - p).magnitude < 1);
+				Assert.True(at >= 0, "never reached " + p + " in order");
+			}
+		}
+
+		[Fact]
+		public void QueenBeeAiRunsItsInspectorStagesFiringAcidAndSwarmingWhileItWaits()
+		{
+			Host.Reset();
+			QueenBeeAi queen = null;
+			Host.Build(() =>
+			{
+				var boss = Boss("Queen Bee", "acid");
+				boss.transform.position = new Vector3(0, 150);
+				boss.AddComponent<Motor>();
+				queen = boss.AddComponent<QueenBeeAi>();
+				queen.waitTimer = 1;
+				queen.swarmObject = Host.Prefab("Swarm");
+				Stage S(QueenBeeAi.EnemyStages stage, float x, float y, Fire fire, params Vector2[] moves) => new Stage
+				{
+					enemyStage = stage,
+					StageInfo = new EnemyPhaseInfo { startingPoint = new Vector3(x, y), moveSpeed = 100, moveVectors = moves, fireMethod = fire, timeBetweenContinuousShots = 0.2f }
+				};
+				queen.StagesVersionForInspector = new[]
+				{
+					S(QueenBeeAi.EnemyStages.entrance, 0, 50, Fire.noFire),
+					S(QueenBeeAi.EnemyStages.wait, 0, -100, Fire.fireContinuously),
+					S(QueenBeeAi.EnemyStages.movePattern1, -100, 50, Fire.fireContinuously, new Vector2(200, 0)),
+					S(QueenBeeAi.EnemyStages.movePattern2, 100, 50, Fire.fireOnce, new Vector2(-100, 0), new Vector2(-100, 0)),
+					S(QueenBeeAi.EnemyStages.movePattern3, 0, 100, Fire.noFire, new Vector2(0, -50)),
+				};
+			});
+			// Entrance, then the first wait: the swarm comes out while it waits.
+			var track = Track(queen.transform, 2.1f);
+			Visits(track, new Vector3(0, 50));
+			Assert.Equal(1, Clones("Swarm"));
+			// The move patterns fire acid, and the round starts over with pattern 1 (the move index
+			// starts afresh for each stage).
+			Track(queen.transform, 16, track);
+			Visits(track, new Vector3(0, 50), new Vector3(-100, 50), new Vector3(100, 50), new Vector3(0, 100), new Vector3(-100, 50), new Vector3(100, 50));
+			Assert.True(Clones("acid") > 0);
+			Assert.Equal(1, Clones("Swarm"));
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void QueenBeeAiNewEntersInvulnerableUnderItsNameRunsItsStagesAndHidesAtZeroHearts()
+		{
+			Host.Reset();
+			QueenBeeAiNew queen = null;
+			APBUITopBar bar = null;
+			Host.Build(() =>
+			{
+				var hub = new GameObject("HUD").AddComponent<APBUIHub>();
+				bar = Child(hub.gameObject, "UITopBar").AddComponent<APBUITopBar>();
+				Child(bar.gameObject, "Name").AddComponent<Text>();
+				var boss = Boss("Queen Bee", "acid");
+				boss.AddComponent<BasicDamageReceiver>();
+				queen = boss.AddComponent<QueenBeeAiNew>();
+				queen.duration = 1;
+				queen.waitStageTime = 1;
+				queen.fireTimer = 1;
+				queen.loopCycleList = new List<int> { 1, 1, 1 };
+				queen.swarmObject = Host.Prefab("Swarm");
+			});
+			var receiver = queen.GetComponent<BasicDamageReceiver>();
+			var track = Track(queen.transform, 8.9f);
+			Assert.Equal("Queen Bee", bar.Content);
+			Near(new Vector3(0, 199), bar.transform.localPosition);
+			Assert.True(receiver.invulnerable);
+			Assert.Equal(0, Clones("acid"));
+			Track(queen.transform, 0.2f, track);
+			Assert.False(receiver.invulnerable);
+
+			// Stage one, a wait, stage two (yoyo), a wait, stage three.
+			Track(queen.transform, 16, track);
+			Visits(track, new Vector3(0, 100), new Vector3(278, 129), new Vector3(-278, 30), new Vector3(0, 80),
+				new Vector3(10, 12), new Vector3(-278, 12), new Vector3(0, 80), new Vector3(-278, 90), new Vector3(278, 15));
+			Assert.True(Clones("acid") > 0);
+			Assert.True(Clones("Swarm") > 0);
+
+			var hidden = Events(GameEvent.T.UIHide);
+			queen.GetComponent<BasicHealth>().Hearts = 0;
+			Host.Step();
+			Assert.NotEmpty(hidden);
+			UnityEngine.Object.Destroy(queen.gameObject);
+			Host.RunFor(1.1f);
+			Near(new Vector3(0, 255), bar.transform.localPosition);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void BlackwoodGhostFadesInFiresSplitsAfterItsShotLimitAndItsPiecesJoinAfterTimeApart()
+		{
+			Host.Reset();
+			BlackwoodGhostAI ghost = null;
+			GameObject shot = null;
+			var pieces = new List<GameObject>();
+			Host.Build(() =>
+			{
+				shot = Host.Prefab("Shot");
+				shot.AddComponent<Rigidbody2D>();
+				shot.AddComponent<CircleCollider2D>();
+				shot.AddComponent<BasicDamageDealer>();
+				shot.AddComponent<BulletDamageReceiver>();
+				var boss = Boss("Blackwood Ghost", "ecto");
+				boss.AddComponent<SpriteRenderer>();
+				boss.AddComponent<CircleCollider2D>().radius = 30;
+				boss.AddComponent<BasicDamageReceiver>();
+				boss.GetComponent<Rigidbody2D>().isKinematic = true;
+				ghost = boss.AddComponent<BlackwoodGhostAI>();
+				ghost.duration = 4;
+				ghost.weaponTimer = 0.5f;
+				Host.Set(ghost, "shotLimit", 2);
+				Host.Set(ghost, "visibility", Color.white);
+				for (int i = 0; i < 2; i++)
+				{
+					var piece = new GameObject("Piece");
+					piece.AddComponent<SpriteRenderer>().color = Color.clear;
+					piece.AddComponent<CircleCollider2D>().enabled = false;
+					var child = piece.AddComponent<BlackwoodGhostChildAI>();
+					child.duration = 1;
+					child.timeApart = 2;
+					Host.Set(child, "visibility", Color.white);
+					pieces.Add(piece);
+				}
+			});
+			var sprite = ghost.GetComponent<SpriteRenderer>();
+			var collider = ghost.GetComponent<CircleCollider2D>();
+			var weapon = ghost.GetComponent<BasicWeapon>();
+			var receiver = ghost.GetComponent<BasicDamageReceiver>();
+			Host.RunFor(4.3f);
+			Assert.True(receiver.invulnerable);
+			Assert.False(weapon.WeaponActive);
+			Assert.True(sprite.color.a > 1);
+			Assert.NotEqual(Vector3.one, ghost.transform.localScale);
+
+			// Joined together: the main pattern moves it and it fires at the player.
+			var track = Track(ghost.transform, 2.5f);
+			Assert.False(receiver.invulnerable);
+			Assert.True(weapon.WeaponActive);
+			Assert.True(track.Select(p => p.x).Distinct().Count() > 20);
+			Assert.True(Clones("ecto") > 0);
+
+			UnityEngine.Object.Instantiate(shot, ghost.transform.position, Quaternion.identity);
+			Host.Step(2);
+			Assert.Equal(9, ghost.GetComponent<BasicHealth>().Hearts);
+			Assert.True(collider.enabled);
+			UnityEngine.Object.Instantiate(shot, ghost.transform.position, Quaternion.identity);
+			Host.Step(2);
+
+			// Split apart: the ghost fades out of reach, the pieces show up and wander.
+			var piece = pieces[0].transform;
+			var wander = Track(piece, 1.5f);
+			Near(new Vector3(15, 200), ghost.transform.localPosition);
+			Assert.Equal(0, sprite.color.a);
+			Assert.False(collider.enabled);
+			Assert.False(weapon.WeaponActive);
+			Assert.True(pieces[0].GetComponent<CircleCollider2D>().enabled);
+			Assert.True(wander.Distinct().Count() > 20);
+
+			// After timeApart the pieces go back to where the ghost waits and fade; the ghost comes
+			// back and moves on.
+			Host.RunFor(1.2f);
+			Near(new Vector3(15, 200), piece.localPosition);
+			Assert.Equal(0, pieces[1].GetComponent<SpriteRenderer>().color.a);
+			Assert.Equal(225, sprite.color.a);
+			Assert.True(collider.enabled);
+			Assert.True(weapon.WeaponActive);
+			Assert.Empty(Host.Exceptions);
+		}
+	}
+}
