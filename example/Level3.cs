@@ -13,7 +13,8 @@ namespace APB.Example
 	{
 		/// <summary>
 		/// The last level: the train rides to the Queen Bee's arena; its stop starts the boss encounter,
-		/// which brings the boss in and ends when its hearts are gone. The player fires Z (auto fire).
+		/// which brings the boss in and ends when its hearts are gone. The player fires while Z is held
+		/// (auto fire); from the title, the start's input "0.5 Z", "1.0 Z down", "25 Z up" plays it.
 		/// </summary>
 		static void Level3()
 		{

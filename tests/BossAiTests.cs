@@ -223,5 +223,127 @@ namespace APB.Tests
 			Assert.True(weapon.WeaponActive);
 			Assert.Empty(Host.Exceptions);
 		}
+			[Fact]
+		public void WendigoSaysPicksItsPhaseByHeartsGesturesThroughItsQueueThenFiresEachBand()
+		{
+			Host.Reset();
+			Host.Build(() =>
+			{
+				var spit = Host.Prefab("Spit");
+				spit.AddComponent<Rigidbody2D>();
+				foreach (var (hearts, y) in new[] { (10, 0f), (4, 100f) })
+				{
+					var boss = new GameObject("Wendigo");
+					boss.transform.position = new Vector3(0, y);
+					Host.Set(boss.AddComponent<BasicHealth>(), "hearts", hearts);
+					foreach (var x in new[] { -2f, 0f, 2f })
+					{
+						var weapon = boss.AddComponent<BasicWeapon>();
+						weapon.Bullet = spit;
+						weapon.Offset = new Vector3(x, 0);
+					}
+					boss.AddComponent<BasicWeaponManager>();
+					var says = boss.AddComponent<WendigoSaysBehaviour>();
+					says.waitOnActivate = 1;
+					says.leftThreshold = -1;
+					says.rightThreshold = 1;
+					says.middleLeftThreshold = -0.5f;
+					says.middleRightThreshold = 0.5f;
+					says.phases = new List<WendigoPhaseInfo>
+					{
+						new WendigoPhaseInfo { actionCount = 3, attackPerAction = 2, timeBetweenGesture = 0.5f, phaseEndThreshold = 5 },
+						new WendigoPhaseInfo { actionCount = 5, attackPerAction = 2, timeBetweenGesture = 0.5f, phaseEndThreshold = 0 },
+					};
+				}
+			});
+			// It waits, then gestures through its queue: nothing is fired yet.
+			Host.RunFor(1.4f);
+			Assert.Equal(0, Clones("Spit"));
+			Host.RunFor(0.6f);
+			var shots = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == "Spit(Clone)").OrderBy(g => g.GetInstanceID()).Select(g => g.transform.position).ToList();
+			// Each action fires its band (left, middle or right weapon) attackPerAction times; the
+			// boss above half its hearts runs the first phase's 3 actions, the other the second's 5.
+			foreach (var (y, actions) in new[] { (0f, 3), (100f, 5) })
+			{
+				var xs = shots.Where(p => p.y == y).Select(p => p.x).ToList();
+				Assert.Equal(actions * 2, xs.Count);
+				for (int i = 0; i < xs.Count; i += 2)
+				{
+					Assert.Contains(xs[i], new[] { -2f, 0f, 2f });
+					Assert.Equal(xs[i], xs[i + 1]);
+				}
+			}
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void FlameSerpentIdlesAimsLungesIsStunnedByAMissSpraysFlameAndEndsWithItsHeadsLife()
+		{
+			Host.Reset();
+			FlameTrain train = null;
+			flameTrainOther neck = null;
+			life head = null;
+			GameObject bite = null;
+			Host.Build(() =>
+			{
+				bite = Host.Prefab("Bite");
+				bite.AddComponent<Rigidbody2D>();
+				bite.AddComponent<CircleCollider2D>();
+				bite.AddComponent<life>().health = 1;
+				var player = new GameObject("Zenith") { tag = "Player" };
+				player.transform.position = new Vector3(3, -5);
+				player.AddComponent<life>();
+				var serpent = new GameObject("FlameTrain");
+				serpent.AddComponent<Animator>();
+				serpent.AddComponent<Rigidbody2D>().isKinematic = true;
+				train = serpent.AddComponent<FlameTrain>();
+				train.IdleCooldown = train.AimCooldown = train.StunCooldown = 10;
+				train.FlameSprayCooldown = 20;
+				neck = Child(serpent, "Neck").AddComponent<flameTrainOther>();
+				var flameHead = Child(neck.gameObject, "FlameHead");
+				flameHead.AddComponent<BoxCollider2D>();
+				flameHead.AddComponent<FlameHead>().flameBullets.Add(Host.Prefab("Flame"));
+				head = flameHead.AddComponent<life>();
+				head.invulnerable = true;
+				head.cooldown = 10;
+			});
+			var anim = train.GetComponent<Animator>();
+			var body = train.GetComponent<Rigidbody2D>();
+			Host.Step(5);
+			Assert.Equal(0, train.transform.position.x);
+			Host.RunFor(0.3f);
+			Assert.InRange(train.transform.position.x, 0.1f, 2.9f);
+			Host.RunFor(1);
+			Assert.True(anim.GetBool("LungeTrigger"));
+			Assert.InRange(train.transform.position.x, 2.8f, 3.2f);
+			Assert.Equal(Vector2.zero, body.velocity);
+
+			// The lunge animation's event reports the miss: stunned, the head can be hurt.
+			neck.onPlayerMiss();
+			Host.Step();
+			Assert.False(head.invulnerable);
+			UnityEngine.Object.Instantiate(bite, head.transform.position, Quaternion.identity);
+			Host.Step(3);
+			Assert.Equal(1, head.health);
+			Host.RunFor(0.2f);
+			Assert.True(anim.GetBool("UnStunTrigger") && anim.GetBool("MouthOpenTrigger"));
+			Assert.True(head.invulnerable);
+			Host.RunFor(0.25f);
+			Assert.True(Clones("Flame") > 1);
+			Host.RunFor(0.2f);
+			Assert.True(anim.GetBool("MouthCloseTrigger"));
+			int flames = Clones("Flame");
+			Host.RunFor(0.5f);
+			Assert.Equal(flames, Clones("Flame"));
+
+			// Aimed and lunged again; another miss, and the stunned head's last heart ends it.
+			neck.onPlayerMiss();
+			Host.Step();
+			UnityEngine.Object.Instantiate(bite, head.transform.position, Quaternion.identity);
+			Host.Step(4);
+			Assert.False(head);
+			Assert.False(train);
+			Assert.Empty(Host.Exceptions);
+		}
 	}
 }

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TELRATEC.APB.Game;
+using TELRATEC.APB.Game.Behaviour.Enemy.Boss;
+using TELRATEC.APB.Game.Behaviour.Spells;
 using TELRATEC.APB.Game.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,7 +11,7 @@ using Xunit;
 
 namespace APB.Tests
 {
-	/// <summary>Rails, encounters and the start's last level.</summary>
+	/// <summary>Rails, encounters, spells and the start's last level.</summary>
 	public class BossTests
 	{
 		/// <summary>Records "Type message" for each GameCore event of the given types.</summary>
@@ -228,6 +230,52 @@ namespace APB.Tests
 			Host.Release(KeyCode.Space);
 			Host.Step(2);
 			Assert.Equal(new[] { "TrainStop Shortcut", "TrainStop Shortcut" }, log.Skip(3));
+			Assert.Empty(Host.Exceptions);
+		}
+			[Fact]
+		public void AlicornBlastCountsDownAndDetonatesAndGravityWellCapturesAndPullsWhatEntersIt()
+		{
+			Host.Reset();
+			var spells = Events(GameEvent.T.UISpellCountUpdate);
+			AlicornBlastScript blast = null;
+			GravityWellScript well = null;
+			Rigidbody2D rock = null;
+			Host.Build(() =>
+			{
+				new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+				var spark = Host.Prefab("Spark");
+				blast = new GameObject("Blast").AddComponent<AlicornBlastScript>();
+				blast.transform.position = new Vector3(1, 2);
+				blast.deathtimer = 0.5f;
+				blast.shakeDuration = 0.3f;
+				blast.deathObjects = new List<GameObject> { spark, spark };
+				well = new GameObject("Well").AddComponent<GravityWellScript>();
+				well.transform.position = new Vector3(10, 0);
+				well.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
+				Host.Set(well, "gravityForce", 100f);
+				rock = new GameObject("Rock").AddComponent<Rigidbody2D>();
+				rock.gameObject.AddComponent<CircleCollider2D>();
+				rock.transform.position = new Vector3(11, 0);
+				rock.velocity = new Vector2(-1, 0);
+				new GameObject("Desert Boss").AddComponent<DesertBossAi>();
+			});
+			Assert.Equal(new[] { "UISpellCountUpdate spellcountChange" }, spells);
+			var camera = Camera.main.transform;
+			Host.RunFor(0.45f);
+			Assert.True(blast);
+			Assert.Equal(0, UnityEngine.Object.FindObjectsOfType<GameObject>().Count(g => g.name == "Spark(Clone)"));
+			Host.RunFor(0.1f);
+			Assert.False(blast);
+			var sparks = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == "Spark(Clone)").ToList();
+			Assert.Equal(2, sparks.Count);
+			Near(new Vector3(1, 2), sparks[0].transform.position);
+			Assert.NotEqual(0, camera.localPosition.y);
+			Host.RunFor(0.3f);
+			Assert.Equal(Vector3.zero, camera.localPosition);
+
+			// The rock entered the well at once: captured, then pushed back the way it came in.
+			Assert.Same(well.transform, rock.transform.parent);
+			Assert.True(rock.velocity.x < -2);
 			Assert.Empty(Host.Exceptions);
 		}
 	}
