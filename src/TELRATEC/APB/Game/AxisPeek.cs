@@ -35,26 +35,32 @@ namespace TELRATEC.APB.Game
                 else if( text.name == "InputPhysical" ) textPhysical = text;
             }
 
-            // Each Add registers one handler per code. If these dictionaries reject duplicate
-            // keys, a second readout would fail here.
-            input.Changed.Add( InputCodes.ActionPrimary, Changed );
-            input.Changed.Add( InputCodes.ActionSecondary, Changed );
-            input.Changed.Add( InputCodes.ActionTertiary, Changed );
-            input.Changed.Add( InputCodes.ActionQuaternary, Changed );
-            input.Changed.Add( InputCodes.ActionMoveHorizontal, Changed );
-            input.Changed.Add( InputCodes.ActionMoveVertical, Changed );
-            input.Pressed.Add( InputCodes.ActionPrimary, Pressed );
-            input.Pressed.Add( InputCodes.ActionSecondary, Pressed );
-            input.Pressed.Add( InputCodes.ActionTertiary, Pressed );
-            input.Pressed.Add( InputCodes.ActionQuaternary, Pressed );
-            input.Pressed.Add( InputCodes.ActionMoveHorizontal, Pressed );
-            input.Pressed.Add( InputCodes.ActionMoveVertical, Pressed );
-            input.Released.Add( InputCodes.ActionPrimary, Released );
-            input.Released.Add( InputCodes.ActionSecondary, Released );
-            input.Released.Add( InputCodes.ActionTertiary, Released );
-            input.Released.Add( InputCodes.ActionQuaternary, Released );
-            input.Released.Add( InputCodes.ActionMoveHorizontal, Released );
-            input.Released.Add( InputCodes.ActionMoveVertical, Released );
+            // Each Add combines its handler with those already registered for the code, so the
+            // readout can watch beside other listeners such as the player.
+            Add( input.Changed, InputCodes.ActionPrimary, Changed );
+            Add( input.Changed, InputCodes.ActionSecondary, Changed );
+            Add( input.Changed, InputCodes.ActionTertiary, Changed );
+            Add( input.Changed, InputCodes.ActionQuaternary, Changed );
+            Add( input.Changed, InputCodes.ActionMoveHorizontal, Changed );
+            Add( input.Changed, InputCodes.ActionMoveVertical, Changed );
+            Add( input.Pressed, InputCodes.ActionPrimary, Pressed );
+            Add( input.Pressed, InputCodes.ActionSecondary, Pressed );
+            Add( input.Pressed, InputCodes.ActionTertiary, Pressed );
+            Add( input.Pressed, InputCodes.ActionQuaternary, Pressed );
+            Add( input.Pressed, InputCodes.ActionMoveHorizontal, Pressed );
+            Add( input.Pressed, InputCodes.ActionMoveVertical, Pressed );
+            Add( input.Released, InputCodes.ActionPrimary, Released );
+            Add( input.Released, InputCodes.ActionSecondary, Released );
+            Add( input.Released, InputCodes.ActionTertiary, Released );
+            Add( input.Released, InputCodes.ActionQuaternary, Released );
+            Add( input.Released, InputCodes.ActionMoveHorizontal, Released );
+            Add( input.Released, InputCodes.ActionMoveVertical, Released );
+        }
+
+        private static void Add<T>( Dictionary< InputCodes, T > handlers, InputCodes code, T handler ) where T : System.Delegate
+        {
+            handlers.TryGetValue( code, out T old );
+            handlers[ code ] = (T)System.Delegate.Combine( old, handler );
         }
 
         void Update()

@@ -31,6 +31,7 @@ namespace TELRATEC.APB.Game
             // Subscribes through the SceneEnd accessor, so DoPath.Paths is emptied on every scene
             // end; ClearEvents replaces the dictionary and drops this subscription too.
             SceneEnd += ClearPath;
+            EntityHealthChange += AddFlash;
 		}
 
 		#endregion

@@ -13,7 +13,7 @@ namespace TELRATEC.APB.Game
         {
             // The power-up event fires whenever this object is destroyed, including on scene
             // unload, not only on pickup.
-            Singleton<GameCore>.Instance.OnEntityPowerUp(this, new GameEvent("MagicUp!"));
+            Singleton<GameCore>.Instance.OnEntityPowerUp(this, new GameEvent("Magic"));
         }
     }
 }

@@ -73,7 +73,7 @@ namespace TELRATEC.APB.Game
         }
 
         /// <summary>
-        /// Only Collision2D senders with the "enemy" or "Boss" tag start the hit cooldown; other
+        /// Only Collision2D senders with the "Enemy" or "Boss" tag start the hit cooldown; other
         /// senders are ignored.
         /// </summary>
         private void EvaluateSource(object sender, GameEvent e)
@@ -83,7 +83,7 @@ namespace TELRATEC.APB.Game
             if (sender.GetType() == typeof(Collision2D))
             {
                 Collision2D temp = (Collision2D)sender;
-                if ((temp.gameObject.tag == "enemy") || (temp.gameObject.tag == "Boss"))
+                if ((temp.gameObject.tag == "Enemy") || (temp.gameObject.tag == "Boss"))
                 {
                     SetEffect(Effect.DamageCooldown);
                 }
@@ -135,9 +135,9 @@ namespace TELRATEC.APB.Game
         {
             // particles
             ParticleSystem.MinMaxCurve rate = particles.emission.rate;
-            // MinMaxCurve is a struct copy, so this assignment alone does not change the particle
-            // system's emission.
+            // MinMaxCurve is a struct copy, so it is handed back to the emission module.
             rate.constant = 0.0f;
+            var emission = particles.emission; emission.rate = rate;
             particles.Stop();
 
             // no color
@@ -230,7 +230,7 @@ namespace TELRATEC.APB.Game
         {
             // var
             ParticleSystem.MinMaxCurve rate = particles.emission.rate;
-            // These writes go to a struct copy, as in Normal.
+            // These writes go to a struct copy, handed back below as in Normal.
             rate.mode = ParticleSystemCurveMode.Constant;
             rate.constantMax = 100.0f;
             rate.constantMin = 0.0f;
@@ -245,6 +245,7 @@ namespace TELRATEC.APB.Game
             {
                 partEmRate = 0.0f;
             }
+            var emission = particles.emission; emission.rate = rate;
         }
 
         private void DamageCoolDown()
