@@ -93,7 +93,7 @@ namespace APB.Example
 			Host.Set(burst, "rotationAngle", 45f);
 			var slave = ship.AddComponent<SlaveWeapon>();
 			Gun(slave, "Option", shot, Vector2.up, 4, 1f);
-			slave.SlaveLocation = new Vector3(1.5f, 0, 0);
+			slave.SlaveLocation = new Vector3(3, 1, 0);
 			slave.SlaveDuration = 2f;
 			ship.AddComponent<BasicWeaponManager>();
 

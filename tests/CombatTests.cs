@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using APB.Example;
 using TELRATEC.APB.Game;
-using TELRATEC.APB.Game.Legacy;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -128,6 +127,334 @@ namespace APB.Tests
 			Play.Tap(KeyCode.S);
 			Assert.Equal(new[] { 1, 4, 2 }, new[] { controller.SecondAmmo.ammoCount, controller.ThirdAmmo.ammoCount, controller.FourthAmmo.ammoCount });
 			Assert.Equal(1, Count("Bomb(Clone)"));
+			Assert.Empty(Host.Exceptions);
+		}
+
+		static List<Motor> Shots(string prefab)
+		{
+			return Object.FindObjectsOfType<Motor>().Where(m => m.name == prefab + "(Clone)").ToList();
+		}
+
+		[Fact]
+		public void OtherWeaponsFireTheirPatternsWithinTheirCooldownAndAmmo()
+		{
+			Play.Start("Level1");
+			var unlocked = typeof(TypeWeapon).Assembly.GetType("TELRATEC.APB.Game.UnlockedWeapon");
+			IWeapon free = null;
+			var turret = Build("Turret", new Vector3(-2, -4, 0), g =>
+			{
+				var circle = g.AddComponent<BurstCircularWeapon>();
+				Scenes.Gun(circle, "Circle", Scenes.Shot("Circle"), Vector2.up, 5, 1);
+				circle.NumberOfBullets = 4;
+				Host.Set(circle, "rotationAngle", 360f);
+				var fan = g.AddComponent<BurstDirectionalWeapon>();
+				Scenes.Gun(fan, "Fan", Scenes.Shot("Fan"), Vector2.up, 5, 1);
+				fan.NumberOfBullets = 3;
+				Host.Set(fan, "rotationAngle", 90f);
+				var line = g.AddComponent<RepeaterWeapon>();
+				Scenes.Gun(line, "Line", Scenes.Shot("Line"), Vector2.up, 5, 0);
+				line.Spread = 2;
+				Scenes.Gun(g.AddComponent<ThreeSixtyRepeaterWeapon>(), "None", Scenes.Shot("None"), Vector2.up, 5, 0);
+				free = (IWeapon)g.AddComponent(unlocked);
+				Host.Set(free, "bullet", Scenes.Shot("Free"));
+				Host.Set(free, "tags", new List<string> { "Free" });
+				g.AddComponent<BasicWeaponManager>();
+			});
+			var arms = turret.GetComponent<BasicWeaponManager>();
+			arms.FireTagged("Circle");
+			arms.FireTagged("Fan");
+			arms.FireTagged("None");
+			Func<Motor, Vector2> dir = m => new Vector2(Mathf.Round(m.direction.x * 100) / 100, Mathf.Round(m.direction.y * 100) / 100);
+			Assert.Equal(new[] { Vector2.up, Vector2.left, Vector2.down, Vector2.right }, Shots("Circle").Select(dir));
+			Assert.Equal(new[] { Vector2.up, new Vector2(-0.5f, 0.87f), new Vector2(-0.87f, 0.5f) }, Shots("Fan").Select(dir));
+			Assert.Empty(Shots("None"));
+
+			// One shot a fixed step at most, sliding sideways up to Spread and back.
+			var xs = new List<float>();
+			for (int i = 0; i < 4; i++)
+			{
+				arms.FireTagged("Line");
+				arms.FireTagged("Line");
+				xs.Add(Shots("Line").Last().transform.position.x);
+				Host.Step(1);
+			}
+			Assert.Equal(new[] { -2f, -1f, 0f, -1f }, xs);
+			var weapon = turret.GetComponent<RepeaterWeapon>();
+			weapon.CurrentAmmo = new BasicAmmo { ammoCount = 1, ammoLimit = 1 };
+			for (int i = 0; i < 2; i++) { arms.FireTagged("Line"); Host.Step(1); }
+			Assert.Equal(0, weapon.CurrentAmmo.ammoCount);
+			weapon.CurrentAmmo = new BasicAmmo { ammoCount = 1, infinite = true };
+			for (int i = 0; i < 2; i++) { arms.FireTagged("Line"); Host.Step(1); }
+			Assert.Equal(new[] { 1, 7 }, new[] { weapon.CurrentAmmo.ammoCount, Shots("Line").Count });
+
+			// The unlocked weapon fires only while active, adding what its bullet lacks.
+			arms.FireTagged("Free");
+			Assert.Empty(Shots("Free"));
+			free.WeaponActive = true;
+			arms.FireTagged("Free");
+			Assert.NotNull(Shots("Free").Single().GetComponent<BulletDamageReceiver>());
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void SlaveAndUpgradableWeaponsAndTheBulletsScope()
+		{
+			Play.Start("Level1");
+			var enemy = Find("Enemy 1");
+			enemy.SetActive(false);
+			Play.Tap(KeyCode.Z);
+			var shot = Find("Shot(Clone)");
+			Host.RunFor(1f);
+			// Out of the camera's view the bullet stops hitting; its duration ends it.
+			Assert.False(shot.GetComponent<Collider2D>().enabled);
+			Host.RunFor(2f);
+			Assert.Null(Find("Shot(Clone)"));
+
+			// The slave is pulled to its place beside the ship until its node calls back, and lives its duration.
+			Play.Tap(KeyCode.S);
+			var slave = Find("Shot(Clone)");
+			var place = new Vector2(3, -2);
+			Host.RunFor(1f);
+			Assert.Equal(2f, Vector2.Distance(slave.transform.position, place), 1);
+			Host.RunFor(1f);
+			Assert.Null(Find("Shot(Clone)"));
+
+			var ship = Find("Player");
+			var gun = ship.AddComponent<UpgradableWeapon>();
+			gun.upgradeShotList = new[] { "L0", "L1", "L2" }.Select(n => new UpgradableShotStruct { bullet = Scenes.Shot(n), speed = 1, nextLvlEXPReq = 10 }).ToList();
+			Host.Step(1);
+			GameCore.Instance.OnEntityEXPAdjust(null, new GameEvent(GameEvent.T.EntityEXPAdjust, "6"));
+			Assert.Equal(0, gun.weaponLevel);
+			GameCore.Instance.OnEntityEXPAdjust(null, new GameEvent(GameEvent.T.EntityEXPAdjust, "6"));
+			Assert.Equal(new object[] { 1, "L1", 0f }, new object[] { gun.weaponLevel, gun.Bullet.name, gun.magicEXP });
+			// An item's power-up "Magic" upgrades it; touching an enemy takes a level back.
+			Object.Destroy(Build("Item", Vector3.zero, g => g.AddComponent<ItemEvent>()));
+			Host.Step(1);
+			Assert.Equal(new object[] { 2, "L2" }, new object[] { gun.weaponLevel, gun.Bullet.name });
+			enemy.SetActive(true);
+			ship.transform.position = new Vector3(0, 1.2f, 0);
+			Host.Step(2);
+			Assert.Equal(new object[] { 1, "L1" }, new object[] { gun.weaponLevel, gun.Bullet.name });
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void ShotsTakeHeartsAndGlanceInTheCooldownUntilTheEnemyDiesAsTouchingKillsThePlayer()
+		{
+			Play.Start("Level1");
+			var seen = Watch(GameEvent.T.EntityHealthChange, GameEvent.T.EntityGlance, GameEvent.T.EntityDeath);
+			for (int i = 0; i < 3; i++) { Play.Tap(KeyCode.Z); Host.RunFor(0.5f); }
+			var hit = "EntityHealthChange Enemy 1 BasicHealth changed, -1";
+			var glance = "EntityGlance Enemy 1 Invulnerability Prevented damage";
+			Assert.Equal(new[] { hit, glance, hit, glance, hit, "EntityDeath Enemy 1 BasicHealth depleted, Enemy 1 died.", glance }, seen);
+			Assert.Null(Find("Enemy 1"));
+
+			seen.Clear();
+			Host.Set(Get<BasicHealth>("Player"), "hearts", 1);
+			Find("Player").transform.position = new Vector3(-4, 1.2f, 0);
+			Host.Step(2);
+			Assert.Contains("EntityHealthChange Enemy 2 BasicHealth changed, -1", seen);
+			Assert.Contains("EntityDeath Player BasicHealth depleted, Player died.", seen);
+			Assert.Null(Find("Player"));
+			Assert.Equal(1, Get<BasicHealth>("Enemy 2").Hearts);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void BombsBoundariesAndTimersEndWhatTheyHold()
+		{
+			Play.Start("Level1");
+			Host.Set(Get<BasicHealth>("Enemy 3"), "hearts", 10);
+			var seen = Watch(GameEvent.T.TimerNotify);
+			Play.Tap(KeyCode.X);
+			Host.RunFor(0.6f);
+			// The growing circle takes hearts off the enemies it holds, one after the other, until its timer ends it.
+			Assert.Null(Find("Enemy 1"));
+			Assert.Null(Find("Enemy 2"));
+			Assert.Equal(9, Get<BasicHealth>("Enemy 3").Hearts);
+			Assert.Equal(new[] { "TimerNotify Bomb(Clone) Bomb" }, seen);
+			Assert.Null(Find("Bomb(Clone)"));
+
+			var field = Build("Field", Vector3.zero, g =>
+			{
+				g.AddComponent<BoxCollider2D>().size = new Vector2(12, 10);
+				g.GetComponent<BoxCollider2D>().isTrigger = true;
+				g.AddComponent<ContextMaster>();
+			});
+			var drifter = Build("Drifter", Vector3.zero, g =>
+			{
+				g.AddComponent<BoxCollider2D>();
+				g.AddComponent<Motor>().direction = Vector2.right;
+				g.GetComponent<Motor>().speed = 10;
+				g.AddComponent<ContextTracker>().ContextBoundary = field;
+			});
+			var deaths = new List<string>();
+			drifter.GetEntityCore().EntityDeath += (s, e) => deaths.Add(e.Message);
+			Host.RunFor(0.5f);
+			Assert.True(drifter.GetComponent<ContextTracker>().inContext);
+			Host.RunFor(0.3f);
+			Assert.Equal(new[] { "ContextExit:Field" }, deaths);
+			Assert.Null(Find("Drifter"));
+
+			Build("Spark", Vector3.zero, g => g.AddComponent<sparks>().timer = 5);
+			Build("Leftover", Vector3.zero, g => g.AddComponent<TTL>().timer = 5);
+			Host.Step(5);
+			Assert.NotNull(Find("Spark"));
+			Assert.NotNull(Find("Leftover"));
+			Host.Step(2);
+			Assert.Null(Find("Spark"));
+			Assert.Null(Find("Leftover"));
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void AnEnemysDeathAddsItsScoreToThePaddedScoreText()
+		{
+			Play.Start("Level1");
+			var seen = Watch(GameEvent.T.UIScoreUpdate);
+			for (int i = 0; i < 3; i++) { Play.Tap(KeyCode.Z); Host.RunFor(0.5f); }
+			Assert.Equal("000000000100", Label("Score"));
+			Play.Tap(KeyCode.X);
+			Host.RunFor(0.6f);
+			Assert.Equal("000000000200", Label("Score"));
+			Assert.Equal(new[] { "UIScoreUpdate Enemy 1 100", "UIScoreUpdate Enemy 2 50", "UIScoreUpdate Enemy 3 50" }, seen);
+
+			var old = Build("Old Score", Vector3.zero, g => g.AddComponent<Text>().gameObject.AddComponent<APBUIScore>());
+			Host.Step(1);
+			Assert.Equal("000000000000", old.GetComponent<Text>().text);
+			old.GetComponent<APBUIScore>().AddScore(150);
+			Assert.Equal("000000000150", old.GetComponent<Text>().text);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void PickupsChangeTheShotAddBombsAndDropsAndExpComeToThePlayer()
+		{
+			Play.Start("Level1");
+			var seen = Watch(GameEvent.T.EntityHealthChange, GameEvent.T.EntityPowerUp);
+			Assert.Equal(TypeWeapon.ShotType.Normal, Get<TypeWeapon>("Player").shotType);
+			Hold(KeyCode.RightArrow, 0.8f);
+			Assert.Null(Find("Power Up SpreadShot"));
+			Assert.Equal("Spread", Label("Shot Type"));
+			Assert.Equal(TypeWeapon.ShotType.Spread, Get<TypeWeapon>("Player").shotType);
+			Play.Tap(KeyCode.Z);
+			Assert.Equal(3, Count("Shot(Clone)"));
+
+			// Bombs go up to their limit; the health pickup tells the player's core "HealthUp".
+			var at = Find("Player").transform.position;
+			Host.Build(() =>
+			{
+				Scenes.PowerUp(at, PowerUpScript.PowerupType.Bomb);
+				Scenes.PowerUp(at + Vector3.up, PowerUpScript.PowerupType.Bomb);
+				Scenes.PowerUp(at + Vector3.down, PowerUpScript.PowerupType.Health);
+			});
+			Host.Step(2);
+			Assert.Equal(3, Get<PlayerController>("Player").SecondAmmo.ammoCount);
+			Hold(KeyCode.UpArrow, 0.2f);
+			Hold(KeyCode.DownArrow, 0.4f);
+			Assert.Equal(3, Get<PlayerController>("Player").SecondAmmo.ammoCount);
+			Assert.Equal(new[] { "EntityPowerUp Power Up Bomb BombUp", "EntityPowerUp Power Up Bomb BombUp", "EntityHealthChange Power Up Health HealthUp" }, seen.Where(e => e.Contains("Power Up")));
+
+			// A dropper leaves its items where it died; an exp pickup sets off toward the player.
+			Find("Enemy 1").AddComponent<ItemDropperNoRate>();
+			Host.Set(Get<ItemDropperNoRate>("Enemy 1"), "dropList", new List<GameObject> { Host.Prefab("Drop") });
+			Get<BasicHealth>("Enemy 1").addHearts(-3);
+			Host.Step(1);
+			Assert.Equal(new Vector3(0, 2, 0), Find("Drop(Clone)").transform.position);
+			var exp = Build("Exp", new Vector3(0, -3, 0), g =>
+			{
+				g.AddComponent<CircleCollider2D>().isTrigger = true;
+				g.AddComponent<Motor>();
+				g.AddComponent<ExpAnimation>().rotation = 5;
+			});
+			Find("Player").transform.position = new Vector3(0, -3, 0);
+			Host.Step(2);
+			Assert.Equal(new object[] { 300f, Vector2.down }, new object[] { exp.GetComponent<Motor>().speed, exp.GetComponent<Motor>().direction });
+			Assert.Empty(Host.Exceptions);
+		}
+
+		class ColourProbe : MonoBehaviour
+		{
+			public List<Color> seen = new List<Color>();
+			void OnCollisionEnter2D(Collision2D coll) { seen.Add(GetComponent<SpriteRenderer>().color); }
+		}
+
+		[Fact]
+		public void EndingBombsAndBulletsFreezeBurnAndSlowEnemiesAndHitsFlash()
+		{
+			Play.Start("Level1");
+			foreach (var name in new[] { "Enemy 1", "Enemy 2", "Enemy 3" }) Host.Set(Get<BasicHealth>(name), "hearts", 50);
+			var effects = Get<EntityEffects>("Enemy 2");
+			Get<Motor>("Enemy 2").speed = 2;
+			Play.Tap(KeyCode.X);
+			Host.RunFor(0.6f);
+			Assert.Equal(EntityEffects.Effect.Freeze, effects.currentEffect);
+			Assert.Equal(new object[] { Color.cyan, 0f }, new object[] { Get<SpriteRenderer>("Enemy 2").color, Get<Motor>("Enemy 2").speed });
+			var sender = Get<TypeWeapon>("Player").Bullet.AddComponent<EntityEffectsSender>();
+			sender.entityEffect = "Burning";
+			Play.Tap(KeyCode.Z);
+			Host.RunFor(0.5f);
+			Assert.Equal(EntityEffects.Effect.Burning, effects.currentEffect);
+			sender.entityEffect = "Slow";
+			Play.Tap(KeyCode.Z);
+			Host.RunFor(0.5f);
+			Assert.Equal(EntityEffects.Effect.Slow, effects.currentEffect);
+
+			// A hit flashes the enemy red for a moment (GameCore adds the FlashTimer).
+			var colours = new List<Color>();
+			GameCore.Instance.EntityHealthChange += (s, e) => colours.Add(Get<SpriteRenderer>("Enemy 1").color);
+			Play.Tap(KeyCode.Z);
+			Host.RunFor(0.5f);
+			Assert.Equal(Color.red, colours.Last());
+			Assert.Equal(Color.white, Get<SpriteRenderer>("Enemy 1").color);
+			Assert.NotNull(Get<FlashTimer>("Enemy 1"));
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void ThePlayerChargesAndCoolsDownAndABossFlashesByItsHearts()
+		{
+			Play.Start("Level1");
+			// Charging while Z is held with the charge shot: the particles play and their rate climbs.
+			var player = Get<PlayerEntityEffects>("Player");
+			var particles = Get<ParticleSystem>("Player");
+			ShotChange("Charge");
+			Host.Press(KeyCode.Z);
+			Host.RunFor(1f);
+			Assert.Equal(PlayerEntityEffects.Effect.Charging, player.currentEffect);
+			Assert.True(particles.isPlaying);
+			Assert.InRange(particles.emission.rate.constant, 45f, 52f);
+			Host.Release(KeyCode.Z);
+			Host.Step(2);
+			Assert.Equal(new object[] { PlayerEntityEffects.Effect.Normal, false, 0f }, new object[] { player.currentEffect, particles.isPlaying, particles.emission.rate.constant });
+
+			// Touching an Enemy starts the damage cooldown: the collider goes off for 5 s.
+			Find("Player").transform.position = new Vector3(-4, 1.2f, 0);
+			Host.Step(2);
+			Find("Player").transform.position = new Vector3(0, -3, 0);
+			Assert.Equal(PlayerEntityEffects.Effect.DamageCooldown, player.currentEffect);
+			Assert.False(Get<Collider2D>("Player").enabled);
+			Host.RunFor(5.1f);
+			Assert.Equal(PlayerEntityEffects.Effect.Normal, player.currentEffect);
+			Assert.True(Get<Collider2D>("Player").enabled);
+
+			// A boss's flash colour follows its hearts: yellow, then red at 3/4, orange at 1/2, yellow at 1/4.
+			var boss = Build("Boss", new Vector3(0, 0, 0), g =>
+			{
+				g.tag = "Boss";
+				g.AddComponent<EntityCore>();
+				g.AddComponent<SpriteRenderer>();
+				g.AddComponent<Rigidbody2D>().isKinematic = true;
+				g.AddComponent<BoxCollider2D>();
+				Host.Set(g.AddComponent<BasicHealth>(), "heartsMax", 4);
+				Host.Set(g.GetComponent<BasicHealth>(), "hearts", 4);
+				g.AddComponent<BasicDamageReceiver>();
+				g.AddComponent<DamageEffects>();
+				g.AddComponent<ColourProbe>();
+			});
+			ShotChange("Normal");
+			for (int i = 0; i < 4; i++) { Play.Tap(KeyCode.Z); Host.RunFor(0.5f); }
+			Assert.Equal(new[] { Color.yellow, Color.red, (Color)new Color32(255, 131, 36, 255), Color.yellow }, boss.GetComponent<ColourProbe>().seen);
 			Assert.Empty(Host.Exceptions);
 		}
 	}
