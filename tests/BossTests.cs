@@ -98,7 +98,7 @@ namespace APB.Tests
 				pass = new GameObject("Pass").AddComponent<AutoPassEncounter>();
 				pass.startMessage = "Wave";
 				pass.completeMessage = "Onwards";
-				for (int i = 0; i < 3; i++) bees.Add(new GameObject("Bee") { tag = i == 0 ? "Untagged" : "Enemy" }.AddComponent<BasicHealth>());
+				for (int i = 0; i < 3; i++) bees.Add(new GameObject("Bee", typeof(SpriteRenderer)) { tag = i == 0 ? "Untagged" : "Enemy" }.AddComponent<BasicHealth>());
 			});
 			int succeeded = 0;
 			GameCore.Instance.EncounterSuccess.AddListener(() => succeeded++);

@@ -19,6 +19,7 @@ namespace APB.Tests
 			var p = Host.Prefab("Zenith");
 			p.tag = "Player";
 			p.AddComponent<EntityCore>();
+			p.AddComponent<SpriteRenderer>();
 			p.AddComponent<BoxCollider2D>();
 			Host.Set(p.AddComponent<BasicHealth>(), "hearts", 3);
 			p.AddComponent<BasicDamageReceiver>();
