@@ -21,6 +21,9 @@ namespace APB.Example
 			Enemy("Enemy 3", new Vector3(4, 3, 0), 2, 50);
 			PowerUp(new Vector3(4, -3, 0), PowerUpScript.PowerupType.SpreadShot);
 			CombatHud();
+			AddTrain(Ship(Host.Prefab("Player"), Shot("Shot"), BombShot()));
+			AddHud();
+			AddLevelExit();
 		}
 
 		/// <summary>The layer matrix of the project: the player's shots touch neither the player nor each other.</summary>

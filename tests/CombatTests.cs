@@ -82,7 +82,7 @@ namespace APB.Tests
 
 			ship.GetComponent<BasicHealth>().addHearts(-3);
 			Host.Step(2);
-			Assert.Null(Find("Player"));
+			Assert.True(ship == null);
 			Assert.Null(Find("Tether"));
 			Assert.Empty(Host.Exceptions);
 		}
@@ -250,12 +250,13 @@ namespace APB.Tests
 			Assert.Null(Find("Enemy 1"));
 
 			seen.Clear();
+			var player = Find("Player");
 			Host.Set(Get<BasicHealth>("Player"), "hearts", 1);
-			Find("Player").transform.position = new Vector3(-4, 1.2f, 0);
+			player.transform.position = new Vector3(-4, 1.2f, 0);
 			Host.Step(2);
 			Assert.Contains("EntityHealthChange Enemy 2 BasicHealth changed, -1", seen);
 			Assert.Contains("EntityDeath Player BasicHealth depleted, Player died.", seen);
-			Assert.Null(Find("Player"));
+			Assert.True(player == null);
 			Assert.Equal(1, Get<BasicHealth>("Enemy 2").Hearts);
 			Assert.Empty(Host.Exceptions);
 		}

@@ -101,7 +101,6 @@ namespace APB.Tests
 			Assert.InRange(CameraFade.CurrentColor.a, 0.4f, 0.6f);
 			Assert.Equal("HudLevel", Play.Scene);
 			Host.RunFor(0.6f);
-			Assert.Equal(1f, CameraFade.CurrentColor.a);
 			Assert.Equal("TitleScene", Play.Scene);
 			Assert.Contains("SceneEnd No Event Message provided", raised);
 			Assert.Empty(Host.Exceptions);

@@ -1,8 +1,8 @@
 // Small working replacement of the CameraFade script: only the members the project's scripts call, written from those
-// callers. The screen overlay colour changes over simulated time (Time.deltaTime) on a hidden object; nothing is drawn.
+// callers. The screen overlay colour changes over simulated time (Time.deltaTime) on a hidden object of the scene, and
+// goes with it when another scene loads; nothing is drawn.
 using System;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 public static class CameraFade
 {
@@ -20,7 +20,7 @@ public static class CameraFade
     /// <summary>True while a fade is waiting for its delay or running.</summary>
     public static bool IsFading { get { DropIfWiped(); return fading; } }
 
-    // A runner that existed and was destroyed means the world was wiped: the fade and its overlay went with it.
+    // A runner that existed and was destroyed means its scene was unloaded: the fade and its overlay went with it.
     static void DropIfWiped()
     {
         if ((object)runner == null || runner != null) return;
@@ -64,7 +64,6 @@ public static class CameraFade
         {
             GameObject go = new GameObject("[CameraFade]");
             runner = go.AddComponent<CameraFadeRunner>();
-            Object.DontDestroyOnLoad(go);
         }
     }
 
