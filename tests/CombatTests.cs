@@ -341,8 +341,9 @@ namespace APB.Tests
 			Play.Tap(KeyCode.Z);
 			Assert.Equal(3, Count("Shot(Clone)"));
 
-			// Bombs go up to their limit; the health pickup tells the player's core "HealthUp".
+			// Bombs go up to their limit; the health pickup gives a heart back through "HealthUp".
 			var at = Find("Player").transform.position;
+			Host.Set(Get<BasicHealth>("Player"), "hearts", 2);
 			Host.Build(() =>
 			{
 				Scenes.PowerUp(at, PowerUpScript.PowerupType.Bomb);
@@ -354,6 +355,7 @@ namespace APB.Tests
 			Hold(KeyCode.UpArrow, 0.2f);
 			Hold(KeyCode.DownArrow, 0.4f);
 			Assert.Equal(3, Get<PlayerController>("Player").SecondAmmo.ammoCount);
+			Assert.Equal(3, Get<BasicHealth>("Player").Hearts);
 			Assert.Equal(new[] { "EntityPowerUp Power Up Bomb BombUp", "EntityPowerUp Power Up Bomb BombUp", "EntityHealthChange Power Up Health HealthUp" }, seen.Where(e => e.Contains("Power Up")));
 
 			// A dropper leaves its items where it died; an exp pickup sets off toward the player.

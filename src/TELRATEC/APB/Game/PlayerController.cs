@@ -41,6 +41,7 @@ namespace TELRATEC.APB.Game
 		{
 			core = GetComponent<EntityCore>();
 			core.Register(GameEvent.T.EntityPowerUp, OnEntityPowerUp);
+			core.Register(GameEvent.T.EntityHealthChange, OnEntityPowerUp);
 			core.Register(GameEvent.T.EntityFire, ShotTypeToggle);
 
 			// Primary press both fires and starts charging; release triggers the charge shot.
@@ -215,6 +216,10 @@ namespace TELRATEC.APB.Game
 			{
 				SecondAmmo.ammoCount++;
 				Singleton<GameCore>.Instance.OnEvent(this, new GameEvent(GameEvent.T.UISpellCountUpdate, "spellcountupdate"));
+			}
+			else if(args.Message == "HealthUp")
+			{
+				playerHealth.addHearts(1);
 			}
 		}
 		private void OnDeath(object source, GameEvent message)
