@@ -4,7 +4,8 @@
 // Input: one event a line, "<seconds> <key> [down|up]"; a key alone is tapped (held 0.1 s).
 // Keys are Unity KeyCode names (Z, X, C, S, Return, Escape, UpArrow...); Up, Down, Left and Right
 // stand for the arrows. "<seconds> end" stops the run there; otherwise it stops 2 s after the last
-// event. Blank lines and lines starting with # are skipped.
+// event. Blank lines and lines starting with # are skipped. A line "scene <name>" starts at that
+// scene instead of the title.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -23,13 +24,13 @@ namespace APB.Example
 			return Host.Exceptions.Count == 0 ? 0 : 1;
 		}
 
-		/// <summary>Plays a script of timed key presses from the title screen.</summary>
+		/// <summary>Plays a script of timed key presses from the title screen (or the scene it names).</summary>
 		public static void Run(string script)
 		{
-			var events = Parse(script, out float end);
+			var events = Parse(script, out float end, out string scene);
 			Host.Reset();
 			Scenes.Register();
-			Host.LoadScene("TitleScene");
+			Host.LoadScene(scene);
 			while (Time.time < end)
 			{
 				foreach (var e in events.Where(e => e.time <= Time.time + 1e-4f).ToList())
@@ -43,15 +44,17 @@ namespace APB.Example
 
 		struct KeyEvent { public float time; public KeyCode key; public bool down; }
 
-		static List<KeyEvent> Parse(string script, out float end)
+		static List<KeyEvent> Parse(string script, out float end, out string scene)
 		{
 			var events = new List<KeyEvent>();
 			end = -1;
+			scene = "TitleScene";
 			foreach (var raw in script.Split('\n'))
 			{
 				var line = raw.Trim();
 				if (line.Length == 0 || line.StartsWith("#")) continue;
 				var parts = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+				if (parts[0] == "scene") { scene = parts[1]; continue; }
 				float t = float.Parse(parts[0], CultureInfo.InvariantCulture);
 				if (parts[1] == "end") { end = t; continue; }
 				var key = (KeyCode)Enum.Parse(typeof(KeyCode), Alias(parts[1]), true);

@@ -19,6 +19,7 @@ namespace APB.Example
 			Host.AddScene(Levels[0], Level1);
 			Host.AddScene(Levels[1], Level2);
 			Host.AddScene(Levels[2], Level3);
+			Host.AddScene("LegacyLevel", LegacyLevel);
 		}
 
 		internal static void MainCamera()

@@ -39,6 +39,7 @@ namespace APBLegacyPrototype {
 			}
 			currentWeapon = bullet;
 			currentWeapon2 = bullet2;
+			magicUp = magicUpThree;
 		}
 
 		void BombUpdate(){
@@ -47,8 +48,16 @@ namespace APBLegacyPrototype {
 				bombUI.GetComponent<bombsUI>().UpdateBombs(bombCount);
 			}
 		}
+		// powerUp's "BombUp": one more bomb, up to bombLimit.
+		public void BombUp(){
+			if (bombCount < bombLimit) {
+				bombCount++;
+				spawnObject(bombUpFlare, 0, 0);
+			}
+			BombUpdate();
+		}
 		public void magicUpMessage(){
-			// Requires a handler on magicUp, because invoking a null delegate throws.
+			// Start hands magicUp to magicUpThree; invoking a null delegate would throw.
 			magicUp ();
 		}
 

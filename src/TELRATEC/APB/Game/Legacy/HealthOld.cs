@@ -93,7 +93,7 @@ namespace TELRATEC.APB.Game.Legacy
 
         void OnTriggerStay2D(Collider2D coll)
         {
-            if (colliderBehavior == collisionBehavior.Stay)
+            if (triggerBehavior == collisionBehavior.Stay)
             {
                 HealthOld df = coll.gameObject.GetComponent<HealthOld>();
                 if (df != null)
@@ -129,7 +129,7 @@ namespace TELRATEC.APB.Game.Legacy
 
         void OnTriggerEnter2D(Collider2D coll)
         {
-            if (colliderBehavior == collisionBehavior.Enter)
+            if (triggerBehavior == collisionBehavior.Enter)
             {
                 HealthOld df = coll.gameObject.GetComponent<HealthOld>();
                 if (df != null)
@@ -165,7 +165,7 @@ namespace TELRATEC.APB.Game.Legacy
 
         void OnTriggerExit2D(Collider2D coll)
         {
-            if (colliderBehavior == collisionBehavior.Exit)
+            if (triggerBehavior == collisionBehavior.Exit)
             {
                 HealthOld df = coll.gameObject.GetComponent<HealthOld>();
                 if (df != null)
