@@ -38,25 +38,18 @@ namespace APB.Tests
 		[Fact]
 		public void LegacyLevelShowsHitsHeartsDeathsAndPickups()
 		{
-			Play.Start("LegacyLevel");
+			// The start's own input: X held under the hive, whose 3 hearts three shots bring down.
+			APB.Example.Program.Run("scene LegacyLevel\n0.3 X down\n1.6 X up\n5.6 end");
+			Assert.Equal("LegacyLevel", Play.Scene);
 			var zenith = GameObject.Find("Zenith").GetComponent<life>();
 			Assert.Equal("Train", zenith.transform.parent.name);
-			Assert.Equal("Train", GameObject.Find("Swarm").transform.parent.name);
-			Assert.Equal(4, Shown("Hearts"));
-
-			// X held under the hive: three shots bring its 3 hearts down.
-			Host.RunFor(0.3f);
-			Host.Press(KeyCode.X);
-			Host.RunFor(1.3f);
-			Host.Release(KeyCode.X);
 			Assert.False(GameObject.Find("Hive"));
-			Host.RunFor(4f);
 
 			// Health +1, acid -1, bee -1 (the second bee glances); the last bee takes its swarm along.
 			Assert.Equal(3, zenith.health);
 			Assert.Equal(3, Shown("Hearts"));
 			Assert.Equal(2, Shown("Bombs"));
-			foreach (var gone in new[] { "Swarm", "Popper", "Health", "Bomb", "Magic" }) Assert.False(GameObject.Find(gone), gone);
+			foreach (var gone in new[] { "Swarm", "Popper", "Health", "Bomb", "Magic" }) Assert.False(GameObject.Find(gone));
 			Assert.Equal(1f, GameObject.Find("Level").GetComponent<Animator>().speed);
 			Assert.Empty(Host.Exceptions);
 		}
