@@ -84,8 +84,8 @@ namespace APB.Example
 			var shown = new List<string>();
 			foreach (var name in new[] { "Lives", "Bombs" })
 			{
-				var text = GameObject.Find(name);
-				if (text) shown.Add(name.ToLower() + " " + text.GetComponentInChildren<Text>().text);
+				var text = GameObject.Find(name)?.GetComponentInChildren<Text>();
+				if (text) shown.Add(name.ToLower() + " " + text.text);
 			}
 			var hearts = Object.FindObjectOfType<APBUIHeartContainers>();
 			if (hearts) shown.Add("hearts " + hearts.hearts.Count(h => h && h.activeSelf));

@@ -20,6 +20,7 @@ namespace APB.Example
 			Host.AddScene(Levels[1], Level2);
 			Host.AddScene(Levels[2], Level3);
 			Host.AddScene("Menus", Menus);
+			Host.AddScene("LegacyLevel", LegacyLevel);
 		}
 
 		internal static void MainCamera()
