@@ -89,6 +89,10 @@ namespace APB.Example
 			}
 			var hearts = Object.FindObjectOfType<APBUIHeartContainers>();
 			if (hearts) shown.Add("hearts " + hearts.hearts.Count(h => h && h.activeSelf));
+			var legacyHearts = Object.FindObjectOfType<heartsUI>();
+			if (legacyHearts) shown.Add("hearts " + legacyHearts.heartAmmo.Count(h => h && h.activeSelf));
+			var legacyBombs = Object.FindObjectOfType<bombsUI>();
+			if (legacyBombs) shown.Add("bombs " + legacyBombs.bombAmmo.Count(b => b && b.activeSelf));
 			foreach (var name in new[] { "Pause Menu", "Loading Screen" })
 				if (GameObject.Find(name)) shown.Add(name.ToLower());
 			if (CameraFade.IsFading || CameraFade.CurrentColor.a > 0) shown.Add(CameraFade.IsFading ? "fading to black" : "black");

@@ -330,20 +330,9 @@ namespace UnityEngine
 			if (obj.destroyed) return;
 			if (obj is GameObject g)
 			{
-				bool live = g.activeInHierarchy;
-				foreach (var o in Subtree(g).Reverse().ToList())
-				{
-					foreach (var c in o.components.ToList())
-					{
-						if (live) Sleep(c);
-						if (c.awoken && !o.asset) Call(c, "OnDestroy");
-						c.destroyed = true;
-					}
-					o.destroyed = true;
-					objects.Remove(o);
-					coroutines.RemoveAll(r => r.owner.gameObject == o);
-				}
-				if (g.transform.parent != null) g.transform.parent.children.Remove(g.transform);
+				var parent = g.transform.parent;
+				DestroyTree(g, g.activeInHierarchy);
+				if (parent != null) parent.children.Remove(g.transform);
 			}
 			else if (obj is Transform) Debug.LogError("Can't destroy Transform component.");
 			else if (obj is Component c)
@@ -355,6 +344,21 @@ namespace UnityEngine
 				coroutines.RemoveAll(r => r.owner == c);
 			}
 			else obj.destroyed = true;
+		}
+
+		/// <summary>An object goes before its children, so its OnDestroy still finds them (and may let them go).</summary>
+		static void DestroyTree(GameObject o, bool live)
+		{
+			foreach (var c in o.components.ToList())
+			{
+				if (live) Sleep(c);
+				if (c.awoken && !o.asset) Call(c, "OnDestroy");
+				c.destroyed = true;
+			}
+			o.destroyed = true;
+			objects.Remove(o);
+			coroutines.RemoveAll(r => r.owner.gameObject == o);
+			foreach (var child in o.transform.children.ToList()) DestroyTree(child.gameObject, live);
 		}
 
 		static void RunDestroys(bool timedOnly)
