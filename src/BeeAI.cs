@@ -19,6 +19,7 @@ public class BeeAi : BasicBehaviour
 
     void Start()
     {
+        Core.EntityDeath += Death;
         // Angle is in radians, so the speed is radians per second.
         Rotation = Random.Range(0, 2 * Mathf.PI);
         if (randomSpeed)
@@ -27,7 +28,7 @@ public class BeeAi : BasicBehaviour
 
     void Death(object source, GameEvent e)
     {
-        SendMessageUpwards("UpdateBeeList");
+        GetGrandParent.GetComponentInGrandParent<EntityCore>(gameObject).OnEvent(this, new GameEvent(GameEvent.T.EntityDeath, "Bee"));
     }
 
     void FixedUpdate()

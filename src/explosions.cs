@@ -54,8 +54,8 @@ public class explosions : MonoBehaviour {
 
         if (density >= 2)
         {
-            float startX = transform.position.x - offset;
-            float startY = transform.position.y - offset;
+            float startX = -offset;
+            float startY = -offset;
             float squareSize = size / density;
 
             for (int i = 0; i < density; i++)

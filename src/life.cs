@@ -102,8 +102,11 @@ public class life : MonoBehaviour {
             gameObject.name += "Dying";
 			if (transform.parent != null) {
 				// Parents such as spoke, swarm and flytrack react to ChildDied. Ancestors without
-				// a receiver are ignored.
-				transform.parent.SendMessageUpwards("ChildDied", SendMessageOptions.DontRequireReceiver);
+				// a receiver are ignored. Leaving the parent first lets it count its children
+				// without this one.
+				Transform parent = transform.parent;
+				transform.parent = null;
+				parent.SendMessageUpwards("ChildDied", SendMessageOptions.DontRequireReceiver);
 			}
 			
             // Callbacks run before Destroy, which only takes effect at the end of the frame, so

@@ -70,12 +70,24 @@ namespace UnityEngine
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
 					if (t != null && !t.IsAbstract && g.GetComponent(t) == null) AddComponent(g, t);
-			var c = (Component)Activator.CreateInstance(type, true);
+			var c = Create(type);
 			c.owner = g;
 			InitSerialized(c, 0);
 			g.components.Add(c);
 			if (Live(g)) Wake(c);
 			return c;
+		}
+
+		/// <summary>A script without a parameterless constructor is made as Unity makes it: its own constructor does not run, its bases' do.</summary>
+		static Component Create(Type type)
+		{
+			const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			var t = type;
+			while (t.GetConstructor(any, null, Type.EmptyTypes, null) == null) t = t.BaseType;
+			if (t == type) return (Component)Activator.CreateInstance(type, true);
+			var c = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+			t.GetConstructor(any, null, Type.EmptyTypes, null).Invoke(c, null);
+			return (Component)c;
 		}
 
 		/// <summary>As Unity's serializer does, no serialized string, array, list or class field of a script stays null.</summary>
@@ -251,7 +263,7 @@ namespace UnityEngine
 			foreach (var c in source.components)
 			{
 				if (c is Transform) continue;
-				var n = (Component)Activator.CreateInstance(c.GetType(), true);
+				var n = Create(c.GetType());
 				n.owner = copy;
 				copy.components.Add(n);
 				map[c] = n;

@@ -69,6 +69,7 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Common
             while (beeList.Count < numberOfBees)
             {
                 beeList.Add(MakeBee());
+                beeList.Last().gameObject.GetEntityCore().Register(GameEvent.T.EntityDeath, Death);
             }
         }
 
@@ -112,6 +113,27 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Common
             val -= (float)Math.Truncate(val);
 
             return new Vector3(Mathf.Cos(val), Mathf.Sin(val)) * radius + center;
+        }
+
+        private void Death(object source, GameEvent message)
+        {
+            if (source is MonoBehaviour)
+            {
+                MonoBehaviour monoBehaviourSource = (MonoBehaviour)source;
+                BeeAi beeAi = monoBehaviourSource.GetComponent<BeeAi>();
+                int index = beeList.IndexOf(beeAi);
+                if (index < 0)
+                {
+                    return;
+                }
+                aList.RemoveAt(index);
+                bList.RemoveAt(index);
+                beeList.Remove(beeAi);
+                if (beeList.Count == 0)
+                {
+                    Destroy(this.gameObject);
+                }
+            }
         }
     }
 }
