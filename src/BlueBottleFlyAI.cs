@@ -160,4 +160,13 @@ public class BlueBottleFlyAI : BasicBehaviour
         // same parent space.
         weapon.Direction = targetObject.transform.localPosition - transform.localPosition;
     }
+
+    /// <summary>
+    /// Called by the shooting animation, as in the namespaced copy.
+    /// </summary>
+    void FireWithSound()
+    {
+        Core.OnEvent(this, new GameEvent(GameEvent.T.EntityFire, "fire"));
+        weapon.Fire();
+    }
 }

@@ -65,6 +65,7 @@ public class SpectreAi : EnemyBasicBehaviour
         EndPoint = StartPoint + new Vector3(targetPoint.x, targetPoint.y, 0);
         motor.speed = 200;
         Vector3 result = EndPoint - StartPoint;
+        motor.direction = result;
 
         moveTimer = result.magnitude / motor.speed;
     }

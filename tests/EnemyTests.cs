@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TELRATEC.APB.Game;
+using TELRATEC.APB.Game.Behaviour;
+using TELRATEC.APB.Game.Behaviour.Enemy.Common;
+using Common = TELRATEC.APB.Game.Behaviour.Enemy.Common;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -173,14 +176,14 @@ namespace APB.Tests
 					Host.Set(swarm.GetComponent<Motor>(), "_speed", 50f);
 					var bee = Host.Prefab(common ? "Bee" : "Old bee");
 					bee.AddComponent<BasicHealth>();
-					var ai = common ? (BasicBehaviour)bee.AddComponent<TELRATEC.APB.Game.Behaviour.Enemy.Common.BeeAi>() : bee.AddComponent<BeeAi>();
+					var ai = common ? (BasicBehaviour)bee.AddComponent<Common.BeeAi>() : bee.AddComponent<BeeAi>();
 					Host.Set(Host.Set(Host.Set(ai, "width", 30f), "height", 10f), "rotationSpeed", 2f);
 					// Two rings of three bees: the six the swarm counts.
 					for (int ring = 0; ring < 2; ring++)
 					{
 						var spokes = Make("Spokes", 0, 0);
 						spokes.transform.SetParent(swarm.transform, false);
-						var tracker = common ? (Component)spokes.AddComponent<TELRATEC.APB.Game.Behaviour.Enemy.Common.SpokeTracker>() : spokes.AddComponent<SpokeTracker>();
+						var tracker = common ? (Component)spokes.AddComponent<Common.SpokeTracker>() : spokes.AddComponent<SpokeTracker>();
 						Host.Set(Host.Set(tracker, "numberOfBees", 3), "beePrefab", bee);
 					}
 					swarms.Add(swarm);
@@ -188,7 +191,7 @@ namespace APB.Tests
 					var hive = Make("Hive", common ? 200 : -200, 0, typeof(Animator), typeof(BasicHealth));
 					Host.Set(hive.GetComponent<BasicHealth>(), "hearts", 4);
 					Host.Set(hive.GetComponent<BasicHealth>(), "heartsMax", 4);
-					if (common) hive.AddComponent<TELRATEC.APB.Game.Behaviour.Enemy.Common.BeehiveAi>();
+					if (common) hive.AddComponent<Common.BeehiveAi>();
 					else hive.AddComponent<BeehiveAi>().items = new List<GameObject> { Host.Prefab("Honey") };
 					hives.Add(hive);
 				}
@@ -234,6 +237,283 @@ namespace APB.Tests
 				Host.Step(1);
 			}
 			Assert.Single(Named("Honey(Clone)"));
+			Assert.Empty(Host.Exceptions);
+		}
+
+		static Vector3 At(Component c) { return c.transform.position; }
+		static Vector3 At(GameObject g) { return g.transform.position; }
+
+		[Fact]
+		public void FliesFlyTheirLegsAndFireAtThePlayerAndMosquitoesCharge()
+		{
+			Host.Reset();
+			var heard = Heard(GameEvent.T.EntityFire);
+			var flies = new List<BasicBehaviour>();
+			var mosquitoes = new List<BasicBehaviour>();
+			GameObject player = null;
+			Host.Build(() =>
+			{
+				player = Player(0, -200);
+				var ink = Host.Prefab("Ink");
+				foreach (var common in new[] { false, true })
+				{
+					var fly = common ? (BasicBehaviour)Enemy<Common.BlueBottleFlyAI>(-300, 200, typeof(BasicWeapon))
+						: Enemy<BlueBottleFlyAI>(-300, 0, typeof(BasicWeapon));
+					Host.Set(Host.Set(fly, "DirectionToMovePoints", new[] { new Vector2(100, 0), new Vector2(0, -100) }), "MoveSpeed", 100f);
+					if (!common) Host.Set(fly, "TargetObjectTag", "Player");
+					var weapon = fly.GetComponent<BasicWeapon>();
+					weapon.Bullet = ink;
+					weapon.Speed = 200;
+					flies.Add(fly);
+					var mosquito = common ? (BasicBehaviour)Enemy<Common.MosquitoAi>(300, 200)
+						: Enemy<MosquitoAi>(300, 0);
+					Host.Set(Host.Set(Host.Set(mosquito, "delayTimer", 25f), "chargeSpeed", 300f), "autoAim", true);
+					if (!common) Host.Set(mosquito, "TargetObjectTag", "Player");
+					mosquitoes.Add(mosquito);
+				}
+			});
+			// The first leg: 100 to the right at 100 a second, then a stop to look around and aim.
+			Host.RunFor(1.1f);
+			foreach (var fly in flies)
+			{
+				Assert.Equal(-200f, At(fly).x, 3f);
+				Assert.True(fly.GetComponent<Animator>().GetBool("lookAround"));
+				Assert.Equal(((Vector2)(At(player) - At(fly))).normalized, fly.GetComponent<BasicWeapon>().Direction.normalized);
+			}
+			// Entering, the mosquitoes go down at 100 a second; after delayTimer steps they stop to prepare.
+			Assert.All(mosquitoes, m => Assert.True(m.GetComponent<Animator>().GetBool("PrepCharge")));
+			var stop = mosquitoes.Select(At).ToList();
+			Assert.Equal(new[] { -50f, 150f }, stop.Select(p => Mathf.Round(p.y)));
+			Host.Step(5);
+			Assert.Equal(stop, mosquitoes.Select(At));
+
+			// The shooting clip fires the ink at the player; the charge clip sends the mosquitoes at the player.
+			foreach (var fly in flies) fly.SendMessage("FireWithSound");
+			foreach (var m in mosquitoes) m.SendMessage(m is MosquitoAi ? "StateChange" : "StageChange", m is MosquitoAi ? (object)MosquitoAi.enemyStates.charge : Common.MosquitoAi.enemyStates.charge);
+			var chargers = mosquitoes.Cast<Component>().Concat(Named("Ink(Clone)").Select(s => s.transform)).ToList();
+			Assert.Equal(4, chargers.Count);
+			var far = chargers.Select(c => Vector3.Distance(At(c), At(player))).ToList();
+			Host.RunFor(0.5f);
+			// Mosquitoes at 300 a second, ink at 200.
+			Assert.All(chargers.Zip(far, (c, d) => d - Vector3.Distance(At(c), At(player)) - (c is Transform ? 100 : 150)), d => Assert.InRange(d, -1f, 1f));
+
+			// After the stop, the last leg, then the fly is gone.
+			Host.RunFor(4f);
+			Assert.False(flies[0] || flies[1]);
+			Assert.Equal(new[] { 2, 2, 1, 1, 1 }, new[] { "move", "fire", "entrance", "prepare", "charge" }.Select(m => heard.Count(h => h == "EntityFire:" + m)));
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void VulturesDiveAndBogLightsScarabsAndWormsCloseInOnThePlayer()
+		{
+			Host.Reset();
+			GameObject player = null;
+			VultureAi vulture = null;
+			BasicBehaviour scarab = null, worm = null;
+			var bogs = new List<BasicBehaviour>();
+			Host.Build(() =>
+			{
+				player = Player(0, -200);
+				vulture = Enemy<VultureAi>(0, 300);
+				vulture.delayTimer = 50;
+				vulture.numberDives = 2;
+				foreach (var common in new[] { false, true })
+				{
+					var bog = common ? (BasicBehaviour)Enemy<Common.BogLightAi>(100, 100, typeof(BoxCollider2D), typeof(CircleCollider2D))
+						: Enemy<BogLightAi>(-100, 100, typeof(BoxCollider2D), typeof(CircleCollider2D));
+					Host.Set(Host.Set(bog, "TargetObjectTag", "Player"), "closeEnoughDistance", 50f);
+					bogs.Add(bog);
+				}
+				scarab = Enemy<ScarabAi>(50, 0);
+				worm = Enemy<WormAi>(20, 100);
+			});
+			Animator Anim(Component c) { return c.GetComponent<Animator>(); }
+			int dives = 0, flips = 0;
+			bool diving = false, flipping = false;
+			for (int i = 1; i <= 250; i++)
+			{
+				Host.Step();
+				if (Anim(vulture).GetBool("Dive") && !diving) dives++;
+				if (Anim(vulture).GetBool("PrepDive") && !flipping) flips++;
+				diving = Anim(vulture).GetBool("Dive");
+				flipping = Anim(vulture).GetBool("PrepDive");
+				// Above the player, the worm stops to prepare, then leaps 150 down after 30 steps.
+				if (i == 29) Assert.True(Anim(worm).GetBool("Prepare") && !Anim(worm).GetBool("Attack") && At(worm).y > 98);
+				if (i == 46) Assert.Equal(-50f, At(worm).y, 5f);
+				// The scarab prepares within 150 of the player, chases 60 steps later and attacks 60 after that.
+				if (i == 100) Assert.True(Anim(scarab).GetBool("Prepare") && !Anim(scarab).GetBool("Chase"));
+				if (i == 160) Assert.True(Anim(scarab).GetBool("Chase") && !Anim(scarab).GetBool("Attack"));
+			}
+			// It flips and dives numberDives times, then flies on where the last dive sent it.
+			Assert.Equal(new[] { 2, 2 }, new[] { flips, dives });
+			Assert.True(Anim(scarab).GetBool("Attack"));
+
+			// The bog lights chase the player and attack within 50 of it, with the circle collider.
+			foreach (var bog in bogs)
+			{
+				Assert.InRange(Vector3.Distance(At(bog), At(player)), 45f, 50f);
+				Assert.True(Anim(bog).GetBool("Attack") && !Anim(bog).GetBool("Move"));
+				Assert.True(bog.GetComponent<CircleCollider2D>().enabled && !bog.GetComponent<BoxCollider2D>().enabled);
+			}
+			player.transform.position = new Vector3(0, -400);
+			Host.RunFor(1f);
+			Assert.All(bogs, b => Assert.True(Anim(b).GetBool("Move") && b.GetComponent<BoxCollider2D>().enabled && At(b).y < -200));
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void DollsThrowTheirHeadsTheEvilEyeLasersThePlayerAndTheSkullCharges()
+		{
+			Host.Reset();
+			Host.SetLayerName(8, "Player Character");
+			var heard = Heard(GameEvent.T.EntityHealthChange);
+			GameObject player = null;
+			var dolls = new List<BasicBehaviour>();
+			BasicBehaviour eye = null, skull = null;
+			Host.Build(() =>
+			{
+				player = Player(-400, -200);
+				player.layer = 8;
+				player.GetComponent<BoxCollider2D>().size = new Vector2(40, 40);
+				var head = Host.Prefab("Doll head");
+				head.AddComponent<Motor>();
+				head.AddComponent<DollHead>();
+				foreach (var two in new[] { false, true })
+				{
+					var doll = two ? (BasicBehaviour)Enemy<DollAi2>(200, 600)
+						: Enemy<DollAi>(-200, 600);
+					Host.Set(doll, "DollHead", head);
+					dolls.Add(doll);
+				}
+
+				eye = Enemy<EvilEyeAi>(0, 0, typeof(BasicHealth), typeof(BasicDamageReceiver), typeof(BasicDamageDealer));
+				Make("Laser", 0, 0, typeof(LineRenderer)).transform.SetParent(eye.transform, false);
+				Host.Set(eye, "playingFieldDimensions", new Vector2(800, 600));
+				Host.Set(Host.Set(Host.Set(eye, "verticalOffset", 100), "horizontalOffset", 100), "startFromLeft", true);
+				var phases = new[] { EvilEyeAi.EnemyStages.movePattern, EvilEyeAi.EnemyStages.death }.Select(stage => new EvilEyeAi.EnemyStagePlusPhaseInfoPair
+				{
+					enemyStage = stage,
+					phaseInfo = new EnemyPhaseInfo { moveSpeed = 200, fireMethod = EnemyPhaseInfo.fireType.fireContinuously, timeBetweenContinuousShots = 0.5f },
+				}).ToArray();
+				Host.Set(eye, "phasesVersionForInspector", phases);
+
+				skull = Enemy<HorseSkullAi>(400, -200, typeof(BasicHealth));
+				Host.Set(Host.Set(skull, "TargetObjectTag", "Player"), "dropList", new List<GameObject> { Host.Prefab("Bone") });
+			});
+			var skull0 = At(skull);
+			// The eye starts off the field's left edge and sweeps right; half a second in, its laser finds the player below.
+			Host.RunFor(0.4f);
+			Assert.Equal(200f, At(eye).y);
+			Assert.InRange(At(eye).x, -430f, -410f);
+			Assert.True(eye.GetComponent<Animator>().GetBool("MovingRight"));
+			Host.RunFor(0.2f);
+			Assert.Equal(9, player.GetComponent<BasicHealth>().Hearts);
+			Assert.Equal(new[] { "EntityHealthChange:BasicHealth changed, -1" }, heard.Take(1));
+
+			// The skull charges at where the player was; it drops its items where it dies.
+			Assert.True(At(skull).x < skull0.x - 50 && Mathf.Abs(At(skull).y - skull0.y) < 1);
+			Kill(skull.gameObject);
+			Host.Step(1);
+			Assert.Equal(At(Named("Bone(Clone)").Single()), At(skull));
+
+			// Each doll walks down, stops and throws its head, which flies 90 steps at the player and 90 back.
+			var thrown = new Dictionary<GameObject, Vector3>();
+			var nearest = new Dictionary<GameObject, float>();
+			for (int i = 0; i < 400; i++)
+			{
+				Host.Step();
+				foreach (var head in Named("Doll head(Clone)"))
+				{
+					thrown.TryAdd(head, At(head));
+					nearest[head] = Mathf.Min(nearest.GetValueOrDefault(head, float.MaxValue), Vector3.Distance(At(head), At(player)));
+				}
+			}
+			Assert.Equal(2, thrown.Count);
+			Assert.All(thrown, h => Assert.Equal(Vector3.Distance(h.Value, At(player)) - 540, nearest[h.Key], 10f));
+			Assert.All(thrown, h => Assert.False(h.Key));
+			Assert.All(dolls, d => Assert.True(d.GetComponent<Animator>().GetBool("Attack")));
+
+			// After its six moves, stopping to fire on the way, the eye is off the field's left edge and done.
+			for (int i = 0; i < 5000 && eye.GetComponent<EvilEyeAi>() != null; i++) Host.Step();
+			Assert.Null(eye.GetComponent<EvilEyeAi>());
+			Assert.Equal(-600f, At(eye).x, 10f);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void SpiritsStrafeSpinnersFireAtTheNearPlayerAndSpectresBlink()
+		{
+			Host.Reset();
+			GameObject player = null;
+			IceSpiritAi spirit = null;
+			IceSpinnerAI spinner = null;
+			BasicBehaviour spectre = null, old = null;
+			Host.Build(() =>
+			{
+				Make("Main Camera", 0, 0, typeof(Camera)).tag = "MainCamera";
+				player = Player(300, -600);
+				spirit = Enemy<IceSpiritAi>(-1024, 0, typeof(SpriteRenderer));
+				spirit.movementSpeed = 1000;
+
+				spinner = Make("Ice spinner", 300, -300, typeof(CircleCollider2D), typeof(CircleCollider2D), typeof(Animator), typeof(BurstCircularWeapon), typeof(IceSpinnerAI)).GetComponent<IceSpinnerAI>();
+				var circles = spinner.GetComponents<CircleCollider2D>();
+				circles[0].radius = 50;
+				circles[1].radius = 150;
+				foreach (var c in circles) c.isTrigger = true;
+				var burst = spinner.GetComponent<BurstCircularWeapon>();
+				Host.Set(burst, "rotationAngle", 360f);
+				burst.NumberOfBullets = 4;
+				burst.Bullet = Host.Prefab("Shard");
+				burst.Direction = Vector2.right;
+				burst.Speed = 100;
+				burst.FireWait = 0.5f;
+
+				spectre = Enemy<Common.SpectreAi>(0, 200, typeof(SpriteRenderer), typeof(BasicWeapon), typeof(CircleCollider2D), typeof(BasicHealth));
+				Host.Set(Host.Set(spectre, "invisible", new Color(1, 1, 1, 0)), "visible", Color.white);
+				old = Enemy<SpectreAi>(-300, 200);
+			});
+			// The spirit strafes its path to the far side and back, turning at each end.
+			Host.RunFor(1f);
+			Assert.True(Mathf.Abs(At(spirit).x) < 1000 && At(spirit).y == 0);
+			Assert.False(spirit.GetComponent<Animator>().GetBool("turningLeft"));
+
+			// The spectre blinks out: it fades, loses its collider and moves to a random point in view.
+			Host.RunFor(0.3f);
+			var sprite = spectre.GetComponent<SpriteRenderer>();
+			Assert.True(sprite.color.a < 1 && !spectre.GetComponent<CircleCollider2D>().enabled && At(spectre).y < 200);
+			Host.RunFor(0.3f);
+			Assert.Equal(0f, sprite.color.a);
+
+			// Back in view, the spectre shows again and attacks at the player.
+			for (int i = 0; i < 200 && !spectre.GetComponent<CircleCollider2D>().enabled; i++) Host.Step();
+			Host.RunFor(0.55f);
+			Assert.True(sprite.color.a == 1 && spectre.GetComponent<CircleCollider2D>().enabled);
+			Assert.True(spectre.GetComponent<Animator>().GetBool("Attacking"));
+			Assert.Equal((Vector2)At(player), spectre.GetComponent<BasicWeapon>().Direction);
+
+			// The spinner is alerted by PlayerZenith in its outer circle and fires its bursts while it is in the inner one.
+			player.transform.position = new Vector3(300, -420);
+			Host.Step(2);
+			Assert.True(spinner.GetComponent<Animator>().GetBool("isAlerted"));
+			Assert.Empty(Named("Shard(Clone)"));
+			player.transform.position = new Vector3(300, -330);
+			Host.RunFor(0.9f);
+			var shards = Named("Shard(Clone)");
+			Assert.Equal(8, shards.Length);
+			Assert.Equal(new[] { 0f, 90f, 180f, 270f }, shards.Take(4).Select(b => Mathf.Round(Vector2.SignedAngle(Vector2.right, b.GetComponent<Rigidbody2D>().velocity) + 360) % 360));
+			Assert.True(spirit.GetComponent<Animator>().GetBool("turningLeft"));
+			player.transform.position = new Vector3(300, -600);
+			Host.RunFor(1f);
+			Assert.False(spinner.GetComponent<Animator>().GetBool("isAlerted"));
+			Assert.Equal(8, Named("Shard(Clone)").Length);
+
+			Assert.True(spirit.GetComponent<Animator>().GetBool("turningRight"));
+
+			// The older spectre moves when Space is let go.
+			Play.Tap(KeyCode.Space, 1);
+			Host.Step(2);
+			Assert.NotEqual(new Vector3(-300, 200), At(old));
 			Assert.Empty(Host.Exceptions);
 		}
 	}

@@ -347,8 +347,11 @@ public static class iTween
                     }
                     return;
                 }
-                elapsed %= time;
-                if (loop == LoopType.pingPong) backwards = !backwards;
+                // As iTween does, the frame that ends a loop shows its end exactly; a ping-pong turns
+                // there, a loop starts over at once.
+                Apply(backwards ? 0f : 1f);
+                elapsed = 0f;
+                if (loop == LoopType.pingPong) { backwards = !backwards; return; }
             }
             float t = elapsed / time;
             Apply(Ease(ease, backwards ? 1f - t : t));

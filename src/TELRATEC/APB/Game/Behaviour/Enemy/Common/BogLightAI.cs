@@ -59,6 +59,7 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Common
             // so exactly one of the two is enabled at a time.
             boxCollider.enabled = true;
             circleCollider.enabled = false;
+            StateChange(EnemyStates.move);
         }
         private void StateChange(EnemyStates eState)
         {
