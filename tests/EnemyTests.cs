@@ -4,6 +4,7 @@ using System.Linq;
 using TELRATEC.APB.Game;
 using TELRATEC.APB.Game.Behaviour;
 using TELRATEC.APB.Game.Behaviour.Enemy.Common;
+using TELRATEC.APB.Game.Example;
 using Common = TELRATEC.APB.Game.Behaviour.Enemy.Common;
 using UnityEngine;
 using Xunit;
@@ -514,6 +515,133 @@ namespace APB.Tests
 			Play.Tap(KeyCode.Space, 1);
 			Host.Step(2);
 			Assert.NotEqual(new Vector3(-300, 200), At(old));
+			Assert.Empty(Host.Exceptions);
+		}
+
+		/// <summary>A behaviour with a method taking its arguments as strings, as parseMessage hands them on.</summary>
+		public class Relay : BasicBehaviour
+		{
+			public string said;
+			public void say(string a, string b) { said = a + " " + b; }
+		}
+
+		internal static string Logged(Action act)
+		{
+			var log = new System.IO.StringWriter();
+			var was = Console.Out;
+			Console.SetOut(log);
+			try { act(); }
+			finally { Console.SetOut(was); }
+			return log.ToString();
+		}
+
+		[Fact]
+		public void ExampleEnemiesFireOnTheirScheduleAndSenseThePlayer()
+		{
+			Host.Reset();
+			GameObject player = null;
+			IceSpinnerAITest ice = null;
+			MovingSpinnerAITest moving = null;
+			Host.Build(() =>
+			{
+				player = Player(0, -500);
+				var hive = Make("Evil hive", 0, 0, typeof(BasicWeapon), typeof(EvilHiveTest)).GetComponent<EvilHiveTest>();
+				var rifle = hive.GetComponent<BasicWeapon>();
+				rifle.Bullet = Host.Prefab("Sting");
+				rifle.Speed = 100;
+				rifle.FireWait = 0.5f;
+				hive.bulletSpeedUp = 50;
+
+				ice = Make("Ice spinner", 300, 0, typeof(Animator), typeof(CircleCollider2D), typeof(CircleCollider2D), typeof(SpinnerSensor), typeof(BasicWeapon), typeof(BasicWeaponManager), typeof(IceSpinnerAITest)).GetComponent<IceSpinnerAITest>();
+				ice.calibration = 0;
+				ice.GetComponent<BasicWeapon>().Bullet = Host.Prefab("Flake");
+				foreach (var c in ice.GetComponents<CircleCollider2D>()) { c.isTrigger = true; c.radius = 100; }
+				ice.GetComponents<CircleCollider2D>()[1].radius = 200;
+
+				moving = Enemy<MovingSpinnerAITest>(-300, 0, typeof(BasicWeapon), typeof(BasicWeaponManager));
+				moving.GetComponent<BasicWeapon>().Bullet = Host.Prefab("Spark");
+				moving.positions = new List<Vector2> { new Vector2(0, 100), new Vector2(100, 0) };
+			});
+			// The moving spinner patrols its points in turn, from where it started, and fires every quarter second.
+			var nearest = new[] { float.MaxValue, float.MaxValue };
+			for (int i = 0; i < 100; i++)
+			{
+				Host.Step();
+				nearest[0] = Mathf.Min(nearest[0], Vector3.Distance(At(moving), new Vector3(-300, 100)));
+				nearest[1] = Mathf.Min(nearest[1], Vector3.Distance(At(moving), new Vector3(-200, 0)));
+			}
+			Assert.All(nearest, d => Assert.InRange(d, 0f, 10f));
+			Assert.Equal(7, Named("Spark(Clone)").Length);
+
+			// The hive fires at the player each time its rifle is ready, its stings speeding up on the way.
+			var stings = Named("Sting(Clone)");
+			Assert.Equal(4, stings.Length);
+			Assert.All(stings, b => Assert.True(b.GetComponent<Rigidbody2D>().velocity.y < -100 && b.GetComponent<Rigidbody2D>().velocity.x == 0));
+
+			// The ice spinner fires on its schedule until, after 100 frames, it takes every shot off it.
+			Host.Step(1);
+			var flakes = Named("Flake(Clone)").Length;
+			Assert.InRange(flakes, 80, 100);
+			Host.RunFor(0.8f);
+			Assert.Equal(flakes, Named("Flake(Clone)").Length);
+
+			// Its sensor counts the circles the player is in and calls sensorChange with the count.
+			player.transform.position = new Vector3(300, -150);
+			Host.Step(2);
+			Assert.True(ice.GetComponent<Animator>().GetBool("isAttacking"));
+			player.transform.position = new Vector3(300, -500);
+			Host.Step(2);
+			Assert.False(ice.GetComponent<Animator>().GetBool("isAttacking"));
+
+			// An event's message "name:arg:arg" calls that method with the strings.
+			var relay = Make("Relay", 0, 0).AddComponent<Relay>();
+			relay.gameObject.GetEntityCore().Register(GameEvent.T.EntityFire, relay.parseEvent);
+			relay.gameObject.GetEntityCore().OnEvent(this, new GameEvent(GameEvent.T.EntityFire, "say:hello:world"));
+			Assert.Equal("hello world", relay.said);
+			var log = Logged(() => { relay.parseMessage("say:hi"); relay.parseMessage("shout:hi"); ice.parseMessage("sensorChange:1"); });
+			Assert.Equal(new[] { "Warning: BasicBehaviour: the parameters array has the wrong number of arguments", "BasicBehaviour: shout not implemented in class",
+				"Warning: BasicBehaviour: the parameters array does not match the function signature" }, log.Trim().Split(Environment.NewLine));
+			Assert.Equal("hello world", relay.said);
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void TweenSamplesPlayTheirSequencesAndSampleInfoShowsItsPanel()
+		{
+			Host.Reset();
+			Transform a = null, b = null, target = null, sample = null;
+			Host.Build(() =>
+			{
+				var basics = Make("Basics", 0, 0).AddComponent<Basics>();
+				basics.cubeA = a = Make("Cube A", 1, 1).transform;
+				basics.cubeB = b = Make("Cube B", 5, 0).transform;
+				Make("Sequences", 0, 0).AddComponent<Sequences>().target = target = Make("Target", 0, 0).transform;
+				sample = Make("Sample", 0, 0, typeof(SampleTweenSequence)).transform;
+				Make("Info", 0, 0, typeof(SampleInfo));
+			});
+			void Near(float x, float y, Transform t) { Assert.Equal(x, t.position.x, 0.01f); Assert.Equal(y, t.position.y, 0.01f); }
+			// Each sample on the whole seconds (its moves ease out: halfway in time is three quarters of the way).
+			var seconds = new List<Action>
+			{
+				() => { Near(-1, 3, a); Near(3, 2, b); Near(3, 2, target); Near(100, 100, sample); Assert.Equal(0f, Quaternion.Angle(Quaternion.Euler(0, 135, 0), target.rotation), 1f); },
+				() => { Near(1, 1, a); Near(5, 0, b); Near(4, 2, target); Assert.Equal(0.2f, target.localScale.y, 0.01f); Near(-50, 100, sample); },
+				() => { Near(3, 2, target); Assert.Equal(1f, target.localScale.y, 0.01f); Near(-100, 100, sample); },
+				() => { Near(0, 0, target); Assert.Equal(0f, Quaternion.Angle(Quaternion.identity, target.rotation), 1f); Near(100, 100, sample); },
+				() => Near(-50, 100, sample),
+				() => Near(-100, 100, sample),
+			};
+			foreach (var check in seconds)
+			{
+				Host.RunFor(1f);
+				check();
+			}
+			// Yoyo loops without end for Basics; four for Sequences, which ends where it began; two for the sample.
+			Host.RunFor(2f);
+			Near(0, 0, target);
+			Near(-100, 100, sample);
+			Near(1, 1, a);
+			// SampleInfo lays out its two lines and the documentation link each frame.
+			Assert.Equal(new[] { "iTween can spin,", "iTween works with", "http://itween.pixelplacement.com" }, Host.GUI.Select(t => string.Join(" ", t.Split(' ').Take(3))));
 			Assert.Empty(Host.Exceptions);
 		}
 	}

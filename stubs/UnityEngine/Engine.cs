@@ -485,6 +485,8 @@ namespace UnityEngine
 			RunMessage("Update");
 			RunCoroutines(false);
 			RunMessage("LateUpdate");
+			GUILayout.shown.Clear();
+			RunMessage("OnGUI");
 			Camera.CheckVisibility();
 			RunCoroutines(true);
 			RunDestroys(false);

@@ -893,11 +893,12 @@ namespace UnityEngine
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
     }
 
-    /// <summary>Nothing is drawn and nothing is ever clicked.</summary>
+    /// <summary>Nothing is drawn and nothing is ever clicked; the texts laid out in a frame's OnGUI are kept (Host.GUI).</summary>
     public static class GUILayout
     {
-        public static void Label(string text) { }
-        public static bool Button(string text) { return false; }
+        internal static readonly List<string> shown = new List<string>();
+        public static void Label(string text) { shown.Add(text); }
+        public static bool Button(string text) { shown.Add(text); return false; }
         public static void BeginHorizontal() { }
         public static void EndHorizontal() { }
         public static void BeginVertical() { }
