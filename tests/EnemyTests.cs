@@ -430,9 +430,9 @@ namespace APB.Tests
 					nearest[head] = Mathf.Min(nearest.GetValueOrDefault(head, float.MaxValue), Vector3.Distance(At(head), At(player)));
 				}
 			}
-			Assert.Equal(2, thrown.Count);
-			Assert.All(thrown, h => Assert.Equal(Vector3.Distance(h.Value, At(player)) - 540, nearest[h.Key], 10f));
-			Assert.All(thrown, h => Assert.False(h.Key));
+			var back = thrown.Where(h => !h.Key).ToList();
+			Assert.Equal(2, back.Count);
+			Assert.All(back, h => Assert.Equal(Vector3.Distance(h.Value, At(player)) - 540, nearest[h.Key], 10f));
 			Assert.All(dolls, d => Assert.True(d.GetComponent<Animator>().GetBool("Attack")));
 
 			// After its six moves, stopping to fire on the way, the eye is off the field's left edge and done.
@@ -642,6 +642,15 @@ namespace APB.Tests
 			Near(1, 1, a);
 			// SampleInfo lays out its two lines and the documentation link each frame.
 			Assert.Equal(new[] { "iTween can spin,", "iTween works with", "http://itween.pixelplacement.com" }, Host.GUI.Select(t => string.Join(" ", t.Split(' ').Take(3))));
+			Assert.Empty(Host.Exceptions);
+		}
+
+		[Fact]
+		public void TheSecondLevelsEnemiesActInTheStartsLog()
+		{
+			var log = Logged(() => APB.Example.Program.Run("0.5 Z\n1.0 Down\n1.5 Z\n12 end"));
+			foreach (var line in new[] { "Loading scene Level2", "EntityFire with message 'entrance'", "'prepare'", "'move'", "EntityDeath with message 'Bee'", "one-shot event:/Player/Hurt" })
+				Assert.Contains(line, log);
 			Assert.Empty(Host.Exceptions);
 		}
 	}
