@@ -88,7 +88,7 @@ namespace APB.Tests
 				child.GetComponent<life>().health = 1;
 				return child;
 			}
-			GameObject basic = null, two = null, legacy = null, front = null, grid = null, particles = null, timer = null;
+			GameObject basic = null, two = null, legacy = null, front = null, particles = null, timer = null;
 			Host.Build(() =>
 			{
 				basic = Make("Basic", -10, 0, typeof(ActivatorBasic));
@@ -100,7 +100,7 @@ namespace APB.Tests
 				front = Make("Front", 0, 50, typeof(BoxCollider2D), typeof(Rigidbody2D));
 				front.tag = "FrontTrigger";
 				var boom = Make("Boom", 5, 5).AddComponent<explosions>();
-				boom.particle = grid = Host.Prefab("Spark");
+				boom.particle = Host.Prefab("Spark");
 				boom.density = 2;
 				boom.cooldown = 10;
 				particles = Make("Particles", 0, -50, typeof(ParticleSystem), typeof(ParticleSystemAutoDestroy));
@@ -143,11 +143,11 @@ namespace APB.Tests
 			Assert.Empty(Host.Exceptions);
 		}
 
-		internal static GameObject Player(float x, float y, int hearts = 10)
+		internal static GameObject Player(float x, float y)
 		{
 			var player = Make("PlayerZenith", x, y, typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(BasicHealth), typeof(BasicDamageReceiver), typeof(BasicDamageDealer));
 			player.tag = "Player";
-			Host.Set(player.GetComponent<BasicHealth>(), "hearts", hearts);
+			Host.Set(player.GetComponent<BasicHealth>(), "hearts", 10);
 			return player;
 		}
 
