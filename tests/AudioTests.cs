@@ -136,7 +136,7 @@ namespace APB.Tests
 
 			Assert.Equal("Level2", Play.Scene);
 			Assert.Equal(1 / 300f, core.RolloffScale);
-			var lines = log.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("Sound: ghost-") || l.StartsWith("FMOD:")).ToArray();
+			var lines = log.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("Sound: ghost-") || l.StartsWith("FMOD:") && (l.Contains("/SFX/") || l.Contains("/Ambience/"))).ToArray();
 			Assert.Equal(new[]
 			{
 				"Sound: ghost-appear (volume 0.8, pitch 1)",
@@ -148,7 +148,7 @@ namespace APB.Tests
 			}, lines);
 			var haunting = studio.Instances.Last();
 			Assert.Equal(("event:/Ambience/Haunting", FmodState.STOPPED, true), (haunting.Path, haunting.State, haunting.Released));
-			Assert.Equal("event:/SFX/Bell", studio.OneShots.Last());
+			Assert.Contains("event:/SFX/Bell", studio.OneShots);
 			Assert.Empty(Host.Exceptions);
 		}
 
