@@ -30,21 +30,6 @@ public static class CameraFade
         overlay = new Color(0f, 0f, 0f, 0f);
     }
 
-    public static void StartAlphaFade(Color newScreenOverlayColor, bool isFadeIn, float fadeDuration)
-    {
-        StartAlphaFade(newScreenOverlayColor, isFadeIn, fadeDuration, 0f, null);
-    }
-
-    public static void StartAlphaFade(Color newScreenOverlayColor, bool isFadeIn, float fadeDuration, float fadeDelay)
-    {
-        StartAlphaFade(newScreenOverlayColor, isFadeIn, fadeDuration, fadeDelay, null);
-    }
-
-    public static void StartAlphaFade(Color newScreenOverlayColor, bool isFadeIn, float fadeDuration, Action OnFadeFinish)
-    {
-        StartAlphaFade(newScreenOverlayColor, isFadeIn, fadeDuration, 0f, OnFadeFinish);
-    }
-
     /// <summary>
     /// After fadeDelay seconds the overlay alpha goes 1 to 0 (fade in) or 0 to 1 (fade out) over fadeDuration, then
     /// OnFadeFinish is called once. A new fade replaces the one running (whose callback is dropped).

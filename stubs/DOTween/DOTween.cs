@@ -11,16 +11,13 @@ namespace DG.Tweening
 {
     public enum Ease
     {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
-        InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo,
-        InCirc, OutCirc, InOutCirc, InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack,
-        InBounce, OutBounce, InOutBounce
+        Unset, Linear, OutQuad, InOutQuad, InOutExpo
     }
 
     public enum LoopType { Restart, Yoyo, Incremental }
     public enum PathType { Linear, CatmullRom }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
-    public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+    public enum PathMode { Full3D }
+    public enum LogBehaviour { ErrorsOnly }
 
     public delegate void TweenCallback();
 
@@ -218,13 +215,7 @@ namespace DG.Tweening
             return loops < 0 ? float.PositiveInfinity : duration * FiniteLoops;
         }
 
-        public bool IsActive() { return !killed; }
-
         public bool IsPlaying() { return !killed && !complete && !paused; }
-
-        public bool IsComplete() { return complete; }
-
-        public int CompletedLoops() { return completedLoops; }
 
         public void Kill(bool complete = false)
         {
@@ -445,8 +436,6 @@ namespace DG.Tweening
     /// <summary>Easing curves: fraction of time (0..1) to fraction of change.</summary>
     internal static class EaseMath
     {
-        const float PI = (float)Math.PI;
-
         public static float Evaluate(Ease ease, float t)
         {
             if (t <= 0f) return 0f;
@@ -454,49 +443,10 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InSine: return 1f - MathF.Cos(t * PI / 2f);
-                case Ease.OutSine: return MathF.Sin(t * PI / 2f);
-                case Ease.InOutSine: return -(MathF.Cos(PI * t) - 1f) / 2f;
-                case Ease.InQuad: return t * t;
                 case Ease.OutQuad: return 1f - (1f - t) * (1f - t);
                 case Ease.InOutQuad: return InOut(t, 2);
-                case Ease.InCubic: return t * t * t;
-                case Ease.OutCubic: return 1f - MathF.Pow(1f - t, 3);
-                case Ease.InOutCubic: return InOut(t, 3);
-                case Ease.InQuart: return MathF.Pow(t, 4);
-                case Ease.OutQuart: return 1f - MathF.Pow(1f - t, 4);
-                case Ease.InOutQuart: return InOut(t, 4);
-                case Ease.InQuint: return MathF.Pow(t, 5);
-                case Ease.OutQuint: return 1f - MathF.Pow(1f - t, 5);
-                case Ease.InOutQuint: return InOut(t, 5);
-                case Ease.InExpo: return MathF.Pow(2f, 10f * t - 10f);
-                case Ease.OutExpo: return 1f - MathF.Pow(2f, -10f * t);
                 case Ease.InOutExpo:
                     return t < 0.5f ? MathF.Pow(2f, 20f * t - 10f) / 2f : (2f - MathF.Pow(2f, -20f * t + 10f)) / 2f;
-                case Ease.InCirc: return 1f - MathF.Sqrt(1f - t * t);
-                case Ease.OutCirc: return MathF.Sqrt(1f - (t - 1f) * (t - 1f));
-                case Ease.InOutCirc:
-                    return t < 0.5f ? (1f - MathF.Sqrt(1f - 4f * t * t)) / 2f
-                                    : (MathF.Sqrt(1f - (-2f * t + 2f) * (-2f * t + 2f)) + 1f) / 2f;
-                case Ease.InElastic: return -MathF.Pow(2f, 10f * t - 10f) * MathF.Sin((t * 10f - 10.75f) * (2f * PI / 3f));
-                case Ease.OutElastic: return MathF.Pow(2f, -10f * t) * MathF.Sin((t * 10f - 0.75f) * (2f * PI / 3f)) + 1f;
-                case Ease.InOutElastic:
-                    {
-                        float c = 2f * PI / 4.5f;
-                        return t < 0.5f ? -(MathF.Pow(2f, 20f * t - 10f) * MathF.Sin((20f * t - 11.125f) * c)) / 2f
-                                        : MathF.Pow(2f, -20f * t + 10f) * MathF.Sin((20f * t - 11.125f) * c) / 2f + 1f;
-                    }
-                case Ease.InBack: return 2.70158f * t * t * t - 1.70158f * t * t;
-                case Ease.OutBack: { float u = t - 1f; return 1f + 2.70158f * u * u * u + 1.70158f * u * u; }
-                case Ease.InOutBack:
-                    {
-                        const float c = 1.70158f * 1.525f;
-                        return t < 0.5f ? (4f * t * t * ((c + 1f) * 2f * t - c)) / 2f
-                                        : ((2f * t - 2f) * (2f * t - 2f) * ((c + 1f) * (t * 2f - 2f) + c) + 2f) / 2f;
-                    }
-                case Ease.InBounce: return 1f - OutBounce(1f - t);
-                case Ease.OutBounce: return OutBounce(t);
-                case Ease.InOutBounce: return t < 0.5f ? (1f - OutBounce(1f - 2f * t)) / 2f : (1f + OutBounce(2f * t - 1f)) / 2f;
                 default: return 1f - (1f - t) * (1f - t);
             }
         }
@@ -504,16 +454,6 @@ namespace DG.Tweening
         static float InOut(float t, int power)
         {
             return t < 0.5f ? MathF.Pow(2f, power - 1) * MathF.Pow(t, power) : 1f - MathF.Pow(-2f * t + 2f, power) / 2f;
-        }
-
-        static float OutBounce(float t)
-        {
-            const float n = 7.5625f, d = 2.75f;
-            if (t < 1f / d) return n * t * t;
-            if (t < 2f / d) { t -= 1.5f / d; return n * t * t + 0.75f; }
-            if (t < 2.5f / d) { t -= 2.25f / d; return n * t * t + 0.9375f; }
-            t -= 2.625f / d;
-            return n * t * t + 0.984375f;
         }
     }
 }

@@ -339,11 +339,5 @@ namespace DG.Tweening
             if (t != null) t.paused = false;
             return t;
         }
-
-        public static T Pause<T>(this T t) where T : Tween
-        {
-            if (t != null) t.paused = true;
-            return t;
-        }
     }
 }

@@ -50,12 +50,6 @@ namespace UnityEngine
 			if (building > 0) built.Add(g);
 		}
 
-		internal static Scene SceneOf(GameObject g)
-		{
-			var s = SceneManager.byHandle(g.sceneHandle);
-			return s;
-		}
-
 		internal static void KeepOnLoad(Object target)
 		{
 			var g = target as GameObject ?? (target as Component)?.gameObject;
@@ -395,15 +389,6 @@ namespace UnityEngine
 			coroutines.Add(co);
 			Advance(co);
 			return co;
-		}
-
-		internal static void StopCoroutine(MonoBehaviour owner, Coroutine co, IEnumerator routine)
-		{
-			foreach (var r in coroutines.Where(r => r.owner == owner && (co == null && routine == null || r == co || r.stack.Contains(routine))).ToList())
-			{
-				r.done = true;
-				coroutines.Remove(r);
-			}
 		}
 
 		/// <summary>Moves a coroutine on until it waits for something that is not yet there.</summary>

@@ -46,15 +46,9 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return In(now, key); }
 		public static bool GetKeyDown(KeyCode key) { return In(now, key) && !In(before, key); }
 		public static bool GetKeyUp(KeyCode key) { return !In(now, key) && In(before, key); }
-		public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
 		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
-		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-		public static bool anyKey { get { return now.Count > 0; } }
-		public static bool anyKeyDown { get { return now.Any(k => !before.Contains(k)); } }
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static string[] GetJoystickNames() { return (string[])joysticks.Clone(); }
 
 		static KeyCode KeyFromName(string name)

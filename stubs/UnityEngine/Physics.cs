@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode2D { Force = 0, Impulse = 1 }
+	public enum ForceMode2D { Force = 0 }
 	public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
 
 	public class Rigidbody2D : Component
@@ -16,7 +16,6 @@ namespace UnityEngine
 		public float angularVelocity;
 		public float mass = 1f;
 		public float drag;
-		public float gravityScale = 1f;
 		public bool freezeRotation;
 		public bool simulated = true;
 		public RigidbodyType2D bodyType;
@@ -37,8 +36,6 @@ namespace UnityEngine
 
 		public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
 		public void AddForce(Vector2 force, ForceMode2D mode) { velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f); }
-		public void MovePosition(Vector2 p) { position = p; }
-		public void MoveRotation(float angle) { rotation = angle; }
 	}
 
 	public class Collider2D : Behaviour
@@ -47,7 +44,6 @@ namespace UnityEngine
 		public Vector2 offset;
 		public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 		public bool IsTouching(Collider2D other) { return other != null && isActiveAndEnabled && other.isActiveAndEnabled && Physics2D.Overlap(this, other); }
-		public bool OverlapPoint(Vector2 point) { return Physics2D.Contains(this, point); }
 		internal Vector2 Center { get { return transform.TransformPoint(offset); } }
 	}
 
@@ -64,8 +60,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>3D collider: only its enabled flag is used by the scripts.</summary>
-	public class Collider : Behaviour { public bool isTrigger; }
-	public class ControllerColliderHit { public GameObject gameObject { get; internal set; } public Collider collider { get; internal set; } }
+	public class Collider : Behaviour { }
+	public class ControllerColliderHit { }
 
 	public struct ContactPoint2D { public Vector2 point { get; internal set; } public Collider2D collider { get; internal set; } public Collider2D otherCollider { get; internal set; } }
 
@@ -73,10 +69,7 @@ namespace UnityEngine
 	{
 		public Collider2D collider { get; internal set; }
 		public Collider2D otherCollider { get; internal set; }
-		public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
-		public Rigidbody2D otherRigidbody { get { return otherCollider.attachedRigidbody; } }
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 		public Vector2 relativeVelocity { get; internal set; }
 		public ContactPoint2D[] contacts { get; internal set; }
 	}
@@ -88,24 +81,18 @@ namespace UnityEngine
 		public Vector2 normal { get; internal set; }
 		public float distance { get; internal set; }
 		public float fraction { get; internal set; }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody2D rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
 
-	public partial struct LayerMask
+	public struct LayerMask
 	{
 		public static int NameToLayer(string layerName) { foreach (var p in Physics2D.layerNames) if (p.Value == layerName) return p.Key; return -1; }
-		public static string LayerToName(int layer) { return Physics2D.layerNames.TryGetValue(layer, out var n) ? n : ""; }
-		public static int GetMask(params string[] layerNames) { return layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | 1 << l); }
 	}
 
 	public static class Physics2D
 	{
-		public const int DefaultRaycastLayers = -5;
 		public const int AllLayers = -1;
 		public static bool queriesStartInColliders = true;
-		public static Vector2 gravity = new Vector2(0, -9.81f);
 		internal static Dictionary<int, string> layerNames = new Dictionary<int, string>();
 		static HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
 		static Dictionary<(Collider2D, Collider2D), bool> contacts = new Dictionary<(Collider2D, Collider2D), bool>();
@@ -208,9 +195,6 @@ namespace UnityEngine
 			return new Collision2D { collider = other, otherCollider = self, relativeVelocity = relative, contacts = new[] { new ContactPoint2D { point = point, collider = other, otherCollider = self } } };
 		}
 
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, Mathf.Infinity, DefaultRaycastLayers); }
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
-
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
 		{
 			var dir = direction.normalized;
@@ -269,19 +253,12 @@ namespace UnityEngine
 			probe.destroyed = true;
 			return hits;
 		}
-
-		public static Collider2D OverlapCircle(Vector2 point, float radius) { return OverlapCircleAll(point, radius).FirstOrDefault(); }
-		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask) { return OverlapCircleAll(point, radius, layerMask).FirstOrDefault(); }
 	}
 
 	public class Camera : Behaviour
 	{
 		internal static readonly Dictionary<Renderer, bool> visibility = new Dictionary<Renderer, bool>();
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
-		public Color backgroundColor = Color.black;
 
 		public static Camera main { get { return Engine.SceneObjects().Where(g => g.tag == "MainCamera").SelectMany(g => g.components.OfType<Camera>()).FirstOrDefault(c => c.enabled); } }
 		public static Camera[] allCameras { get { return Engine.SceneObjects().SelectMany(g => g.components.OfType<Camera>()).Where(c => c.enabled).ToArray(); } }
@@ -307,7 +284,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z)); }
-		public Vector3 WorldToScreenPoint(Vector3 w) { var v = WorldToViewportPoint(w); return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z); }
 
 		bool Sees(Renderer r)
 		{

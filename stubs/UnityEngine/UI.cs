@@ -7,7 +7,6 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     /// <summary>Runtime listeners only (no inspector-persisted calls exist here).</summary>
     [Serializable]
@@ -25,17 +24,6 @@ namespace UnityEngine.Events
             m_Calls.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            if (call == null) return;
-            m_Calls.RemoveAll(c => c == call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_Calls.Clear();
-        }
-
         /// <summary>Calls the listeners in the order they were added (a snapshot: changes during the call apply next time).</summary>
         public void Invoke()
         {
@@ -49,11 +37,6 @@ namespace UnityEngine.EventSystems
 {
     public abstract class AbstractEventData
     {
-        protected bool m_Used;
-
-        public virtual bool used { get { return m_Used; } }
-        public virtual void Use() { m_Used = true; }
-        public virtual void Reset() { m_Used = false; }
     }
 
     public class BaseEventData : AbstractEventData
@@ -63,12 +46,6 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem)
         {
             m_EventSystem = eventSystem;
-        }
-
-        public GameObject selectedObject
-        {
-            get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-            set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value, this); }
         }
     }
 
@@ -151,23 +128,11 @@ namespace UnityEngine.UI
             get { return m_Text; }
             set { m_Text = value ?? string.Empty; }
         }
-
-        public int fontSize { get; set; } = 14;
     }
 
     public class Image : Graphic
     {
-        private float m_FillAmount = 1f;
-
         public Sprite sprite { get; set; }
-        public bool preserveAspect { get; set; }
-
-        /// <summary>Clamped to [0, 1].</summary>
-        public float fillAmount
-        {
-            get { return m_FillAmount; }
-            set { m_FillAmount = value < 0f ? 0f : (value > 1f ? 1f : value); }
-        }
     }
 
     public struct Navigation
@@ -175,9 +140,6 @@ namespace UnityEngine.UI
         [Flags]
         public enum Mode
         {
-            None = 0,
-            Horizontal = 1,
-            Vertical = 2,
             Automatic = 3,
             Explicit = 4
         }
@@ -213,41 +175,6 @@ namespace UnityEngine.UI
             if (es == null || es.alreadySelecting) return;
             es.SetSelectedGameObject(gameObject);
         }
-
-        // Only explicit navigation is resolved here (no layout exists to search automatically).
-        public virtual Selectable FindSelectableOnUp()
-        {
-            Navigation n = navigation;
-            return n.mode == Navigation.Mode.Explicit ? n.selectOnUp : null;
-        }
-
-        public virtual Selectable FindSelectableOnDown()
-        {
-            Navigation n = navigation;
-            return n.mode == Navigation.Mode.Explicit ? n.selectOnDown : null;
-        }
-
-        public virtual Selectable FindSelectableOnLeft()
-        {
-            Navigation n = navigation;
-            return n.mode == Navigation.Mode.Explicit ? n.selectOnLeft : null;
-        }
-
-        public virtual Selectable FindSelectableOnRight()
-        {
-            Navigation n = navigation;
-            return n.mode == Navigation.Mode.Explicit ? n.selectOnRight : null;
-        }
-    }
-
-    public class Button : Selectable
-    {
-        [Serializable]
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
-
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
     }
 
     public class Slider : Selectable
@@ -257,22 +184,10 @@ namespace UnityEngine.UI
         private bool m_WholeNumbers;
         private float m_Value;
 
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set { m_MinValue = value; Set(m_Value); }
-        }
-
         public float maxValue
         {
             get { return m_MaxValue; }
             set { m_MaxValue = value; Set(m_Value); }
-        }
-
-        public bool wholeNumbers
-        {
-            get { return m_WholeNumbers; }
-            set { m_WholeNumbers = value; Set(m_Value); }
         }
 
         /// <summary>Kept between minValue and maxValue (rounded when wholeNumbers).</summary>

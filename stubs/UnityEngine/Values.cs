@@ -17,59 +17,16 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Color color { get; set; } = Color.white;
-        public Sprite sprite { get; set; }
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public class Sprite : Object
     {
         internal Sprite() { }
-
-        public Rect rect { get; private set; }
-        public Texture2D texture { get; private set; }
-        /// <summary>Pivot in pixels, relative to the bottom-left corner of rect (as in Unity).</summary>
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
-
-        /// <summary>pivot is normalized (0..1) as in Unity.</summary>
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return Create(texture, rect, pivot, 100f);
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-        {
-            Sprite s = new Sprite();
-            s.texture = texture;
-            s.rect = rect;
-            s.pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
-            s.pixelsPerUnit = pixelsPerUnit;
-            return s;
-        }
     }
 
     public class LineRenderer : Renderer
     {
         private Vector3[] positions = new Vector3[2];
-
-        public int positionCount
-        {
-            get { return positions.Length; }
-            set
-            {
-                int n = value < 0 ? 0 : value;
-                Vector3[] resized = new Vector3[n];
-                Array.Copy(positions, resized, Math.Min(n, positions.Length));
-                positions = resized;
-            }
-        }
-
-        [Obsolete("Use positionCount instead.")]
-        public void SetVertexCount(int count)
-        {
-            positionCount = count;
-        }
 
         public void SetPosition(int index, Vector3 position)
         {
@@ -79,16 +36,6 @@ namespace UnityEngine
                 return;
             }
             positions[index] = position;
-        }
-
-        public Vector3 GetPosition(int index)
-        {
-            if (index < 0 || index >= positions.Length)
-            {
-                Debug.LogError("LineRenderer.GetPosition index out of bounds!");
-                return Vector3.zero;
-            }
-            return positions[index];
         }
     }
 
@@ -132,14 +79,12 @@ namespace UnityEngine
         }
 
         public float normalizedTime { get { return m_NormalizedTime; } }
-        public float length { get { return m_Length; } }
     }
 
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        private readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 
         private sealed class LayerState
         {
@@ -188,22 +133,10 @@ namespace UnityEngine
             return name != null && floats.TryGetValue(name, out v) ? v : 0f;
         }
 
-        public void SetInteger(string name, int value) { ints[name] = value; }
-        public int GetInteger(string name)
-        {
-            int v;
-            return name != null && ints.TryGetValue(name, out v) ? v : 0;
-        }
-
         /// <summary>Makes stateName the current state of the layer (no clips play: states last 1 s).</summary>
         public void Play(string stateName)
         {
             Play(stateName, -1, 0f);
-        }
-
-        public void Play(string stateName, int layer)
-        {
-            Play(stateName, layer, 0f);
         }
 
         public void Play(string stateName, int layer, float normalizedTime)
@@ -242,12 +175,6 @@ namespace UnityEngine
             clips[newName] = clip;
         }
 
-        public AnimationClip GetClip(string name)
-        {
-            AnimationClip c;
-            return name != null && clips.TryGetValue(name, out c) ? c : null;
-        }
-
         /// <summary>Plays the default clip; true from now until clip.length simulated seconds have passed.</summary>
         public bool Play()
         {
@@ -273,10 +200,7 @@ namespace UnityEngine
 
     public enum ParticleSystemCurveMode
     {
-        Constant = 0,
-        Curve = 1,
-        TwoCurves = 2,
-        TwoConstants = 3
+        Constant = 0
     }
 
     public class ParticleSystem : Component
@@ -294,22 +218,10 @@ namespace UnityEngine
                 m_ConstantMax = constant;
             }
 
-            public MinMaxCurve(float min, float max)
-            {
-                m_Mode = ParticleSystemCurveMode.TwoConstants;
-                m_ConstantMin = min;
-                m_ConstantMax = max;
-            }
-
             public ParticleSystemCurveMode mode { get { return m_Mode; } set { m_Mode = value; } }
             public float constant { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
             public float constantMin { get { return m_ConstantMin; } set { m_ConstantMin = value; } }
             public float constantMax { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
-
-            public static implicit operator MinMaxCurve(float constant)
-            {
-                return new MinMaxCurve(constant);
-            }
         }
 
         /// <summary>A handle on the system: its properties write through (as in Unity).</summary>
@@ -322,26 +234,13 @@ namespace UnityEngine
                 m_ParticleSystem = particleSystem;
             }
 
-            public bool enabled
-            {
-                get { return m_ParticleSystem.m_EmissionEnabled; }
-                set { m_ParticleSystem.m_EmissionEnabled = value; }
-            }
-
             public MinMaxCurve rate
-            {
-                get { return m_ParticleSystem.m_Rate; }
-                set { m_ParticleSystem.m_Rate = value; }
-            }
-
-            public MinMaxCurve rateOverTime
             {
                 get { return m_ParticleSystem.m_Rate; }
                 set { m_ParticleSystem.m_Rate = value; }
             }
         }
 
-        private bool m_EmissionEnabled = true;
         private MinMaxCurve m_Rate = new MinMaxCurve(10f);
 
         private bool m_Playing;
@@ -361,11 +260,6 @@ namespace UnityEngine
         private void Awake()
         {
             if (playOnAwake) Play();
-        }
-
-        private float Elapsed()
-        {
-            return m_Playing ? Time.time - m_RunStart : m_PausedElapsed;
         }
 
         // Ends a non-looping run once its duration has passed.
@@ -414,8 +308,6 @@ namespace UnityEngine
         }
 
         public bool isPlaying { get { Refresh(); return m_Playing; } }
-        public bool isPaused { get { Refresh(); return m_Paused; } }
-        public bool isStopped { get { Refresh(); return !m_Playing && !m_Paused; } }
 
         /// <summary>True while playing or paused, and for startLifetime seconds after emission ended.</summary>
         public bool IsAlive()
@@ -423,26 +315,6 @@ namespace UnityEngine
             Refresh();
             if (m_Playing || m_Paused) return true;
             return m_HasStopped && Time.time < m_StopMoment + startLifetime;
-        }
-
-        /// <summary>Playback position in seconds within the current cycle (0 when stopped).</summary>
-        public float time
-        {
-            get
-            {
-                Refresh();
-                if (!m_Playing && !m_Paused) return 0f;
-                float e = Elapsed();
-                if (duration <= 0f) return 0f;
-                return loop ? e % duration : Math.Min(e, duration);
-            }
-            set
-            {
-                Refresh();
-                float v = value < 0f ? 0f : value;
-                if (m_Playing) m_RunStart = Time.time - v;
-                else if (m_Paused) m_PausedElapsed = v;
-            }
         }
     }
 
@@ -478,7 +350,6 @@ namespace UnityEngine
         private float m_Pitch = 1f;
 
         private bool m_Playing;
-        private bool m_Paused;
         private float m_StartTime;      // Time.time at which position m_StartPos was reached
         private float m_StartPos;
         private float m_HeldPos;        // position while not playing (paused or sought)
@@ -490,9 +361,7 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public float spatialBlend { get; set; }
 
         public float volume
         {
@@ -592,7 +461,6 @@ namespace UnityEngine
             float from = m_Playing ? 0f : m_HeldPos;
             if (from >= clip.length) from = 0f;
             m_Playing = true;
-            m_Paused = false;
             m_StartPos = from;
             m_StartTime = Time.time;
             ResumeOneShot();
@@ -601,7 +469,6 @@ namespace UnityEngine
         public void Stop()
         {
             m_Playing = false;
-            m_Paused = false;
             m_HeldPos = 0f;
             m_OneShotEnd = float.NegativeInfinity;
             m_OneShotPaused = false;
@@ -614,7 +481,6 @@ namespace UnityEngine
             {
                 m_HeldPos = time;
                 m_Playing = false;
-                m_Paused = true;
             }
             if (OneShotPlaying())
             {
@@ -623,66 +489,19 @@ namespace UnityEngine
             }
         }
 
-        public void UnPause()
-        {
-            if (m_Paused)
-            {
-                m_Paused = false;
-                m_Playing = true;
-                m_StartPos = m_HeldPos;
-                m_StartTime = Time.time;
-            }
-            ResumeOneShot();
-        }
-
         private void ResumeOneShot()
         {
             if (!m_OneShotPaused) return;
             m_OneShotPaused = false;
             m_OneShotEnd = Time.time + m_OneShotRemaining;
         }
-
-        public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
-        }
-
-        /// <summary>Plays clip over whatever else plays; the source is playing for clip.length / |pitch| seconds.</summary>
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null)
-            {
-                Debug.LogWarning("PlayOneShot was called with a null AudioClip.");
-                return;
-            }
-            ResumeOneShot();
-            m_LastOneShot = clip;
-            float end = m_Pitch == 0f ? float.PositiveInfinity : Time.time + clip.length / Math.Abs(m_Pitch);
-            if (!(m_OneShotEnd > Time.time) || end > m_OneShotEnd) m_OneShotEnd = end;
-        }
-    }
-
-    public class AudioListener : Behaviour
-    {
-        private static float s_Volume = 1f;
-
-        public static float volume
-        {
-            get { return s_Volume; }
-            set { s_Volume = value < 0f ? 0f : (value > 1f ? 1f : value); }
-        }
-
-        public static bool pause { get; set; }
     }
 
     // ------------------------------------------------------------------ Textures
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
+        RGB24 = 3
     }
 
     public class Texture : Object
@@ -697,10 +516,6 @@ namespace UnityEngine
         private readonly byte[] rgba;   // 4 bytes per pixel, row-major from the bottom row
 
         public TextureFormat format { get; private set; }
-
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
-        {
-        }
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
@@ -726,30 +541,10 @@ namespace UnityEngine
                 case TextureFormat.RGB24:
                     rgba[i] = ToByte(c.r); rgba[i + 1] = ToByte(c.g); rgba[i + 2] = ToByte(c.b); rgba[i + 3] = 255;
                     break;
-                case TextureFormat.Alpha8:
-                    rgba[i] = 255; rgba[i + 1] = 255; rgba[i + 2] = 255; rgba[i + 3] = ToByte(c.a);
-                    break;
                 default:
                     rgba[i] = ToByte(c.r); rgba[i + 1] = ToByte(c.g); rgba[i + 2] = ToByte(c.b); rgba[i + 3] = ToByte(c.a);
                     break;
             }
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= width || y >= height) return;
-            Store(x, y, color);
-        }
-
-        /// <summary>Coordinates outside the texture wrap around (repeat mode).</summary>
-        public Color GetPixel(int x, int y)
-        {
-            if (width == 0 || height == 0) return new Color(0f, 0f, 0f, 0f);
-            x %= width; if (x < 0) x += width;
-            y %= height; if (y < 0) y += height;
-            int i = (y * width + x) * 4;
-            float alpha = format == TextureFormat.RGB24 ? 1f : rgba[i + 3] / 255f;
-            return new Color(rgba[i] / 255f, rgba[i + 1] / 255f, rgba[i + 2] / 255f, alpha);
         }
 
         /// <summary>No renderer exists: the read pixels are black and opaque.</summary>
@@ -879,7 +674,6 @@ namespace UnityEngine
         /// <summary>Settable by the host (there is no window).</summary>
         public static int width { get; set; } = 1024;
         public static int height { get; set; } = 768;
-        public static bool fullScreen { get; set; }
     }
 
     /// <summary>Nothing is drawn; the lines are kept for Host.DrawGizmos.</summary>
@@ -891,9 +685,6 @@ namespace UnityEngine
 
         public static void DrawLine(Vector3 from, Vector3 to) { lines.Add((from, to, color)); }
         public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
     }
 
     /// <summary>Nothing is drawn and nothing is ever clicked; the texts laid out in a frame's OnGUI are kept (Host.GUI).</summary>
@@ -904,8 +695,5 @@ namespace UnityEngine
         public static bool Button(string text) { shown.Add(text); return false; }
         public static void BeginHorizontal() { }
         public static void EndHorizontal() { }
-        public static void BeginVertical() { }
-        public static void EndVertical() { }
-        public static void Space(float pixels) { }
     }
 }

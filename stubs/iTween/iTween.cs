@@ -12,13 +12,10 @@ public static class iTween
 {
     public enum EaseType
     {
-        easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic,
-        easeInQuart, easeOutQuart, easeInOutQuart, easeInQuint, easeOutQuint, easeInOutQuint,
-        easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo,
-        easeInCirc, easeOutCirc, easeInOutCirc, linear
+        easeInOutCubic, easeOutExpo, linear
     }
 
-    public enum LoopType { none, loop, pingPong }
+    public enum LoopType { none, pingPong }
 
     const EaseType DefaultEase = EaseType.easeOutExpo;
     const float DefaultTime = 1f;
@@ -111,26 +108,11 @@ public static class iTween
         Add(job);
     }
 
-    /// <summary>Stops every iTween job on the object where it is, without callbacks.</summary>
-    public static void Stop(GameObject target)
-    {
-        foreach (Job j in jobs) if (j.go == target) j.done = true;
-        jobs.RemoveAll(j => j.done);
-    }
-
     /// <summary>Stops every iTween job.</summary>
     public static void Stop()
     {
         foreach (Job j in jobs) j.done = true;
         jobs.Clear();
-    }
-
-    /// <summary>Number of running jobs (moves, colour changes, shakes).</summary>
-    public static int Count(GameObject target)
-    {
-        int n = 0;
-        foreach (Job j in jobs) if (!j.done && j.go == target) n++;
-        return n;
     }
 
     /// <summary>Draws a smooth curve through the points.</summary>
@@ -268,34 +250,11 @@ public static class iTween
     {
         if (t <= 0f) return 0f;
         if (t >= 1f) return 1f;
-        const float HalfPi = (float)(Math.PI / 2);
         switch (ease)
         {
             case EaseType.linear: return t;
-            case EaseType.easeInQuad: return t * t;
-            case EaseType.easeOutQuad: return 1f - (1f - t) * (1f - t);
-            case EaseType.easeInOutQuad: return InOut(t, 2);
-            case EaseType.easeInCubic: return t * t * t;
-            case EaseType.easeOutCubic: return 1f - MathF.Pow(1f - t, 3);
             case EaseType.easeInOutCubic: return InOut(t, 3);
-            case EaseType.easeInQuart: return MathF.Pow(t, 4);
-            case EaseType.easeOutQuart: return 1f - MathF.Pow(1f - t, 4);
-            case EaseType.easeInOutQuart: return InOut(t, 4);
-            case EaseType.easeInQuint: return MathF.Pow(t, 5);
-            case EaseType.easeOutQuint: return 1f - MathF.Pow(1f - t, 5);
-            case EaseType.easeInOutQuint: return InOut(t, 5);
-            case EaseType.easeInSine: return 1f - MathF.Cos(t * HalfPi);
-            case EaseType.easeOutSine: return MathF.Sin(t * HalfPi);
-            case EaseType.easeInOutSine: return (1f - MathF.Cos(t * 2f * HalfPi)) / 2f;
-            case EaseType.easeInExpo: return MathF.Pow(2f, 10f * t - 10f);
             case EaseType.easeOutExpo: return 1f - MathF.Pow(2f, -10f * t);
-            case EaseType.easeInOutExpo:
-                return t < 0.5f ? MathF.Pow(2f, 20f * t - 10f) / 2f : (2f - MathF.Pow(2f, -20f * t + 10f)) / 2f;
-            case EaseType.easeInCirc: return 1f - MathF.Sqrt(1f - t * t);
-            case EaseType.easeOutCirc: return MathF.Sqrt(1f - (t - 1f) * (t - 1f));
-            case EaseType.easeInOutCirc:
-                return t < 0.5f ? (1f - MathF.Sqrt(1f - 4f * t * t)) / 2f
-                                : (MathF.Sqrt(1f - (2f - 2f * t) * (2f - 2f * t)) + 1f) / 2f;
             default: return t;
         }
     }

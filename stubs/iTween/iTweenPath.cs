@@ -8,9 +8,7 @@ public class iTweenPath : MonoBehaviour
     public string pathName = "";
     public Color pathColor = Color.cyan;
     public List<Vector3> nodes = new List<Vector3>() { Vector3.zero, Vector3.zero };
-    public int nodeCount;
     public bool pathVisible = true;
-    public bool initialized;
 
     /// <summary>Enabled paths by lower-cased name.</summary>
     public static Dictionary<string, iTweenPath> paths = new Dictionary<string, iTweenPath>();
@@ -28,11 +26,6 @@ public class iTweenPath : MonoBehaviour
         if (paths.TryGetValue(key, out registered) && (object)registered == this) paths.Remove(key);
     }
 
-    void OnDrawGizmosSelected()
-    {
-        if (pathVisible && nodes.Count > 0) iTween.DrawPath(nodes.ToArray(), pathColor);
-    }
-
     /// <summary>The nodes of the named path (name is not case sensitive), or null when there is no such path.</summary>
     public static Vector3[] GetPath(string requestedName)
     {
@@ -40,14 +33,6 @@ public class iTweenPath : MonoBehaviour
         if (requestedName != null && paths.TryGetValue(requestedName.ToLower(), out path)) return path.nodes.ToArray();
         Debug.Log("No path with that name (" + requestedName + ") exists! Are you sure you wrote it correctly?");
         return null;
-    }
-
-    /// <summary>The nodes of the named path in reverse order, or null when there is no such path.</summary>
-    public static Vector3[] GetPathReversed(string requestedName)
-    {
-        Vector3[] nodes = GetPath(requestedName);
-        if (nodes != null) System.Array.Reverse(nodes);
-        return nodes;
     }
 
     static string Key(string name) { return (name ?? "").ToLower(); }
