@@ -1,4 +1,4 @@
-// Small working replacement of the FMOD Studio API and FMODUnity integration: only the members the project's scripts
+// Plain stand-in of FMOD (a sound engine): the FMOD Studio API and FMODUnity members the project's scripts
 // call, written from those callers. Nothing makes sound: events keep their state and each start/stop/one-shot is
 // written to the log ("FMOD: start event:/...") so a run shows the sound events.
 // Note: inside namespace FMOD the name System means the class FMOD.System, so usings stay at the top of the file.

@@ -367,9 +367,9 @@ namespace UnityEngine
 			foreach (var child in o.transform.children.ToList()) DestroyTree(child.gameObject, live);
 		}
 
-		static void RunDestroys(bool timedOnly)
+		static void RunDestroys()
 		{
-			var due = pendingDestroy.Where(p => p.Value <= Time.time || !timedOnly && p.Value <= Time.time).ToList();
+			var due = pendingDestroy.Where(p => p.Value <= Time.time).ToList();
 			foreach (var p in due) pendingDestroy.Remove(p);
 			foreach (var p in due) DestroyNow(p.Key);
 		}
@@ -395,6 +395,7 @@ namespace UnityEngine
 		static void Advance(Coroutine co)
 		{
 			co.waiting = null;
+			co.advancedFrame = Time.frameCount;
 			while (co.stack.Count > 0 && !co.done)
 			{
 				var top = co.stack.Peek();
@@ -425,7 +426,8 @@ namespace UnityEngine
 				if (y is WaitForSeconds && Time.time < co.resumeAt) continue;
 				if (y is Coroutine other && !other.done) continue;
 				if (y is AsyncOperation op && !op.isDone) continue;
-				if (co.startedFrame == Time.frameCount && !endOfFrame && co.stack.Count > 0 && co.waiting.GetType() == typeof(object)) { }
+				// What waits since this frame (null, seconds) goes on from the next frame.
+				if (!endOfFrame && co.advancedFrame == Time.frameCount) continue;
 				Advance(co);
 			}
 		}
@@ -478,7 +480,7 @@ namespace UnityEngine
 			RunMessage("OnGUI");
 			Camera.CheckVisibility();
 			RunCoroutines(true);
-			RunDestroys(false);
+			RunDestroys();
 		}
 
 		// ---------- scenes ----------
