@@ -82,7 +82,7 @@ namespace APB.Example
 		internal static void PrintScreen()
 		{
 			var shown = new List<string>();
-			foreach (var name in new[] { "Lives", "Bombs" })
+			foreach (var name in new[] { "Score", "Shot Type", "Lives", "Bombs" })
 			{
 				var text = GameObject.Find(name)?.GetComponentInChildren<Text>();
 				if (text) shown.Add(name.ToLower() + " " + text.text);

@@ -1,4 +1,6 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using TELRATEC.APB.Game;
 
 public class ButtonLevelLoader : MonoBehaviour
 {
@@ -6,13 +8,13 @@ public class ButtonLevelLoader : MonoBehaviour
     public void LoadLevel (string name)
     {
 	    // Takes a scene name, which must be one included in the build.
-	    Application.LoadLevel(name);
+	    Singleton<GameCore>.Instance.LoadLevel(name);
     }
 
     public void ReloadLevel ()
     {
-        // Reloads the current scene by its build index.
-        Application.LoadLevel(Application.loadedLevel);
+        // Reloads the current scene by its name.
+        Singleton<GameCore>.Instance.LoadLevel(SceneManager.GetActiveScene().name);
     }
     #endregion
 }

@@ -39,7 +39,10 @@ public class LevelSelectController : MonoBehaviour
 		input.Pressed[InputCodes.ActionPrimary] = LoadScene;
 	}
 
-	void OnDestroy() { input.Pressed[InputCodes.ActionPrimary] -= LoadScene; }
+	void OnDestroy()
+	{
+		input.Pressed[InputCodes.ActionPrimary] -= LoadScene;
+	}
 
 
 	/// <summary>

@@ -110,7 +110,9 @@ namespace APB.Tests
 			Hold(KeyCode.Z, 0.6f);
 			Assert.Equal(8, Count("Shot(Clone)"));
 
-			// The charge shot fires on release, its bullet chosen by the time held.
+			// The charge shot fires on release, its bullet chosen by the time held (whole seconds,
+			// also when the player's threshold is not).
+			Host.Set(Get<PlayerController>("Player"), "chargeMidTime", 2.5f);
 			var main = Get<TypeWeapon>("Player");
 			main.chargeShot.midBullet = Scenes.Shot("Mid");
 			main.chargeShot.highBullet = Scenes.Shot("High");

@@ -383,13 +383,14 @@ namespace APB.Tests
 			Assert.True(light.activeSelf);
 			Assert.Equal(new[] { true }, probe.swaps);
 
-			new GameObject("Button").AddComponent<ButtonLevelLoader>().LoadLevel("Level2");
+			// Through GameCore, so SceneEnd lets go of the level's rails before it comes back.
+			new GameObject("Button").AddComponent<ButtonLevelLoader>().LoadLevel("Level3");
 			Host.Step();
-			Assert.Equal("Level2", Play.Scene);
+			Assert.Equal("Level3", Play.Scene);
 			var stray = new GameObject("Stray");
 			new GameObject("Button").AddComponent<ButtonLevelLoader>().ReloadLevel();
 			Host.Step();
-			Assert.Equal("Level2", Play.Scene);
+			Assert.Equal("Level3", Play.Scene);
 			Assert.False(stray);
 			Assert.Empty(Host.Exceptions);
 		}

@@ -172,13 +172,13 @@ namespace TELRATEC.APB.Game
                 }
                 else if ((int)chargeTime >= 1 && (int)chargeTime <= chargeMidTime)
                 {
-                    core.OnEvent(this, new GameEvent(GameEvent.T.EntityFire, "ChargeShot:" + chargeMidTime));
+                    core.OnEvent(this, new GameEvent(GameEvent.T.EntityFire, "ChargeShot:" + (int)chargeMidTime));
                     Core.OnEvent(this, new GameEvent(GameEvent.T.EntityPlayerEffect, "Charging"));
                     chargeStartTime = 0;
                 }
                 else if ((int)chargeTime >= chargeMidTime && (int)chargeTime <= chargeFullTime)
                 {
-                    core.OnEvent(this, new GameEvent(GameEvent.T.EntityFire, "ChargeShot:" + chargeFullTime));
+                    core.OnEvent(this, new GameEvent(GameEvent.T.EntityFire, "ChargeShot:" + (int)chargeFullTime));
                     Core.OnEvent(this, new GameEvent(GameEvent.T.EntityPlayerEffect, "Charging"));
                     chargeStartTime = 0;
                 }
@@ -232,6 +232,7 @@ namespace TELRATEC.APB.Game
 			InputDeregister(input.Pressed, InputCodes.ActionStart, StartButton);
 			Core.EntityDestroy -= OnDeath;
 			core.EntityPowerUp -= OnEntityPowerUp;
+			core.EntityHealthChange -= OnEntityPowerUp;
 			core.EntityFire -= ShotTypeToggle;
 		}
 		private void InputRegister(Dictionary<InputCodes, Action<InputCodes>> d, 

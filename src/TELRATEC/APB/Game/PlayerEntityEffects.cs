@@ -137,7 +137,8 @@ namespace TELRATEC.APB.Game
             ParticleSystem.MinMaxCurve rate = particles.emission.rate;
             // MinMaxCurve is a struct copy, so it is handed back to the emission module.
             rate.constant = 0.0f;
-            var emission = particles.emission; emission.rate = rate;
+            var emission = particles.emission;
+            emission.rate = rate;
             particles.Stop();
 
             // no color
@@ -245,7 +246,8 @@ namespace TELRATEC.APB.Game
             {
                 partEmRate = 0.0f;
             }
-            var emission = particles.emission; emission.rate = rate;
+            var emission = particles.emission;
+            emission.rate = rate;
         }
 
         private void DamageCoolDown()
