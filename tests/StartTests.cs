@@ -80,6 +80,10 @@ namespace APB.Tests
 			Host.Release(KeyCode.UpArrow);
 			Host.Step(2);
 			Assert.Equal(0.5f, input.GetValue(InputCodes.ActionMoveVertical));
+			// The Wiimote's D-pad arrives mirrored: its profile flips the horizontal axis.
+			Host.SetAxis("Joystick2Axis1", 1f);
+			Host.Step(2);
+			Assert.Equal(-1f, input.GetValue(InputCodes.ActionMoveHorizontal));
 			Assert.Contains("[ActionMoveVertical, 0.5]", changed.text);
 			Assert.Empty(Host.Exceptions);
 		}
