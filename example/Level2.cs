@@ -60,6 +60,7 @@ namespace APB.Example
 			mosquito.AddComponent<Animator>();
 			mosquito.AddComponent<Motor>();
 			var mosquitoAi = mosquito.AddComponent<Common.MosquitoAi>();
+			mosquito.AddComponent<Clips>();
 			mosquitoAi.delayTimer = 40;
 			mosquitoAi.chargeSpeed = 300;
 			mosquitoAi.autoAim = true;
@@ -72,6 +73,7 @@ namespace APB.Example
 			var fly = Make("Blue bottle fly", -300, 200, typeof(Animator), typeof(Motor), typeof(BasicWeapon));
 			Sound(fly, GameEvent.T.EntityFire, "event:/Enemies/BlueBottle");
 			var flyAi = fly.AddComponent<Common.BlueBottleFlyAI>();
+			fly.AddComponent<Clips>();
 			flyAi.DirectionToMovePoints = new[] { new Vector2(200, 0), new Vector2(0, -150), new Vector2(200, 0) };
 			var ink = Host.Prefab("Ink");
 			ink.layer = 10;
@@ -141,6 +143,34 @@ namespace APB.Example
 			burst.Bullet = shard;
 
 			AddSound();
+		}
+	}
+
+	/// <summary>
+	/// The host's part of the clips the engine stand-in cannot play: the fly's shooting clip fires
+	/// its ink when "shoot" goes on, and the mosquito's prepare clip ends in its charge half a
+	/// second after "PrepCharge", as their animation events would.
+	/// </summary>
+	class Clips : MonoBehaviour
+	{
+		bool shooting;
+		float prepared = -1;
+
+		void Update()
+		{
+			var anim = GetComponent<Animator>();
+			if (anim.GetBool("shoot") && !shooting) SendMessage("FireWithSound");
+			shooting = anim.GetBool("shoot");
+			if (anim.GetBool("PrepCharge"))
+			{
+				anim.ResetTrigger("PrepCharge");
+				prepared = Time.time;
+			}
+			if (prepared >= 0 && Time.time - prepared >= 0.5f)
+			{
+				prepared = -1;
+				SendMessage("StageChange", Common.MosquitoAi.enemyStates.charge);
+			}
 		}
 	}
 }

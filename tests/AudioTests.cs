@@ -126,13 +126,16 @@ namespace APB.Tests
 		}
 
 		[Fact]
-		public void TheStartsSecondLevelLogsItsSoundsAndFmodEvents()
+		public void TheStartsSecondLevelLogsItsEnemiesSoundsAndFmodEvents()
 		{
 			FreshAudioGod();
 			var studio = FMODUnity.RuntimeManager.StudioSystem;
 			studio.getLowLevelSystem(out FMOD.System core);
 			core.set3DSettings(1, 1, 1);
-			var log = Log(() => Program.Run("0.5 Z\n1.0 Down\n1.5 Z\n"));
+			var log = Log(() => Program.Run("0.5 Z\n1.0 Down\n1.5 Z\n12 end"));
+			// The level's enemies act in the same log (issue 5): they enter, prepare, fly, fire, charge and die.
+			foreach (var line in new[] { "EntityFire with message 'entrance'", "'prepare'", "'move'", "'fire'", "'charge'", "EntityDeath with message 'Bee'", "one-shot event:/Player/Hurt" })
+				Assert.Contains(line, log);
 
 			Assert.Equal("Level2", Play.Scene);
 			Assert.Equal(1 / 300f, core.RolloffScale);

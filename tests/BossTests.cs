@@ -133,6 +133,25 @@ namespace APB.Tests
 		}
 
 		[Fact]
+		public void AnItemEncounterStartsOnItsStopAndIsWonByTheNextPickup()
+		{
+			Host.Reset();
+			ItemEncounter item = null;
+			Host.Build(() => item = new GameObject("Cache").AddComponent<ItemEncounter>());
+			item.startMessage = "Cache";
+			var told = Events(GameEvent.T.EncounterStart, GameEvent.T.UIMessage);
+			Host.Step();
+			GameCore.Instance.OnEntityPowerUp(null, new GameEvent("BombUp"));
+			GameCore.Instance.OnTrainStop(null, new GameEvent("Elsewhere"));
+			GameCore.Instance.OnTrainStop(null, new GameEvent("Cache"));
+			GameCore.Instance.OnEntityPowerUp(null, new GameEvent("BombUp"));
+			GameCore.Instance.OnEntityPowerUp(null, new GameEvent("BombUp"));
+			Assert.Equal(new[] { "EncounterStart EncounterStart", "UIMessage encounterSuccess" }, told);
+			item.deactivateEncounter();
+			Assert.False(item.gameObject.activeSelf);
+		}
+
+		[Fact]
 		public void TimedEncounterRunsTheClockDownAndItsUiShowsFailureWithTheFailureArrow()
 		{
 			Host.Reset();

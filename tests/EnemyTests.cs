@@ -61,6 +61,7 @@ namespace APB.Tests
 			Host.Step(1);
 			Assert.Equal(new[] { 2, 2, 2, 4 }, new[] { "A", "B", "C", "D" }.Select(m => Named(m + "(Clone)").Length));
 			Assert.All(Named("A(Clone)"), a => Assert.True(Mathf.Abs(a.transform.position.x - 10) <= 2 && a.transform.position.y == 5));
+			Assert.Contains(Named("A(Clone)"), a => a.transform.position.x != 10);
 			Assert.False(poppers[0] || poppers[1]);
 			Assert.True(poppers[2] && poppers[3]);
 			Assert.Equal(new[] { 10, 2 }, new[] { "EntitySpawn:", "EntityDeath:PopperDeath" }.Select(m => heard.Count(h => h.StartsWith(m))));
@@ -642,15 +643,6 @@ namespace APB.Tests
 			Near(1, 1, a);
 			// SampleInfo lays out its two lines and the documentation link each frame.
 			Assert.Equal(new[] { "iTween can spin,", "iTween works with", "http://itween.pixelplacement.com" }, Host.GUI.Select(t => string.Join(" ", t.Split(' ').Take(3))));
-			Assert.Empty(Host.Exceptions);
-		}
-
-		[Fact]
-		public void TheSecondLevelsEnemiesActInTheStartsLog()
-		{
-			var log = Logged(() => APB.Example.Program.Run("0.5 Z\n1.0 Down\n1.5 Z\n12 end"));
-			foreach (var line in new[] { "Loading scene Level2", "EntityFire with message 'entrance'", "'prepare'", "'move'", "EntityDeath with message 'Bee'", "one-shot event:/Player/Hurt" })
-				Assert.Contains(line, log);
 			Assert.Empty(Host.Exceptions);
 		}
 	}

@@ -40,7 +40,7 @@ namespace UnityEngine
 		internal static IEnumerable<Object> FindObjects(Type type)
 		{
 			if (typeof(GameObject).IsAssignableFrom(type)) return SceneObjects();
-			return SceneObjects().SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)).ToList();
+			return SceneObjects().SelectMany(g => g.components).Where(type.IsInstanceOfType).ToList();
 		}
 
 		internal static void Register(GameObject g)
@@ -479,8 +479,8 @@ namespace UnityEngine
 			GUILayout.shown.Clear();
 			RunMessage("OnGUI");
 			Camera.CheckVisibility();
-			RunCoroutines(true);
 			RunDestroys();
+			RunCoroutines(true);
 		}
 
 		// ---------- scenes ----------

@@ -69,7 +69,7 @@ namespace UnityEngine
 	{
 		public Collider2D collider { get; internal set; }
 		public Collider2D otherCollider { get; internal set; }
-		public GameObject gameObject { get { return collider.gameObject; } }
+		public GameObject gameObject { get { var body = collider.attachedRigidbody; return body != null ? body.gameObject : collider.gameObject; } }
 		public Vector2 relativeVelocity { get; internal set; }
 		public ContactPoint2D[] contacts { get; internal set; }
 	}
@@ -179,14 +179,21 @@ namespace UnityEngine
 		{
 			if (trigger)
 			{
-				if (a) Engine.Send(new[] { a.gameObject }, "OnTrigger" + phase, b, SendMessageOptions.DontRequireReceiver);
-				if (b) Engine.Send(new[] { b.gameObject }, "OnTrigger" + phase, a, SendMessageOptions.DontRequireReceiver);
+				if (a) Engine.Send(Receivers(a), "OnTrigger" + phase, b, SendMessageOptions.DontRequireReceiver);
+				if (b) Engine.Send(Receivers(b), "OnTrigger" + phase, a, SendMessageOptions.DontRequireReceiver);
 				return;
 			}
 			Vector2 va = a && a.attachedRigidbody != null ? a.attachedRigidbody.velocity : Vector2.zero;
 			Vector2 vb = b && b.attachedRigidbody != null ? b.attachedRigidbody.velocity : Vector2.zero;
-			if (a && b) Engine.Send(new[] { a.gameObject }, "OnCollision" + phase, Collision(b, a, vb - va), SendMessageOptions.DontRequireReceiver);
-			if (a && b) Engine.Send(new[] { b.gameObject }, "OnCollision" + phase, Collision(a, b, va - vb), SendMessageOptions.DontRequireReceiver);
+			if (a && b) Engine.Send(Receivers(a), "OnCollision" + phase, Collision(b, a, vb - va), SendMessageOptions.DontRequireReceiver);
+			if (a && b) Engine.Send(Receivers(b), "OnCollision" + phase, Collision(a, b, va - vb), SendMessageOptions.DontRequireReceiver);
+		}
+
+		/// <summary>A contact is told to the collider's object and to its body's, when that is another one.</summary>
+		static GameObject[] Receivers(Collider2D c)
+		{
+			var body = c.attachedRigidbody;
+			return body == null || body.gameObject == c.gameObject ? new[] { c.gameObject } : new[] { c.gameObject, body.gameObject };
 		}
 
 		static Collision2D Collision(Collider2D other, Collider2D self, Vector2 relative)

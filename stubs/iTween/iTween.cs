@@ -47,8 +47,9 @@ public static class iTween
         {
             IEnumerable<Vector3> path = a["path"] as IEnumerable<Vector3>;
             List<Vector3> given = path != null ? new List<Vector3>(path) : new List<Vector3>();
-            // movetopath true: lead in from here to the first node; false: start here, straight into the rest.
+            // movetopath true: lead in from here to the first node; false: the move starts on the first node.
             bool moveToPath = GetBool(a, "movetopath", true);
+            if (!moveToPath && given.Count > 0) pts[0] = given[0];
             for (int i = moveToPath ? 0 : 1; i < given.Count; i++) pts.Add(given[i]);
         }
         else if (a.ContainsKey("position"))
