@@ -20,6 +20,8 @@ namespace APB.Example
 			Enemy("Enemy 2", new Vector3(-4, 2, 0), 2, 50);
 			Enemy("Enemy 3", new Vector3(4, 3, 0), 2, 50);
 			PowerUp(new Vector3(4, -3, 0), PowerUpScript.PowerupType.SpreadShot);
+			PowerUp(new Vector3(-5, -4.5f, 0), PowerUpScript.PowerupType.RepeaterShot);
+			PowerUp(new Vector3(5, -4.5f, 0), PowerUpScript.PowerupType.ChargeShot);
 			CombatHud();
 			AddTrain(Ship(Host.Prefab("Player"), Shot("Shot"), BombShot()));
 			AddHud();
