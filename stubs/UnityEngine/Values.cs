@@ -348,16 +348,9 @@ namespace UnityEngine
     {
         private float m_Volume = 1f;
         private float m_Pitch = 1f;
-
         private bool m_Playing;
-        private float m_StartTime;      // Time.time at which position m_StartPos was reached
-        private float m_StartPos;
-        private float m_HeldPos;        // position while not playing (paused or sought)
-
-        private AudioClip m_LastOneShot;
-        private float m_OneShotEnd = float.NegativeInfinity;
-        private float m_OneShotRemaining;
-        private bool m_OneShotPaused;
+        private float m_Played;         // seconds of the clip played before m_StartTime
+        private float m_StartTime;
 
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
@@ -374,19 +367,9 @@ namespace UnityEngine
             get { return m_Pitch; }
             set
             {
-                float v = value < -3f ? -3f : (value > 3f ? 3f : value);
-                Refresh();
-                if (m_Playing)
-                {
-                    m_StartPos = CurrentPos();
-                    m_StartTime = Time.time;
-                }
-                if (m_OneShotEnd > Time.time && !float.IsInfinity(m_OneShotEnd) && v != 0f)
-                {
-                    float remaining = (m_OneShotEnd - Time.time) * Math.Abs(m_Pitch);
-                    m_OneShotEnd = Time.time + remaining / Math.Abs(v);
-                }
-                m_Pitch = v;
+                m_Played = Position();
+                m_StartTime = Time.time;
+                m_Pitch = value < -3f ? -3f : (value > 3f ? 3f : value);
             }
         }
 
@@ -395,61 +378,15 @@ namespace UnityEngine
             if (playOnAwake && clip != null) Play();
         }
 
-        private float CurrentPos()
+        private float Position()
         {
-            return m_StartPos + (Time.time - m_StartTime) * Math.Abs(m_Pitch);
+            return m_Played + (m_Playing ? (Time.time - m_StartTime) * Math.Abs(m_Pitch) : 0f);
         }
 
-        // Ends a non-looping playback once the clip has run out.
-        private void Refresh()
-        {
-            if (m_Playing && !loop && clip != null && m_Pitch != 0f && CurrentPos() >= clip.length)
-            {
-                m_Playing = false;
-                m_HeldPos = 0f;
-            }
-        }
-
-        private bool OneShotPlaying()
-        {
-            return !m_OneShotPaused && m_LastOneShot != null && Time.time < m_OneShotEnd;
-        }
-
+        /// <summary>True from Play until Stop, Pause or, unless looping, the end of the clip.</summary>
         public bool isPlaying
         {
-            get
-            {
-                Refresh();
-                return m_Playing || OneShotPlaying();
-            }
-        }
-
-        /// <summary>Playback position in seconds.</summary>
-        public float time
-        {
-            get
-            {
-                Refresh();
-                if (!m_Playing) return m_HeldPos;
-                float p = CurrentPos();
-                if (loop && clip != null && clip.length > 0f) p %= clip.length;
-                return p;
-            }
-            set
-            {
-                float v = value < 0f ? 0f : value;
-                if (clip != null && v > clip.length) v = clip.length;
-                Refresh();
-                if (m_Playing)
-                {
-                    m_StartPos = v;
-                    m_StartTime = Time.time;
-                }
-                else
-                {
-                    m_HeldPos = v;
-                }
-            }
+            get { return m_Playing && (loop || clip == null || Position() < clip.length); }
         }
 
         /// <summary>Starts the clip (restarts it if playing; resumes it if paused). Nothing sounds: each play is logged.</summary>
@@ -457,43 +394,21 @@ namespace UnityEngine
         {
             if (clip == null) return;
             Debug.Log("Sound: " + clip.name + " (volume " + volume + ", pitch " + pitch + ")");
-            Refresh();
-            float from = m_Playing ? 0f : m_HeldPos;
-            if (from >= clip.length) from = 0f;
+            if (m_Playing) m_Played = 0f;
             m_Playing = true;
-            m_StartPos = from;
             m_StartTime = Time.time;
-            ResumeOneShot();
         }
 
         public void Stop()
         {
             m_Playing = false;
-            m_HeldPos = 0f;
-            m_OneShotEnd = float.NegativeInfinity;
-            m_OneShotPaused = false;
+            m_Played = 0f;
         }
 
         public void Pause()
         {
-            Refresh();
-            if (m_Playing)
-            {
-                m_HeldPos = time;
-                m_Playing = false;
-            }
-            if (OneShotPlaying())
-            {
-                m_OneShotRemaining = m_OneShotEnd - Time.time;
-                m_OneShotPaused = true;
-            }
-        }
-
-        private void ResumeOneShot()
-        {
-            if (!m_OneShotPaused) return;
-            m_OneShotPaused = false;
-            m_OneShotEnd = Time.time + m_OneShotRemaining;
+            m_Played = Position();
+            m_Playing = false;
         }
     }
 
