@@ -73,7 +73,7 @@ namespace APB.Tests
 				Stage S(QueenBeeAi.EnemyStages stage, float x, float y, Fire fire, params Vector2[] moves) => new Stage
 				{
 					enemyStage = stage,
-					StageInfo = new EnemyPhaseInfo { startingPoint = new Vector3(x, y), moveSpeed = 100, moveVectors = moves, fireMethod = fire, timeBetweenContinuousShots = 0.2f }
+					StageInfo = new EnemyPhaseInfo { startingPoint = new Vector3(x, y), moveSpeed = 100, moveVectors = moves, fireMethod = fire, timeBetweenContinuousShots = 0.2f, loopCycles = stage == QueenBeeAi.EnemyStages.movePattern1 ? 1 : 0 }
 				};
 				queen.StagesVersionForInspector = new[]
 				{
@@ -88,10 +88,10 @@ namespace APB.Tests
 			var track = Track(queen.transform, 2.1f);
 			Visits(track, new Vector3(0, 50));
 			Assert.Equal(1, Clones("Swarm"));
-			// The move patterns fire acid, and the round starts over with pattern 1 (the move index
-			// starts afresh for each stage).
-			Track(queen.transform, 16, track);
-			Visits(track, new Vector3(0, 50), new Vector3(-100, 50), new Vector3(100, 50), new Vector3(0, 100), new Vector3(-100, 50), new Vector3(100, 50));
+			// The move patterns fire acid (pattern 1 runs its move once more for its loop cycle), and
+			// the round starts over with pattern 1 (the move index starts afresh for each stage).
+			Track(queen.transform, 20, track);
+			Visits(track, new Vector3(0, 50), new Vector3(-100, 50), new Vector3(100, 50), new Vector3(300, 50), new Vector3(100, 50), new Vector3(0, 100), new Vector3(-100, 50), new Vector3(300, 50));
 			Assert.True(Clones("acid") > 0);
 			Assert.Equal(1, Clones("Swarm"));
 			Assert.Empty(Host.Exceptions);

@@ -119,7 +119,7 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
             HealthStagecheck();
             // Must be stored before the switch, because the switch overwrites nextStage.
             currStage = nextStage; //before we can set next stage, we store what our current stage is
-            loopCycles = Stages[currStage].loopCycles; //how many we have to loop till we end
+            if (newMoveToMake) loopCycles = Stages[currStage].loopCycles; //how many we have to loop till we end
             switch (currStage)
             {
                 case EnemyStages.entrance:
@@ -333,9 +333,8 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
             else if (Stages[currStage].moveVectors.Length - 1 == currentMoveIndex)
             {
                 _loopcycles = Stages[currStage].loopCycles;
-                // loopCycles is reloaded by every StageChange, so any stage with non-zero
-                // loopCycles repeats here.
-                if (Stages[currStage].infiniteLooping || loopCycles != 0) //if infinite we can just reset the index to 0
+                // loopCycles is loaded when the stage starts and counts its repeats down here.
+                if (Stages[currStage].infiniteLooping || loopCycles-- > 0) //if infinite we can just reset the index to 0
                 {
                     currentMoveIndex = 0;
                     nextStage = currStage;
