@@ -17,7 +17,7 @@ namespace UnityEngine
 		internal static List<KeyValuePair<string, LoadSceneMode>> pendingLoads = new List<KeyValuePair<string, LoadSceneMode>>();
 		internal static int building;
 		internal static List<GameObject> built = new List<GameObject>();
-		internal static int activeScene = -1, currentSceneHandle;
+		internal static int activeScene = -1;
 		static readonly Dictionary<(Type, string), MethodInfo> messageCache = new Dictionary<(Type, string), MethodInfo>();
 
 		internal static void Reset()
@@ -30,7 +30,6 @@ namespace UnityEngine
 			building = 0;
 			built = new List<GameObject>();
 			activeScene = -1;
-			currentSceneHandle = 0;
 			Physics2D.Reset();
 			Camera.visibility.Clear();
 		}
@@ -45,7 +44,6 @@ namespace UnityEngine
 
 		internal static void Register(GameObject g)
 		{
-			g.sceneHandle = currentSceneHandle;
 			objects.Add(g);
 			if (building > 0) built.Add(g);
 		}
@@ -497,15 +495,11 @@ namespace UnityEngine
 					foreach (var g in objects.Where(o => o.transform.parent == null && !o.keepOnLoad).ToList()) DestroyNow(g);
 					pendingDestroy.RemoveAll(p => !p.Key);
 					activeScene = scene.index;
-					Time.levelLoaded = Time.time;
 				}
-				int previous = currentSceneHandle;
-				currentSceneHandle = scene.index + 1;
 				building++;
 				try { scene.build(); }
 				catch (Exception ex) { Report(ex); }
-				finally { EndBuild(); currentSceneHandle = load.Value == LoadSceneMode.Single ? scene.index + 1 : previous; }
-				scene.loaded = true;
+				finally { EndBuild(); }
 				if (load.Value == LoadSceneMode.Single) Broadcast("OnLevelWasLoaded", scene.index);
 				foreach (var op in SceneManager.operations.Where(o => o.sceneName == scene.name).ToList()) { op.isDone = true; op.progress = 1f; SceneManager.operations.Remove(op); }
 			}

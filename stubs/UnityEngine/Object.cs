@@ -60,7 +60,6 @@ namespace UnityEngine
 		/// <summary>A prefab held by the host: outside every scene, never awake.</summary>
 		internal bool asset;
 		internal bool keepOnLoad;
-		internal int sceneHandle;
 		readonly Transform tr;
 
 		public int layer;
