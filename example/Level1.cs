@@ -28,13 +28,15 @@ namespace APB.Example
 			AddLevelExit();
 		}
 
-		/// <summary>The layer matrix of the project: the player's shots touch neither the player nor each other.</summary>
+		/// <summary>The layer matrix of the project: the player's shots touch neither the player, each other nor the power-ups.</summary>
 		public static void CombatLayers()
 		{
 			Host.SetLayerName(8, "Player Character");
 			Host.SetLayerName(9, "Player Bullet");
+			Host.SetLayerName(10, "Power Up");
 			Physics2D.IgnoreLayerCollision(8, 9);
 			Physics2D.IgnoreLayerCollision(9, 9);
+			Physics2D.IgnoreLayerCollision(9, 10);
 		}
 
 		/// <summary>A bullet prefab: art, body and a small collider; the weapon adds the rest.</summary>
@@ -165,7 +167,7 @@ namespace APB.Example
 
 		public static GameObject PowerUp(Vector3 at, PowerUpScript.PowerupType type)
 		{
-			var item = new GameObject("Power Up " + type);
+			var item = new GameObject("Power Up " + type) { layer = 10 };
 			item.transform.position = at;
 			item.AddComponent<SpriteRenderer>();
 			item.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);

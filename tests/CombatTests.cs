@@ -122,6 +122,9 @@ namespace APB.Tests
 			Assert.Equal(1, Count("Mid(Clone)"));
 			Hold(KeyCode.Z, 3.3f);
 			Assert.Equal(new[] { 0, 1 }, new[] { Count("Mid(Clone)"), Count("High(Clone)") });
+			// A hold past the full time fires the full charge and ends the glow.
+			Hold(KeyCode.Z, 4.5f);
+			Assert.Equal(new object[] { 1, PlayerEntityEffects.Effect.Normal }, new object[] { Count("High(Clone)"), Get<PlayerEntityEffects>("Player").currentEffect });
 
 			var controller = Get<PlayerController>("Player");
 			Play.Tap(KeyCode.X);
@@ -156,7 +159,10 @@ namespace APB.Tests
 				var line = g.AddComponent<RepeaterWeapon>();
 				Scenes.Gun(line, "Line", Scenes.Shot("Line"), Vector2.up, 5, 0);
 				line.Spread = 2;
-				Scenes.Gun(g.AddComponent<ThreeSixtyRepeaterWeapon>(), "None", Scenes.Shot("None"), Vector2.up, 5, 0);
+				var spin = g.AddComponent<ThreeSixtyRepeaterWeapon>();
+				Scenes.Gun(spin, "Spin", Scenes.Shot("Spin"), Vector2.up, 5, 0);
+				spin.rotation = 90;
+				spin.changePerShot = 90;
 				free = (IWeapon)g.AddComponent(unlocked);
 				Host.Set(free, "bullet", Scenes.Shot("Free"));
 				Host.Set(free, "tags", new List<string> { "Free" });
@@ -165,11 +171,12 @@ namespace APB.Tests
 			var arms = turret.GetComponent<BasicWeaponManager>();
 			arms.FireTagged("Circle");
 			arms.FireTagged("Fan");
-			arms.FireTagged("None");
 			Func<Motor, Vector2> dir = m => new Vector2(Mathf.Round(m.direction.x * 100) / 100, Mathf.Round(m.direction.y * 100) / 100);
 			Assert.Equal(new[] { Vector2.up, Vector2.left, Vector2.down, Vector2.right }, Shots("Circle").Select(dir));
 			Assert.Equal(new[] { Vector2.up, new Vector2(-0.5f, 0.87f), new Vector2(-0.87f, 0.5f) }, Shots("Fan").Select(dir));
-			Assert.Empty(Shots("None"));
+			// The 360 repeater turns each shot by its offset, which swings back at the rotation.
+			for (int i = 0; i < 4; i++) { arms.FireTagged("Spin"); Host.Step(1); }
+			Assert.Equal(new[] { Vector2.up, Vector2.left, Vector2.up, Vector2.right }, Shots("Spin").Select(dir));
 
 			// One shot a fixed step at most, sliding sideways up to Spread and back.
 			var xs = new List<float>();
@@ -233,6 +240,11 @@ namespace APB.Tests
 			Object.Destroy(Build("Item", Vector3.zero, g => g.AddComponent<ItemEvent>()));
 			Host.Step(1);
 			Assert.Equal(new object[] { 2, "L2" }, new object[] { gun.weaponLevel, gun.Bullet.name });
+			// At the last entry neither more EXP nor another "Magic" upgrades it.
+			var raised = Watch(GameEvent.T.EntityPowerUp);
+			GameCore.Instance.OnEntityEXPAdjust(null, new GameEvent(GameEvent.T.EntityEXPAdjust, "12"));
+			GameCore.Instance.OnEntityPowerUp(gun, new GameEvent(GameEvent.T.EntityPowerUp, "Magic"));
+			Assert.Equal(new object[] { 1, 2, "L2" }, new object[] { raised.Count, gun.weaponLevel, gun.Bullet.name });
 			enemy.SetActive(true);
 			ship.transform.position = new Vector3(0, 1.2f, 0);
 			Host.Step(2);
@@ -335,6 +347,11 @@ namespace APB.Tests
 		{
 			Play.Start("Level1");
 			var seen = Watch(GameEvent.T.EntityHealthChange, GameEvent.T.EntityPowerUp);
+			// The player's shots pass over a power-up.
+			Host.Build(() => Scenes.PowerUp(new Vector3(0, -1.5f, 0), PowerUpScript.PowerupType.Health));
+			Play.Tap(KeyCode.Z);
+			Host.RunFor(0.3f);
+			Assert.NotNull(Find("Power Up Health"));
 			Assert.Equal(TypeWeapon.ShotType.Normal, Get<TypeWeapon>("Player").shotType);
 			Hold(KeyCode.RightArrow, 0.8f);
 			Assert.Null(Find("Power Up SpreadShot"));
@@ -366,13 +383,13 @@ namespace APB.Tests
 			Get<BasicHealth>("Enemy 1").addHearts(-3);
 			Host.Step(1);
 			Assert.Equal(new Vector3(0, 2, 0), Find("Drop(Clone)").transform.position);
-			var exp = Build("Exp", new Vector3(0, -3, 0), g =>
+			var exp = Build("Exp", new Vector3(-2, 1.2f, 0), g =>
 			{
 				g.AddComponent<CircleCollider2D>().isTrigger = true;
 				g.AddComponent<Motor>();
 				g.AddComponent<ExpAnimation>().rotation = 5;
 			});
-			Find("Player").transform.position = new Vector3(0, -3, 0);
+			Find("Player").transform.position = new Vector3(-2, 0.7f, 0);
 			Host.Step(2);
 			Assert.Equal(new object[] { 300f, Vector2.down }, new object[] { exp.GetComponent<Motor>().speed, exp.GetComponent<Motor>().direction });
 			Assert.Empty(Host.Exceptions);
@@ -391,10 +408,17 @@ namespace APB.Tests
 			foreach (var name in new[] { "Enemy 1", "Enemy 2", "Enemy 3" }) Host.Set(Get<BasicHealth>(name), "hearts", 50);
 			var effects = Get<EntityEffects>("Enemy 2");
 			Get<Motor>("Enemy 2").speed = 2;
+			// A destroyed enemy no longer takes effects.
+			var gone = Get<EntityEffects>("Enemy 3");
+			Object.Destroy(gone.gameObject);
 			Play.Tap(KeyCode.X);
 			Host.RunFor(0.6f);
-			Assert.Equal(EntityEffects.Effect.Freeze, effects.currentEffect);
+			Assert.Equal(new[] { EntityEffects.Effect.Freeze, EntityEffects.Effect.Normal }, new[] { effects.currentEffect, gone.currentEffect });
 			Assert.Equal(new object[] { Color.cyan, 0f }, new object[] { Get<SpriteRenderer>("Enemy 2").color, Get<Motor>("Enemy 2").speed });
+			// A second freeze starts the 3 s over; then the speed from before and the colour come back.
+			GameCore.Instance.OnEntityEffect(null, new GameEvent(GameEvent.T.EntityEffect, "Freeze"));
+			Host.RunFor(3.1f);
+			Assert.Equal(new object[] { EntityEffects.Effect.Normal, null, Color.white, 2f }, new object[] { effects.currentEffect, effects.updater, Get<SpriteRenderer>("Enemy 2").color, Get<Motor>("Enemy 2").speed });
 			var sender = Get<TypeWeapon>("Player").Bullet.AddComponent<EntityEffectsSender>();
 			sender.entityEffect = "Burning";
 			Play.Tap(KeyCode.Z);
@@ -403,7 +427,8 @@ namespace APB.Tests
 			sender.entityEffect = "Slow";
 			Play.Tap(KeyCode.Z);
 			Host.RunFor(0.5f);
-			Assert.Equal(EntityEffects.Effect.Slow, effects.currentEffect);
+			// Slow ends on its first step, its speed put back.
+			Assert.Equal(new object[] { EntityEffects.Effect.Normal, 2f }, new object[] { effects.currentEffect, Get<Motor>("Enemy 2").speed });
 
 			// A hit flashes the enemy red for a moment (GameCore adds the FlashTimer).
 			var colours = new List<Color>();

@@ -81,6 +81,9 @@ namespace APB.Tests
 			Assert.Equal(2, HeartsShown);
 			Kill(2);
 			Assert.False(first);
+			// The dead ship lets go of its keys, the charge handlers too.
+			var input = Singleton<InputController>.Instance;
+			Assert.DoesNotContain(input.Pressed[InputCodes.ActionPrimary].GetInvocationList().Concat(input.Released[InputCodes.ActionPrimary].GetInvocationList()), d => !(Object)d.Target);
 			var train = GameObject.Find("Train");
 			Assert.Equal("Player", GameCore.Player.name);
 			Assert.Same(train.transform, GameCore.Player.transform.parent);

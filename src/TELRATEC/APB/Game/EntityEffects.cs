@@ -23,12 +23,18 @@ namespace TELRATEC.APB.Game
         public EffectUpdater updater;
 
         private float effectTimer;
+        private float cachedSpeed;
 
         
         void Start()
         {
             SpriteRenderer sm = this.gameObject.GetComponent<SpriteRenderer>();
             Singleton<GameCore>.Instance.EntityEffect += EvaluateMessage;
+        }
+
+        void OnDestroy()
+        {
+            Singleton<GameCore>.Instance.EntityEffect -= EvaluateMessage;
         }
 
         /// <summary>
@@ -59,10 +65,17 @@ namespace TELRATEC.APB.Game
         /// </summary>
         private void SetEffect(Effect eft)
         {
+            // The speed from before the effect is kept once; one that replaces Freeze keeps the
+            // speed from before the freeze.
+            if (currentEffect != Effect.Freeze)
+            {
+                cachedSpeed = this.motor.speed;
+            }
             switch(eft)
             {
                 case Effect.Normal:
                     currentEffect = Effect.Normal;
+                    updater = null;
                     break;
                 case Effect.Freeze:
                     currentEffect = Effect.Freeze;
@@ -87,7 +100,6 @@ namespace TELRATEC.APB.Game
         {
             Debug.Log("PK SLOW?!");
             SpriteRenderer sm = this.GetComponent<SpriteRenderer>();
-            float cachedSpeed = this.motor.speed;
             sm.color = Color.grey;
             this.motor.speed = 100f;
             this.effectTimer -= Time.fixedDeltaTime;
@@ -95,6 +107,7 @@ namespace TELRATEC.APB.Game
             {
                 this.motor.speed = cachedSpeed;
                 sm.color = Color.white;
+                SetEffect(Effect.Normal);
             }
         }
 
@@ -108,7 +121,6 @@ namespace TELRATEC.APB.Game
             Debug.Log("PK FREEZE!");
             SpriteRenderer sm = this.GetComponent<SpriteRenderer>();
             
-            float cachedSpeed = this.motor.speed;
             sm.color = Color.cyan;
             this.motor.speed = 0f;
             this.effectTimer -= Time.fixedDeltaTime;
@@ -116,6 +128,7 @@ namespace TELRATEC.APB.Game
             {
                 this.motor.speed = cachedSpeed;
                 sm.color = Color.white;
+                SetEffect(Effect.Normal);
             }
         }
 

@@ -19,9 +19,7 @@ namespace TELRATEC.APB.Game
         {
             if (coll.tag == "Player")
             {
-                // The direction is taken from the player's local position, not from a vector
-                // relative to this pickup.
-                motor.direction = GameCore.Player.transform.localPosition;
+                motor.direction = GameCore.Player.transform.position - transform.position;
                 motor.speed = 300f;
             }
 

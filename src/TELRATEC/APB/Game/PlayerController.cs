@@ -163,7 +163,7 @@ namespace TELRATEC.APB.Game
                 float chargeTime = Time.time - chargeStartTime;
 
                 // Time is truncated to whole seconds; a 1.5 s hold gives 1 and takes this first
-                // branch, as do holds beyond chargeFullTime that match no branch and fire nothing.
+                // branch, and a hold past chargeFullTime fires the full charge.
                 if ((int)chargeTime <= 1)
                 {
                     core.OnEvent(this, new GameEvent(GameEvent.T.EntityFire, "ChargeShot:0"));
@@ -176,7 +176,7 @@ namespace TELRATEC.APB.Game
                     Core.OnEvent(this, new GameEvent(GameEvent.T.EntityPlayerEffect, "Charging"));
                     chargeStartTime = 0;
                 }
-                else if ((int)chargeTime >= chargeMidTime && (int)chargeTime <= chargeFullTime)
+                else if ((int)chargeTime >= chargeMidTime)
                 {
                     core.OnEvent(this, new GameEvent(GameEvent.T.EntityFire, "ChargeShot:" + (int)chargeFullTime));
                     Core.OnEvent(this, new GameEvent(GameEvent.T.EntityPlayerEffect, "Charging"));
@@ -224,8 +224,9 @@ namespace TELRATEC.APB.Game
 		}
 		private void OnDeath(object source, GameEvent message)
 		{
-			// ChargeStart and ChargeEnd stay registered after death.
 			InputDeregister(input.Pressed, InputCodes.ActionPrimary, FireFirst);
+			InputDeregister(input.Pressed, InputCodes.ActionPrimary, ChargeStart);
+			InputDeregister(input.Released, InputCodes.ActionPrimary, ChargeEnd);
 			InputDeregister(input.Pressed, InputCodes.ActionSecondary, FireSecond);
 			InputDeregister(input.Pressed, InputCodes.ActionTertiary, FireThird);
 			InputDeregister(input.Pressed, InputCodes.ActionQuaternary,FireFourth);

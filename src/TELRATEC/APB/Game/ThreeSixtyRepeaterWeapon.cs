@@ -9,10 +9,18 @@ namespace TELRATEC.APB.Game
 		public float changePerShot = 1f;
 
 		/// <summary>
-		/// Fires nothing in any case.
+		/// Each shot's Direction is turned by currentOffset degrees, which swings back and forth
+		/// between -rotation and rotation by changePerShot.
 		/// </summary>
 		protected override void fire()
 		{
+			Vector2 alignment = Quaternion.AngleAxis(currentOffset, Vector3.forward) * Direction;
+			currentOffset += changePerShot;
+			if (currentOffset >= rotation || currentOffset <= -rotation)
+			{
+				changePerShot = -changePerShot;
+			}
+			createBullet(Bullet, Offset, alignment, Speed, Acceleration);
 		}
 	}
 

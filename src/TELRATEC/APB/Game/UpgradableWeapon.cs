@@ -36,7 +36,7 @@ namespace TELRATEC.APB.Game
 			get
 			{
 				// At the end of upgradeShotList no further level up is reported.
-				if (upgradeListNum != upgradeShotList.Count)
+				if (upgradeListNum != upgradeShotList.Count - 1)
 				{
 					if (magicEXP >= upgradeShotList[upgradeListNum].nextLvlEXPReq)
 						return true;
@@ -118,7 +118,8 @@ namespace TELRATEC.APB.Game
 		/// <param name="args">Additional arguments.</param>
 		public void upgradeWeapon(object source, GameEvent args)
 		{
-			if (args.Message == "Magic")
+			// At the last entry of upgradeShotList no upgrade happens.
+			if (args.Message == "Magic" && upgradeListNum != upgradeShotList.Count - 1)
 			{
 				//upgrade weapon
 				upgradeListNum++;
