@@ -92,6 +92,11 @@ namespace APB.Tests
 			Assert.Equal(new[] { "Sound: hurt (volume 0.2, pitch 1)", "Sound: death (volume 0.25, pitch 1)" },
 				log.Split('\n').Where(l => l.StartsWith("Sound:")).Select(l => l.Trim()));
 			Assert.False(ghost);
+			// The death sound outlives the ghost, at its last position.
+			var death = UnityEngine.Object.FindObjectsOfType<AudioSource>().Single(s => s.clip.name == "death");
+			Assert.Equal(new Vector3(2, 1, 0), death.transform.position);
+			Host.RunFor(0.9f);
+			Assert.True(death);
 			Assert.Empty(Host.Exceptions);
 		}
 

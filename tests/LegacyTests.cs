@@ -103,7 +103,7 @@ namespace APB.Tests
 		public void HiveBoardsItsSwarmAndTheBeehiveShowsItsHitsAndOutlivesADyingSpoke()
 		{
 			Host.Reset();
-			GameObject player = null, swarm = null, nest = null, spoke = null;
+			GameObject player = null, swarm = null, nest = null, spoke = null, bees = null;
 			life shot = null, guard = null;
 			Host.Build(() =>
 			{
@@ -125,6 +125,8 @@ namespace APB.Tests
 				nest.AddComponent<particleTrigger>().onHitList.Add(sparks);
 				spoke = new GameObject("Spoke", typeof(spoke));
 				spoke.transform.SetParent(nest.transform);
+				bees = new GameObject("Bees");
+				bees.transform.SetParent(nest.transform);
 				guard = Life("Guard", 3, 3, 1);
 				guard.transform.SetParent(spoke.transform);
 				shot = Life("Shot", 0, -10, 9);
@@ -155,6 +157,8 @@ namespace APB.Tests
 			shot.transform.position = nest.transform.position;
 			Host.Step(6);
 			Assert.False(nest);
+			// The beehive lets its bees go as it dies.
+			Assert.True(bees);
 			Assert.Empty(Host.Exceptions);
 		}
 

@@ -87,6 +87,9 @@ namespace APB.Tests
 			Assert.Equal(path.transform.position, lines[0].from);
 			Near(path.transform.position + C, lines.Last().to);
 			Assert.Equal(Color.white, Gizmos.color);
+			// The gizmo pass looked up the path's end; the search must not trust that index once a point is removed.
+			line.RemoveAt(2);
+			Near(new Vector3(1.5f, 2, 0), line.InterpolatePosition(2.5f));
 		}
 
 		[Fact]

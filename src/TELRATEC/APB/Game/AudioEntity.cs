@@ -91,7 +91,7 @@ namespace TELRATEC.APB.Game
 
         public void deathPlay(object source, GameEvent message)
         {
-            AudioGod.PlayEffect(deathEffect.index, transform, deathEffect.volume * masterVolume, deathEffect.pitch * masterPitch);
+            AudioGod.PlayEffect(deathEffect.index, transform.position, deathEffect.volume * masterVolume, deathEffect.pitch * masterPitch);
         }
 
         // Update is called once per frame

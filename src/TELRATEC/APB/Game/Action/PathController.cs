@@ -204,16 +204,13 @@ namespace TELRATEC.APB.Game.Action
             return -1;
         }
         /// <summary>
-        /// True when table[index-1] &lt;= val &lt; table[index]. A bound outside the table is not
-        /// checked, so an out-of-range index can pass.
+        /// True when table[index-1] &lt;= val &lt; table[index]. An index outside the table is
+        /// refused.
         /// </summary>
         private bool checkIndex(float val, int index)
         {
-            if (distanceIndexValid(index))
-            {
-                if (val >= distanceAlongPath[index])
-                    return false;
-            }
+            if (!distanceIndexValid(index) || val >= distanceAlongPath[index])
+                return false;
             if (distanceIndexValid(index - 1))
             {
                 if (val < distanceAlongPath[index-1])
