@@ -29,6 +29,7 @@ public class BeeAi : BasicBehaviour
     void Death(object source, GameEvent e)
     {
         GetGrandParent.GetComponentInGrandParent<EntityCore>(gameObject).OnEvent(this, new GameEvent(GameEvent.T.EntityDeath, "Bee"));
+        Core.EntityDeath -= Death;
     }
 
     void FixedUpdate()

@@ -78,13 +78,13 @@ namespace APB.Tests
 				queen.StagesVersionForInspector = new[]
 				{
 					S(QueenBeeAi.EnemyStages.entrance, 0, 50, Fire.noFire),
-					S(QueenBeeAi.EnemyStages.wait, 0, -100, Fire.fireContinuously),
+					S(QueenBeeAi.EnemyStages.wait, 0, 0, Fire.fireContinuously, new Vector2(0, -20)),
 					S(QueenBeeAi.EnemyStages.movePattern1, -100, 50, Fire.fireContinuously, new Vector2(200, 0)),
 					S(QueenBeeAi.EnemyStages.movePattern2, 100, 50, Fire.fireOnce, new Vector2(-100, 0), new Vector2(-100, 0)),
 					S(QueenBeeAi.EnemyStages.movePattern3, 0, 100, Fire.noFire, new Vector2(0, -50)),
 				};
 			});
-			// Entrance, then the first wait: the swarm comes out while it waits.
+			// Entrance, then the first wait: its move done, it holds there; the swarm comes out while it waits.
 			var track = Track(queen.transform, 2.1f);
 			Visits(track, new Vector3(0, 50));
 			Assert.Equal(1, Clones("Swarm"));
@@ -134,10 +134,8 @@ namespace APB.Tests
 			Assert.True(Clones("Swarm") > 0);
 
 			var hidden = Events(GameEvent.T.UIHide);
-			queen.GetComponent<BasicHealth>().Hearts = 0;
-			Host.Step();
+			queen.GetComponent<BasicHealth>().addHearts(-10);
 			Assert.NotEmpty(hidden);
-			UnityEngine.Object.Destroy(queen.gameObject);
 			Host.RunFor(1.1f);
 			Near(new Vector3(0, 255), bar.transform.localPosition);
 			Assert.Empty(Host.Exceptions);
@@ -157,16 +155,7 @@ namespace APB.Tests
 				shot.AddComponent<CircleCollider2D>();
 				shot.AddComponent<BasicDamageDealer>();
 				shot.AddComponent<BulletDamageReceiver>();
-				var boss = Boss("Blackwood Ghost", "ecto");
-				boss.AddComponent<SpriteRenderer>();
-				boss.AddComponent<CircleCollider2D>().radius = 30;
-				boss.AddComponent<BasicDamageReceiver>();
-				boss.GetComponent<Rigidbody2D>().isKinematic = true;
-				ghost = boss.AddComponent<BlackwoodGhostAI>();
-				ghost.duration = 4;
-				ghost.weaponTimer = 0.5f;
-				Host.Set(ghost, "shotLimit", 2);
-				Host.Set(ghost, "visibility", Color.white);
+				// The pieces start before the ghost.
 				for (int i = 0; i < 2; i++)
 				{
 					var piece = new GameObject("Piece");
@@ -178,6 +167,16 @@ namespace APB.Tests
 					Host.Set(child, "visibility", Color.white);
 					pieces.Add(piece);
 				}
+				var boss = Boss("Blackwood Ghost", "ecto");
+				boss.AddComponent<SpriteRenderer>();
+				boss.AddComponent<CircleCollider2D>().radius = 30;
+				boss.AddComponent<BasicDamageReceiver>();
+				boss.GetComponent<Rigidbody2D>().isKinematic = true;
+				ghost = boss.AddComponent<BlackwoodGhostAI>();
+				ghost.duration = 4;
+				ghost.weaponTimer = 0.5f;
+				Host.Set(ghost, "shotLimit", 2);
+				Host.Set(ghost, "visibility", Color.white);
 			});
 			var sprite = ghost.GetComponent<SpriteRenderer>();
 			var collider = ghost.GetComponent<CircleCollider2D>();

@@ -64,6 +64,8 @@ namespace APB.Tests
 			Host.Step();
 			Assert.Equal(1, defeated);
 			Assert.False(encounter);
+			Host.RunFor(1);
+			Assert.Equal(255, bar.transform.localPosition.y);
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -137,9 +139,11 @@ namespace APB.Tests
 		{
 			Host.Reset();
 			ItemEncounter item = null;
-			Host.Build(() => item = new GameObject("Cache").AddComponent<ItemEncounter>());
+			Host.Build(() => { EncounterUi(); item = new GameObject("Cache") { tag = "EncounterJunction" }.AddComponent<ItemEncounter>(); });
 			item.startMessage = "Cache";
 			var told = Events(GameEvent.T.EncounterStart, GameEvent.T.UIMessage);
+			int succeeded = 0;
+			GameCore.Instance.EncounterSuccess.AddListener(() => succeeded++);
 			Host.Step();
 			GameCore.Instance.OnEntityPowerUp(null, new GameEvent("BombUp"));
 			GameCore.Instance.OnTrainStop(null, new GameEvent("Elsewhere"));
@@ -149,6 +153,12 @@ namespace APB.Tests
 			Assert.Equal(new[] { "EncounterStart EncounterStart", "UIMessage encounterSuccess" }, told);
 			item.deactivateEncounter();
 			Assert.False(item.gameObject.activeSelf);
+			// Its UI flashes the result for the full 2 s; there is no arrow to flash.
+			Host.RunFor(1.9f);
+			Assert.Equal(0, succeeded);
+			Host.RunFor(0.2f);
+			Assert.Equal(1, succeeded);
+			Assert.Empty(Host.Exceptions);
 		}
 
 		[Fact]

@@ -213,8 +213,9 @@ namespace APB.Tests
 				Assert.All(bees.Zip(before), p => Assert.NotEqual(p.Second, p.First.localPosition));
 				Assert.Equal(far - 5, Vector3.Distance(player.transform.position, swarm.transform.position), 2);
 
-				// A ring goes with its last bee; the swarm lives while one bee does.
-				foreach (var bee in bees.Take(5)) Kill(bee.gameObject);
+				// A ring goes with its last bee; the swarm lives while one bee does. A bee killed twice
+				// in one step (both sides of a contact) counts once.
+				foreach (var bee in bees.Take(5).Append(bees[0])) Kill(bee.gameObject);
 				Host.Step(2);
 				Assert.False(rings[0]);
 				Assert.True(swarm && rings[1]);

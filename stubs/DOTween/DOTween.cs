@@ -2,7 +2,6 @@
 // Tweens run over simulated time: a hidden runner object advances every live tween by Time.deltaTime each frame.
 using System;
 using System.Collections.Generic;
-using System.Runtime.ExceptionServices;
 using DG.Tweening.Core;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -100,20 +99,20 @@ namespace DG.Tweening
         /// <summary>Advances every live root tween by dt. Tweens created during the step wait for the next one.</summary>
         internal static void Step(float dt)
         {
-            ExceptionDispatchInfo first = null;
             foreach (Tween t in live.ToArray())
             {
                 if (t.killed || t.owner != null) continue;
                 try { t.RootUpdate(dt); }
-                catch (Exception e)
-                {
-                    // Safe mode: a tween that throws is killed, the others keep running; the error is reported after.
-                    t.MarkKilled();
-                    if (first == null) first = ExceptionDispatchInfo.Capture(e);
-                }
+                catch (Exception e) { Drop(t, e); }
             }
             live.RemoveAll(t => t.killed || t.owner != null);
-            if (first != null) first.Throw();
+        }
+
+        /// <summary>Safe mode: a tween that throws is killed alone (a nested one leaves its sequence running); the failure is logged as a warning.</summary>
+        internal static void Drop(Tween t, Exception e)
+        {
+            t.MarkKilled();
+            Debug.LogWarning("DOTween safe mode: a tween was killed after " + e.GetType().Name + ": " + e.Message);
         }
     }
 
@@ -406,7 +405,8 @@ namespace DG.Tweening
                     }
                     float end = it.End;
                     if (end >= prev && it.start <= T)
-                        it.tween.SeekNested(Clamp(T - it.start, 0f, end - it.start), prev < end && end <= T);
+                        try { it.tween.SeekNested(Clamp(T - it.start, 0f, end - it.start), prev < end && end <= T); }
+                        catch (Exception e) { DOTween.Drop(it.tween, e); }
                 }
             }
             else
@@ -417,7 +417,8 @@ namespace DG.Tweening
                     if (it.tween == null) continue;
                     float end = it.End;
                     if (it.start <= prev && end >= T)
-                        it.tween.SeekNested(Clamp(T - it.start, 0f, end - it.start), false);
+                        try { it.tween.SeekNested(Clamp(T - it.start, 0f, end - it.start), false); }
+                        catch (Exception e) { DOTween.Drop(it.tween, e); }
                 }
             }
         }

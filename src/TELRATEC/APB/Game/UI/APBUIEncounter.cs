@@ -444,8 +444,8 @@ namespace TELRATEC.APB.Game.UI
 
         /// <summary>
         /// Flashes the message five times and then the arrow five times, each step 0.1 s, about 2 s
-        /// in all. victoryArrow is read when the sequence is built, after encSuccess is set, and a
-        /// null arrow would throw here.
+        /// in all. victoryArrow is read when the sequence is built, after encSuccess is set; the
+        /// fades of a null arrow (an item encounter) are dropped by DOTween's safe mode.
         /// </summary>
         IEnumerator SuccessSequence()
         {         

@@ -52,6 +52,10 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
             }
         }
 
+        void Awake()
+        {
+            Singleton<GameCore>.Instance.TimerNotify += BossState;
+        }
         void Start()
         {
             weapon = GetComponent<BasicWeapon>();
@@ -59,7 +63,6 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
             coll = GetComponent<CircleCollider2D>();
             camera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>();
             Singleton<GameCore>.Instance.EntityHealthChange += ShotCounter;
-            Singleton<GameCore>.Instance.TimerNotify += BossState;
             // _weaponTimer counts down and is reset from weaponTimer, so the public field keeps
             // the configured interval.
             _weaponTimer = weaponTimer;

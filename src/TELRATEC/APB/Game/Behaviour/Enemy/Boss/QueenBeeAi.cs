@@ -116,6 +116,11 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
                     timeToNextAttack = Stages[nextStage].timeBetweenContinuousShots;
                 }
             }
+            else if (currentMoveIndex == -1) //the same stage with no move left (the wait) holds until Update ends it
+            {
+                timeToNextMove = -1;
+                return;
+            }
             HealthStagecheck();
             // Must be stored before the switch, because the switch overwrites nextStage.
             currStage = nextStage; //before we can set next stage, we store what our current stage is

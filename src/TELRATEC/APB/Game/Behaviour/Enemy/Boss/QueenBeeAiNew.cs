@@ -89,6 +89,7 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
         {
             weapon = GetComponent<BasicWeapon>();
             anim = GetComponent<Animator>();
+            health.EntityDeath += (sender, e) => { currStage = EnemyStages.death; StageChange(); };
             StageChange();
 
         }
@@ -312,14 +313,6 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
         {
             weaponFire();
             WaitStage();
-
-            // Runs every fixed step while hearts are zero, so the death branch and its hide call
-            // repeat each step.
-            if (health.Hearts == 0)
-            {
-                currStage = EnemyStages.death;
-                StageChange();
-            }
         }
 
         #endregion
