@@ -313,6 +313,14 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
         {
             weaponFire();
             WaitStage();
+
+            // Runs every fixed step while hearts are zero, so the death branch and its hide call
+            // repeat each step.
+            if (health.Hearts == 0)
+            {
+                currStage = EnemyStages.death;
+                StageChange();
+            }
         }
 
         #endregion
