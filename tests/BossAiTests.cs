@@ -78,18 +78,18 @@ namespace APB.Tests
 				queen.StagesVersionForInspector = new[]
 				{
 					S(QueenBeeAi.EnemyStages.entrance, 0, 50, Fire.noFire),
-					S(QueenBeeAi.EnemyStages.wait, 0, 0, Fire.fireContinuously, new Vector2(0, -20)),
+					S(QueenBeeAi.EnemyStages.wait, 0, 0, Fire.fireContinuously, new Vector2(0, -20), new Vector2(0, -20), new Vector2(0, -20)),
 					S(QueenBeeAi.EnemyStages.movePattern1, -100, 50, Fire.fireContinuously, new Vector2(200, 0)),
 					S(QueenBeeAi.EnemyStages.movePattern2, 100, 50, Fire.fireOnce, new Vector2(-100, 0), new Vector2(-100, 0)),
 					S(QueenBeeAi.EnemyStages.movePattern3, 0, 100, Fire.noFire, new Vector2(0, -50)),
 				};
 			});
-			// Entrance, then the first wait: its move done, it holds there; the swarm comes out while it waits.
+			// Entrance, then the first wait, which ends before its three moves are done; the swarm comes out while it waits.
 			var track = Track(queen.transform, 2.1f);
 			Visits(track, new Vector3(0, 50));
 			Assert.Equal(1, Clones("Swarm"));
 			// The move patterns fire acid (pattern 1 runs its move once more for its loop cycle), and
-			// the round starts over with pattern 1 (the move index starts afresh for each stage).
+			// the round starts over with pattern 1 (each stage begins at its first move).
 			Track(queen.transform, 20, track);
 			Visits(track, new Vector3(0, 50), new Vector3(-100, 50), new Vector3(100, 50), new Vector3(300, 50), new Vector3(100, 50), new Vector3(0, 100), new Vector3(-100, 50), new Vector3(300, 50));
 			Assert.True(Clones("acid") > 0);

@@ -125,6 +125,15 @@ namespace APB.Tests
 			// A hold past the full time fires the full charge and ends the glow.
 			Hold(KeyCode.Z, 4.5f);
 			Assert.Equal(new object[] { 1, PlayerEntityEffects.Effect.Normal }, new object[] { Count("High(Clone)"), Get<PlayerEntityEffects>("Player").currentEffect });
+			// A release that no press started (the charge shot taken while Z is held) fires nothing and
+			// leaves the glow closed.
+			ShotChange("Normal");
+			Host.Press(KeyCode.Z);
+			Host.Step(2);
+			ShotChange("Charge");
+			Host.Release(KeyCode.Z);
+			Host.Step(2);
+			Assert.Equal(new object[] { 1, PlayerEntityEffects.Effect.Normal }, new object[] { Count("High(Clone)"), Get<PlayerEntityEffects>("Player").currentEffect });
 
 			var controller = Get<PlayerController>("Player");
 			Play.Tap(KeyCode.X);

@@ -126,6 +126,7 @@ namespace APB.Tests
 				spoke = new GameObject("Spoke", typeof(spoke));
 				spoke.transform.SetParent(nest.transform);
 				bees = new GameObject("Bees");
+				bees.transform.position = new Vector3(-1.5f, 2);
 				bees.transform.SetParent(nest.transform);
 				guard = Life("Guard", 3, 3, 1);
 				guard.transform.SetParent(spoke.transform);
@@ -157,8 +158,9 @@ namespace APB.Tests
 			shot.transform.position = nest.transform.position;
 			Host.Step(6);
 			Assert.False(nest);
-			// The beehive lets its bees go as it dies.
+			// The beehive lets its bees go as it dies, where they were.
 			Assert.True(bees);
+			Assert.Equal(new Vector3(-1.5f, 2), bees.transform.position);
 			Assert.Empty(Host.Exceptions);
 		}
 

@@ -90,6 +90,13 @@ namespace APB.Tests
 			// The gizmo pass looked up the path's end; the search must not trust that index once a point is removed.
 			line.RemoveAt(2);
 			Near(new Vector3(1.5f, 2, 0), line.InterpolatePosition(2.5f));
+			// A closed loop's end is back at its first point, and the gizmo pass draws its last segment.
+			Host.Set(line, "_points", new List<Vector3> { A, new Vector3(4, 0, 0), new Vector3(4, 4, 0), new Vector3(0, 4, 0) });
+			line.Continuous = true;
+			line.Setup();
+			foreach (PathController.PathInterpolator kind in Enum.GetValues(typeof(PathController.PathInterpolator)))
+				Near(A, line.InterpolatePosition(16, kind));
+			Assert.Equal(16, Host.DrawGizmos().Count);
 		}
 
 		[Fact]

@@ -350,15 +350,17 @@ namespace UnityEngine
 			else obj.destroyed = true;
 		}
 
-		/// <summary>An object goes before its children, so its OnDestroy still finds them (and may let them go).</summary>
+		/// <summary>An object goes before its children, so its OnDestroy still finds them (and may let them go);
+		/// it stays whole until all of its OnDestroy calls have run.</summary>
 		static void DestroyTree(GameObject o, bool live)
 		{
-			foreach (var c in o.components.ToList())
+			var components = o.components.ToList();
+			foreach (var c in components)
 			{
 				if (live) Sleep(c);
 				if (c.awoken && !o.asset) Call(c, "OnDestroy");
-				c.destroyed = true;
 			}
+			foreach (var c in components) c.destroyed = true;
 			o.destroyed = true;
 			objects.Remove(o);
 			coroutines.RemoveAll(r => r.owner.gameObject == o);

@@ -245,7 +245,7 @@ namespace UnityEngine
 			Vector3 pos = position;
 			Quaternion rot = rotation;
 			bool wasActive = gameObject.activeInHierarchy;
-			if (!ReferenceEquals(parentValue, null)) parentValue.children.Remove(this);
+			if (parentValue != null) parentValue.children.Remove(this);
 			parentValue = newParent;
 			if (newParent != null) newParent.children.Add(this);
 			if (worldPositionStays) { position = pos; rotation = rot; }

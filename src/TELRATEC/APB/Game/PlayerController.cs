@@ -158,7 +158,8 @@ namespace TELRATEC.APB.Game
 
         private void ChargeEnd(InputCodes code)
         {
-            if (chargeFire)
+            // chargeStartTime is 0 when no press started a charge, and such a release fires nothing.
+            if (chargeFire && chargeStartTime != 0)
             {
                 float chargeTime = Time.time - chargeStartTime;
 

@@ -180,7 +180,7 @@ namespace TELRATEC.APB.Game.Action
                 return found;
             }
             //use the more expensive search if the other one fails
-            found = distanceAlongPath.FindIndex(x => x > dist);
+            found = indexSearch(dist);
             return found;
         }
         private bool distanceIndexValid(int index)

@@ -190,6 +190,7 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
                 waitTimer -= Time.fixedDeltaTime;
                 if (waitTimer <= 0)
                 {
+                    currentMoveIndex = -1; //the next stage begins at its first move
                     // Exact float comparison: a random stage is only picked when the hearts are
                     // exactly half the maximum, e.g. 5 of 10.
                     if(health.Hearts == health.HeartsMax / 2f)
