@@ -101,7 +101,7 @@ namespace APB.Example
 			screen = line;
 		}
 
-		static MenuController Panel(string name, int menuType, bool looped, params Vector2[] items)
+		internal static MenuController Panel(string name, int menuType, bool looped, params Vector2[] items)
 		{
 			var panel = new GameObject(name);
 			panel.AddComponent<Menu>().MenuName = name;
@@ -113,7 +113,7 @@ namespace APB.Example
 			return controller;
 		}
 
-		/// <summary>The menu panels MenuCore loads additively: the main list, the options row, the stage grid.</summary>
+		/// <summary>The menu panels MenuCore loads additively: the main list, the options row, the stage grid (its last row one short).</summary>
 		static void Menus()
 		{
 			var main = Panel("Main", 1, true, new Vector2(0, -1), new Vector2(0, 0), new Vector2(0, 1)).gameObject;
@@ -126,8 +126,8 @@ namespace APB.Example
 			tutorial.acceptPressed.AddListener(anim.AcceptAnim);
 			tutorial.backPressed.AddListener(anim.BackAnim);
 			Panel("Options", 0, false, new Vector2(1, 0), new Vector2(-1, 0), new Vector2(0, 0));
-			var stages = new Vector2[9];
-			for (int i = 0; i < 9; i++) stages[i] = new Vector2(i % 3, -(i / 3));
+			var stages = new Vector2[8];
+			for (int i = 0; i < 8; i++) stages[i] = new Vector2(i % 3, -(i / 3));
 			Panel("Stages", 2, true, stages);
 		}
 	}

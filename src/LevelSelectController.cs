@@ -153,9 +153,9 @@ public class LevelSelectController : MonoBehaviour
 
 		// Change the selection according to user input
 		float currentTime = Time.time;
-		// A move needs both the cooldown to have passed and a stick deflection of at least 0.5 in
-		// either direction.
-		if (currentTime - timeOfLastNavMove > timeBetweenNavigationMoves && Math.Abs (y) >= 0.5) 
+		// A move needs a selection to move from, the cooldown to have passed and a stick deflection
+		// of at least 0.5 in either direction.
+		if (activeSelectedObject != null && currentTime - timeOfLastNavMove > timeBetweenNavigationMoves && Math.Abs (y) >= 0.5) 
 		{
 			timeOfLastNavMove = currentTime;
 			// if up or down pressed on the control...
@@ -173,6 +173,10 @@ public class LevelSelectController : MonoBehaviour
 	void LoadScene(InputCodes codes)
 	{
 		GameObject hoveredItem = eventSystem.currentSelectedGameObject;
+		// A click on empty space clears the selection, and then there is no level to load.
+		if(hoveredItem == null){
+			return;
+		}
 
 		// The level is picked by the selected object's tag, so every menu button needs Button1,
 		// Button2 or Button3 as its tag.

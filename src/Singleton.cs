@@ -13,8 +13,8 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 	private static T _Instance;
 	private static object _Lock = new object();
 	/// <summary>
-	/// Statics are separate for each closed type, so each T has its own flag. Once any
-	/// Singleton&lt;T&gt; is destroyed, Instance returns null for that T from then on.
+	/// Statics are separate for each closed type, so each T has its own flag. Once the application
+	/// quits, Instance returns null for that T, so objects destroyed after it make no new T.
 	/// </summary>
 	private static bool applicationIsQuitting = false;
 
@@ -51,6 +51,10 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 	}
 	
 	public void OnDestroy () {
+		// A T placed in a scene goes with it on an ordinary load; the next Instance finds or makes another.
+	}
+
+	void OnApplicationQuit () {
 		applicationIsQuitting = true;
 	}
 }

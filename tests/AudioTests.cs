@@ -157,6 +157,10 @@ namespace APB.Tests
 			var haunting = studio.Instances.Last();
 			Assert.Equal(("event:/Ambience/Haunting", FmodState.STOPPED, true), (haunting.Path, haunting.State, haunting.Released));
 			Assert.Contains("event:/SFX/Bell", studio.OneShots);
+			// Level2 again: its new playback manager answers, though the first went with the old scene.
+			Host.LoadScene("Level2");
+			Host.Step(1);
+			Assert.Same(UnityEngine.Object.FindObjectOfType<AudioPlaybackManager>(), Singleton<AudioPlaybackManager>.Instance);
 			Assert.Empty(Host.Exceptions);
 		}
 

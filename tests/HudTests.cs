@@ -181,7 +181,13 @@ namespace APB.Tests
 
 			Play.Tap(KeyCode.Escape);
 			Assert.Equal("HudLevel", Play.Scene);
+			// Select held over frames is one press; a press before a resume does not count in the next pause.
 			Play.Tap(KeyCode.Return);
+			Play.Tap(KeyCode.Escape);
+			Play.Tap(KeyCode.Return);
+			Play.Tap(KeyCode.Return);
+			Play.Tap(KeyCode.Escape);
+			Assert.Equal("HudLevel", Play.Scene);
 			Play.Tap(KeyCode.Escape);
 			Assert.Equal("TitleScene", Play.Scene);
 			Assert.Equal(1f, Time.timeScale);
@@ -274,13 +280,22 @@ namespace APB.Tests
 			core.Activate("Stages", false);
 			Assert.Equal(2, core.ActiveMenus.Count);
 			Host.Step(2);
-			// A looped 3 x 3 grid: rows from the top, columns from the left, each wrapping round.
+			// A looped grid of rows 3, 3 and 2: rows from the top, columns from the left, each wrapping round.
 			var centre = Item("Stages 5").navigation;
 			Assert.Equal(new[] { "Stages 2", "Stages 8", "Stages 4", "Stages 6" },
 				new[] { centre.selectOnUp, centre.selectOnDown, centre.selectOnLeft, centre.selectOnRight }.Select(x => x.name));
 			var corner = Item("Stages 1").navigation;
 			Assert.Equal(new[] { "Stages 7", "Stages 4", "Stages 3", "Stages 2" },
 				new[] { corner.selectOnUp, corner.selectOnDown, corner.selectOnLeft, corner.selectOnRight }.Select(x => x.name));
+			// The last row is one short: round to the left from its first item comes the last of the shorter column.
+			Assert.Equal(new[] { "Stages 6", "Stages 8" }, new[] { Item("Stages 7").navigation.selectOnLeft, Item("Stages 7").navigation.selectOnRight }.Select(x => x.name));
+
+			// A listed menu that registers later opens beside the open ones; its column, listed from the top, goes down by y.
+			core.ActiveOnCreation.Add("Column");
+			Host.Build(() => Scenes.Panel("Column", 1, false, new Vector2(0, 1), new Vector2(0, 0), new Vector2(0, -1)));
+			Assert.Equal(new[] { "Options", "Stages", "Column" }, core.ActiveMenus.Select(m => m.MenuName));
+			Host.Step(2);
+			Assert.Same(Item("Column 2"), Item("Column 1").navigation.selectOnDown);
 			Assert.Empty(Host.Exceptions);
 		}
 

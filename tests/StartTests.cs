@@ -39,6 +39,15 @@ namespace APB.Tests
 			Host.RunFor(0.3f);
 			Play.Tap(KeyCode.UpArrow);
 			Assert.Equal("Button2", Selected);
+			// A click on empty space clears the selection: the stick and Z then do nothing.
+			var button2 = EventSystem.current.currentSelectedGameObject;
+			EventSystem.current.SetSelectedGameObject(null);
+			Host.RunFor(0.3f);
+			Play.Tap(KeyCode.UpArrow);
+			Play.Tap(KeyCode.Z);
+			Assert.Equal("LevelSelectScene", Play.Scene);
+			Assert.Empty(Host.Exceptions);
+			EventSystem.current.SetSelectedGameObject(button2);
 
 			var ends = new List<string>();
 			GameCore.Instance.SceneEnd += (sender, e) => ends.Add(e.Message);
@@ -49,6 +58,11 @@ namespace APB.Tests
 			// The level select's handler is gone with its scene: Z in the level loads nothing.
 			Play.Tap(KeyCode.Z);
 			Assert.Single(ends);
+			// By build index: one SceneEnd and one load.
+			GameCore.Instance.LoadLevel(0);
+			Host.Step(1);
+			Assert.Equal(2, ends.Count);
+			Assert.Equal("TitleScene", Play.Scene);
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -70,7 +84,8 @@ namespace APB.Tests
 
 			Play.Tap(KeyCode.Joystick1Button0);
 			Play.Tap(KeyCode.Joystick1Button6);
-			Assert.Equal(new[] { InputCodes.ActionPrimary, InputCodes.ActionSelect }, pressed);
+			Play.Tap(KeyCode.Joystick3Button8);
+			Assert.Equal(new[] { InputCodes.ActionPrimary, InputCodes.ActionSelect, InputCodes.ActionSelect }, pressed);
 
 			// Keyboard first: the first controller with a value wins; the arrows read inverted vertically.
 			Host.SetAxis("Joystick1Axis2", 0.5f);

@@ -409,11 +409,6 @@ namespace TELRATEC.APB.Game
             // scene is still loaded.
             OnSceneEnd(this, new GameEvent("Load Level: " + level));
             SceneManager.LoadScene(level);
-            // This overload raises SceneEnd twice and issues two load requests for the same index,
-            // so SceneEnd handlers run twice per call.
-            OnSceneEnd(this, new GameEvent(GameEvent.T.SceneEnd, "Load Level: " + level));
-            Application.LoadLevel(level);
-
         }
 
         /// <summary>
@@ -424,8 +419,8 @@ namespace TELRATEC.APB.Game
         /// <param name="loadType">Single/Addititve loading</param>
         public void LoadLevel(int level, LoadEnum loadType)
         {
-            // Casting LoadEnum to LoadSceneMode maps by number, not by name: Additive = 1 and
-            // Single = 2 must match Unity's LoadSceneMode values for the intended mode to be used.
+            // Casting LoadEnum to LoadSceneMode maps by number, not by name: Single = 0 and
+            // Additive = 1 match Unity's LoadSceneMode values.
             OnSceneEnd(this, new GameEvent("Load Level: " + level));
             SceneManager.LoadScene(level, (LoadSceneMode)loadType);
         }
@@ -504,7 +499,7 @@ namespace TELRATEC.APB.Game
         public enum LoadEnum
         {
             Additive = 1,
-            Single = 2
+            Single = 0
         }
         #endregion
         #region event registration

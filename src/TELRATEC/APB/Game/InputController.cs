@@ -659,9 +659,8 @@ namespace TELRATEC.APB.Game {
 			layout.Add(PhysicalInputCode.Three, InputCodes.ActionTertiary);
 			layout.Add(PhysicalInputCode.Four, InputCodes.ActionQuaternary);
 			layout.Add(PhysicalInputCode.Ten, InputCodes.ActionStart);
-			// Eleven is never assigned to a button in the constructor, so ActionSelect always
-			// reads zero for this pad.
-			layout.Add(PhysicalInputCode.Eleven, InputCodes.ActionSelect);
+			// The pad's ten buttons end with select (Nine) and start (Ten).
+			layout.Add(PhysicalInputCode.Nine, InputCodes.ActionSelect);
 			layout.Add(PhysicalInputCode.DPadHorizontal, InputCodes.ActionMoveHorizontal);
 			layout.Add(PhysicalInputCode.DPadVertical, InputCodes.ActionMoveVertical);
 			

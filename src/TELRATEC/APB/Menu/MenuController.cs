@@ -94,9 +94,9 @@ namespace TELRATEC.APB.Menu
             }
             else if (menuType == MenuState.Vertical)
             {
-                // Reversing turns the x order into the list order used for down; items in a
-                // vertical column often share one x, so their order comes from the stable x sort,
-                // which keeps sibling order, and then this reversal.
+                // Sorted bottom to top by y, then reversed, so the list runs top to bottom and
+                // down moves to the next item below.
+                menuItems.Sort((a, b) => a.transform.position.y.CompareTo(b.transform.position.y));
                 menuItems.Reverse();
                 for (int i = 0; i < menuItems.Count; i++)
                 {
@@ -129,19 +129,18 @@ namespace TELRATEC.APB.Menu
                         Selectable down = null;
                         Selectable up = null;
     
+                        // A row past the end of a shorter column goes to that column's last item.
                         if (isLooped)
                         {
-                            // Wrapping reuses the same row index in the other column, which throws
-                            // IndexOutOfRange when columns hold different numbers of items.
-                            left = x == 0 ? menuMatrix[menuMatrix.Length - 1][y] : menuMatrix[x - 1][y];
-                            right = x >= menuMatrix.Length - 1 ? menuMatrix[0][y] : menuMatrix[x + 1][y];
+                            left = x == 0 ? menuMatrix[menuMatrix.Length - 1][System.Math.Min(y, menuMatrix[menuMatrix.Length - 1].Length - 1)] : menuMatrix[x - 1][System.Math.Min(y, menuMatrix[x - 1].Length - 1)];
+                            right = x >= menuMatrix.Length - 1 ? menuMatrix[0][System.Math.Min(y, menuMatrix[0].Length - 1)] : menuMatrix[x + 1][System.Math.Min(y, menuMatrix[x + 1].Length - 1)];
                             down = y == 0 ? menuMatrix[x][menuMatrix[x].Length - 1] : menuMatrix[x][y - 1];
                             up = y >= menuMatrix[x].Length - 1 ? menuMatrix[x][0] : menuMatrix[x][y + 1];
                         }
                         else
                         {
-                            left = x == 0 ? menuMatrix[x][y] : menuMatrix[x - 1][y];
-                            right = x >= menuMatrix.Length - 1 ? menuMatrix[x][y] : menuMatrix[x + 1][y];
+                            left = x == 0 ? menuMatrix[x][y] : menuMatrix[x - 1][System.Math.Min(y, menuMatrix[x - 1].Length - 1)];
+                            right = x >= menuMatrix.Length - 1 ? menuMatrix[x][y] : menuMatrix[x + 1][System.Math.Min(y, menuMatrix[x + 1].Length - 1)];
                             down = y == 0 ? menuMatrix[x][y] : menuMatrix[x][y - 1];
                             up = y >= menuMatrix[x].Length - 1 ? menuMatrix[x][y] : menuMatrix[x][y + 1];
                         }

@@ -152,11 +152,10 @@ namespace TELRATEC.APB.Menu
             Menus.Add(menu.MenuName, menu);
             OnMenuAdded(this, new GameEvent("Menu Added: " + menu.MenuName));
 
-            // Activate with one argument closes every other open menu, so when several listed
-            // names register, only the last one stays open.
+            // Opened beside the menus already open, so every listed name stays open.
             if (ActiveOnCreation.Contains(menu.MenuName))
             {
-                Activate(menu.MenuName);
+                Activate(menu.MenuName, false);
             }
         }
 

@@ -13,6 +13,7 @@ namespace TELRATEC.APB.Game.UI
         public Object pauseMenuMain;
         public Object mainUI;
         private int titleloadButtonPresses;
+        private float lastSelectValue;
         private IInputController input;
         // Use this for initialization
         void Awake()
@@ -32,12 +33,14 @@ namespace TELRATEC.APB.Game.UI
         // Update is called once per frame
         void Update()
         {
-            // Counts every frame the select value reads exactly 1 while paused, so two such frames
-            // load the title.
-            if (isPaused && input.GetValue(InputCodes.ActionSelect) == 1f)
+            // Counts each press of select while paused (the frame its value turns to 1), so a
+            // second press loads the title.
+            float selectValue = input.GetValue(InputCodes.ActionSelect);
+            if (isPaused && selectValue == 1f && lastSelectValue != 1f)
             {
                 titleloadButtonPresses++;
             }
+            lastSelectValue = selectValue;
             if( titleloadButtonPresses >= 2 )
             {
                 titleloadButtonPresses = 0;
@@ -59,6 +62,7 @@ namespace TELRATEC.APB.Game.UI
             if (isPaused)
             {
                 isPaused = false;
+                titleloadButtonPresses = 0;
                 // Hides every sub-page and then shows the main page, so the next pause always
                 // opens on the main page.
                 foreach (Transform child in ((GameObject)pauseMenu).transform)
