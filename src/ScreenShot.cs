@@ -30,8 +30,11 @@ public class ScreenShot : MonoBehaviour {
         yield return 0;
 
         byte[] bytes = texture.EncodeToPNG();
-        // Files land beside the data folder; count restarts at zero each run, so earlier files get
-        // overwritten.
+        // Files land beside the data folder; count restarts at zero each run and moves past the
+        // files earlier runs saved, so none is overwritten.
+        while (File.Exists (Application.dataPath + "/../testscreen-" + count + ".png")) {
+            count++;
+        }
         File.WriteAllBytes (Application.dataPath + "/../testscreen-" + count + ".png", bytes);
         count++;
 

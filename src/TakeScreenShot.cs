@@ -31,7 +31,12 @@ public class TakeScreenShot : MonoBehaviour
         // Creating the folder each time is harmless when it already exists and needed on first
         // use.
         Directory.CreateDirectory(Application.dataPath + "/../Screenshots");
-        // count starts at zero per run, so screenshots from a previous run are overwritten.
+        // count starts at zero per run and moves past the files earlier runs saved, so none is
+        // overwritten.
+        while (File.Exists(Application.dataPath + "/../Screenshots/Screenshot-" + count + ".png"))
+        {
+            count++;
+        }
         File.WriteAllBytes(Application.dataPath + "/../Screenshots/Screenshot-" + count + ".png", bytes);
         count++;
 

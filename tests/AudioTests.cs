@@ -72,8 +72,9 @@ namespace APB.Tests
 			Assert.Equal(ghost.transform.position, source.transform.position);
 			Assert.Equal((0.5f, 0.5f, true), (source.volume, source.pitch, source.isPlaying));
 			Assert.Contains("Sound: glance (volume 0.5, pitch 1)", log);
-			Host.RunFor(0.9f);
-			Assert.True(source);
+			// At half pitch the clip of 1 s plays for 2 s.
+			Host.RunFor(1.9f);
+			Assert.True(source && source.isPlaying);
 			Host.RunFor(0.2f);
 			Assert.False(source);
 
@@ -126,8 +127,14 @@ namespace APB.Tests
 			// Leaving the scene through GameCore raises SceneEnd.
 			GameCore.Instance.LoadLevel("Level1");
 			Assert.Empty(AudioGod.effectDict);
-			Host.Build(() => new GameObject("Next").AddComponent<AudioEffect>());
+			AudioEffect next = null, late = null;
+			Host.Build(() => next = new GameObject("Next").AddComponent<AudioEffect>());
 			Assert.Equal(1, AudioGod.effectDict.Keys.Single());
+			// An ID set by hand that an earlier effect was given keeps its effect; the earlier one moves on.
+			Host.Build(() => { late = new GameObject("Late").AddComponent<AudioEffect>(); late.ID = 1; });
+			Assert.Equal((1, 2), (late.ID, next.ID));
+			Assert.Same(late, AudioGod.effectDict[1]);
+			Assert.Same(next, AudioGod.effectDict[2]);
 		}
 
 		[Fact]
@@ -188,6 +195,11 @@ namespace APB.Tests
 
 			loop.enabled = false;
 			Assert.Equal((FmodState.STOPPED, true), (owl.State, owl.Released));
+			// Enabled again, it answers its events with a new instance.
+			loop.enabled = true;
+			GameCore.Instance.OnEvent(null, new GameEvent(GameEvent.T.TimerNotify, "Midnight"));
+			owl = FMODUnity.RuntimeManager.StudioSystem.Instances.Last();
+			Assert.Equal(("event:/Owl", FmodState.PLAYING, false), (owl.Path, owl.State, owl.Released));
 			Assert.Empty(Host.Exceptions);
 		}
 	}

@@ -141,6 +141,13 @@ namespace APB.Tests
 			Play.Tap(KeyCode.S);
 			Assert.Equal(new[] { 1, 4, 2 }, new[] { controller.SecondAmmo.ammoCount, controller.ThirdAmmo.ammoCount, controller.FourthAmmo.ammoCount });
 			Assert.Equal(1, Count("Bomb(Clone)"));
+
+			// The shot type's label, gone with its scene, no longer hears the shot changes.
+			var label = Get<Text>("Shot Type");
+			Host.LoadScene("Level2");
+			Host.Step(2);
+			ShotChange("Spread");
+			Assert.Equal("Charge", label.text);
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -312,13 +319,18 @@ namespace APB.Tests
 				g.GetComponent<Motor>().speed = 10;
 				g.AddComponent<ContextTracker>().ContextBoundary = field;
 			});
+			// A tracker destroyed otherwise leaves the boundaries' static events too.
+			var dud = Build("Dud", Vector3.zero, g => g.AddComponent<ContextTracker>().ContextBoundary = field);
 			var deaths = new List<string>();
 			drifter.GetEntityCore().EntityDeath += (s, e) => deaths.Add(e.Message);
 			Host.RunFor(0.5f);
 			Assert.True(drifter.GetComponent<ContextTracker>().inContext);
+			Object.Destroy(dud);
 			Host.RunFor(0.3f);
 			Assert.Equal(new[] { "ContextExit:Field" }, deaths);
 			Assert.Null(Find("Drifter"));
+			var exit = (Delegate)typeof(ContextMaster).GetField("ContextExit", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+			Assert.Null(exit);
 
 			Build("Spark", Vector3.zero, g => g.AddComponent<sparks>().timer = 5);
 			Build("Leftover", Vector3.zero, g => g.AddComponent<TTL>().timer = 5);

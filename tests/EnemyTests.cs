@@ -604,6 +604,15 @@ namespace APB.Tests
 			Assert.Equal(new[] { "Warning: BasicBehaviour: the parameters array has the wrong number of arguments", "BasicBehaviour: shout not implemented in class",
 				"Warning: BasicBehaviour: the parameters array does not match the function signature" }, log.Trim().Split(Environment.NewLine));
 			Assert.Equal("hello world", relay.said);
+
+			// A callback that takes itself off the schedule while it runs leaves the others on it.
+			var calls = new List<string>();
+			Action once = null;
+			once = () => { calls.Add("once"); relay.descheduleCallback(once); };
+			relay.scheduleCallback(once, 0.1f, true);
+			relay.scheduleCallback(() => calls.Add("later"), 0.2f);
+			Host.RunFor(0.5f);
+			Assert.Equal(new[] { "once", "later" }, calls);
 			Assert.Empty(Host.Exceptions);
 		}
 

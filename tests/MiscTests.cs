@@ -25,11 +25,17 @@ namespace APB.Tests
 			try
 			{
 				Host.SetDataPath(Path.Combine(temp, "Assets"));
+				// A run before this one saved the first of each: they are kept.
+				Directory.CreateDirectory(Path.Combine(temp, "Screenshots"));
+				var earlier = new[] { "testscreen-0.png", "Screenshots/Screenshot-0.png" };
+				foreach (var file in earlier)
+					File.WriteAllText(Path.Combine(temp, file), "earlier");
 				Host.Build(() => new GameObject("Camera Tools").AddComponent<ScreenShot>().gameObject.AddComponent<TakeScreenShot>());
 				Play.Tap(KeyCode.K);
 				Play.Tap(KeyCode.K);
 				Play.Tap(KeyCode.Space);
-				foreach (var file in new[] { "testscreen-0.png", "testscreen-1.png", "Screenshots/Screenshot-0.png" })
+				Assert.All(earlier, file => Assert.Equal("earlier", File.ReadAllText(Path.Combine(temp, file))));
+				foreach (var file in new[] { "testscreen-1.png", "testscreen-2.png", "Screenshots/Screenshot-1.png" })
 				{
 					var png = File.ReadAllBytes(Path.Combine(temp, file));
 					Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png[..4]);

@@ -28,6 +28,7 @@ namespace TELRATEC.APB.Game
         FMOD.Studio.System fmodStudioSystem = null;        // FMOD Studio System object
         FMOD.Studio.EventInstance fmodEventInstance = null;        // Event instance
         FMOD.Studio.EventDescription fmodEventDescription = null;        // Event description
+        bool started = false;        // Set by Start, so each later enable sets up again what OnDisable let go
 
         void Start()
         {
@@ -39,6 +40,15 @@ namespace TELRATEC.APB.Game
                 fmodEventDescription.createInstance(out fmodEventInstance);
             }
             register();
+            started = true;
+        }
+
+        void OnEnable()
+        {
+            if (started)
+            {
+                Start();
+            }
         }
 
         void OnDisable()

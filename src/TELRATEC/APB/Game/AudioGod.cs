@@ -41,12 +41,20 @@ namespace TELRATEC.APB.Game
 
         public static void prepEffect(AudioEffect effect)
         {
-            // Dictionary.Add throws if two effects share an ID.
-            effectDict.Add(effect.ID, effect);
+            // An effect that woke earlier without an ID may have been given this one: the ID set
+            // by hand keeps it, and the earlier effect moves on to the next free ID below.
+            AudioEffect earlier;
+            effectDict.TryGetValue(effect.ID, out earlier);
+            effectDict[effect.ID] = effect;
             // Keeps the counter past any ID set by hand, so new IDs do not collide with it.
             if (effect.ID >= effectIndex)
             {
                 effectIndex = effect.ID + 1;
+            }
+            if (earlier != null)
+            {
+                registerEffect(earlier);
+                prepEffect(earlier);
             }
         }
 
@@ -88,9 +96,9 @@ namespace TELRATEC.APB.Game
             source.volume = volume * sfxVolume;
             source.pitch = pitch;
             source.Play();
-            // Removed after the clip's length in seconds. A pitch below 1 lengthens playback, so
-            // the end may be cut off.
-            UnityEngine.Object.Destroy(go, clip.length);
+            // Removed once the clip has played: its length in seconds at the source's pitch (a
+            // pitch below 1 lengthens playback).
+            UnityEngine.Object.Destroy(go, clip.length / Mathf.Abs(source.pitch));
             return source;
         }
 
@@ -130,7 +138,7 @@ namespace TELRATEC.APB.Game
             source.volume = volume * sfxVolume;
             source.pitch = pitch;
             source.Play();
-            UnityEngine.Object.Destroy(go, clip.length);
+            UnityEngine.Object.Destroy(go, clip.length / Mathf.Abs(source.pitch));
             return source;
         }
     }

@@ -78,17 +78,17 @@ namespace TELRATEC.APB.Game
 		private void TimerLoop ()
 		{
 			float now = Time.time;
+			scheduledAction due;
 			// Runs every entry already due this frame; a repeating entry is re-added relative to
 			// now, not to its due time.
-			while (scheduledActions.Count > 0 && scheduledActions[0].call(now))
+			while (scheduledActions.Count > 0 && (due = scheduledActions[0]).call(now))
 			{
-				if (scheduledActions[0].repeat)
+				// The action may have descheduled itself while it ran: only an entry still listed
+				// is removed and, if repeating, added again.
+				if (scheduledActions.Remove(due) && due.repeat)
 				{
-					// Reinsertion sorts the list, but the due entry keeps index 0 since its time
-					// is earlier than the new one, so RemoveAt(0) drops the right entry.
-					scheduleCallback(scheduledActions[0].action, scheduledActions[0].wait, scheduledActions[0].repeat);
+					scheduleCallback(due.action, due.wait, due.repeat);
 				}
-				scheduledActions.RemoveAt(0);
 			}
 		}
 

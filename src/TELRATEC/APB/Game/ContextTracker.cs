@@ -25,6 +25,13 @@ namespace TELRATEC.APB.Game
             startListen();
         }
 
+        // ContextMaster's events are static and outlive this object: it stops listening however it
+        // is destroyed.
+        void OnDestroy()
+        {
+            stopListen();
+        }
+
         private void startListen()
         {
             ContextMaster.ContextEnter += OnEnter;

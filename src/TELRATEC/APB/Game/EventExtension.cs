@@ -17,9 +17,13 @@ namespace TELRATEC.APB.Game
 		public static EntityCore GetEntityCore (this GameObject obj)
 		{
 			// GetComponent on a missing component can return a Unity "fake null" that is not a
-			// real C# null, so ?? may not fall through to AddComponent there; an explicit == null
-			// test treats it as missing.
-			return obj.GetComponent<EntityCore>() ?? obj.AddComponent<EntityCore>();
+			// real C# null, which ?? would pass on; the explicit == null test treats it as missing.
+			EntityCore core = obj.GetComponent<EntityCore>();
+			if (core == null)
+			{
+				core = obj.AddComponent<EntityCore>();
+			}
+			return core;
 		}
 	}
 }

@@ -13,6 +13,11 @@ namespace TELRATEC.APB.Game.UI
 			Singleton<GameCore>.Instance.Register( GameEvent.T.EntityShotChange, EvaluateMessage );
 		}
 
+		void OnDestroy()
+		{
+			Singleton<GameCore>.Instance.Unregister( GameEvent.T.EntityShotChange, EvaluateMessage );
+		}
+
 		/// <summary>
 		/// Maps a shot-change message to its label. Any other message, including null, shows
 		/// Normal.
