@@ -80,10 +80,16 @@ namespace APB.Tests
 			Assert.Equal(1, arrived);
 			Assert.InRange(Vector2.Distance(motor.transform.position, new Vector2(-4, 0)), 0f, 0.2f);
 
+			var gun = ship.GetComponent<TypeWeapon>();
 			ship.GetComponent<BasicHealth>().addHearts(-3);
 			Host.Step(2);
 			Assert.True(ship == null);
 			Assert.Null(Find("Tether"));
+			// The dead ship's weapon no longer hears shot changes.
+			var heard = new List<object>();
+			GameCore.Instance.Register(GameEvent.T.EntityFire, (s, e) => heard.Add(s));
+			ShotChange("Repeater");
+			Assert.DoesNotContain(gun, heard);
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -109,11 +115,20 @@ namespace APB.Tests
 			Assert.Equal("Auto", Label("Shot Type"));
 			Hold(KeyCode.Z, 0.6f);
 			Assert.Equal(8, Count("Shot(Clone)"));
+			// Two spreads fire two fans, fireWait apart, and no more.
+			var main = Get<TypeWeapon>("Player");
+			main.spreadShot.bullet = Scenes.Shot("Fan");
+			main.spreadShot.Direction = Vector2.up;
+			Host.Set(main, "numberOfSpreads", 2);
+			ShotChange("Spread");
+			Host.RunFor(0.2f);
+			Play.Tap(KeyCode.Z);
+			Host.RunFor(1f);
+			Assert.Equal(6, Count("Fan(Clone)"));
 
 			// The charge shot fires on release, its bullet chosen by the time held (whole seconds,
 			// also when the player's threshold is not).
 			Host.Set(Get<PlayerController>("Player"), "chargeMidTime", 2.5f);
-			var main = Get<TypeWeapon>("Player");
 			main.chargeShot.midBullet = Scenes.Shot("Mid");
 			main.chargeShot.highBullet = Scenes.Shot("High");
 			ShotChange("Charge");
@@ -122,6 +137,8 @@ namespace APB.Tests
 			Assert.Equal(1, Count("Mid(Clone)"));
 			Hold(KeyCode.Z, 3.3f);
 			Assert.Equal(new[] { 0, 1 }, new[] { Count("Mid(Clone)"), Count("High(Clone)") });
+			// Each tier adds its own damage modifier (high 3) to the bullet's strength of 1.
+			Assert.Equal(4, Get<BasicDamageDealer>("High(Clone)").strength);
 			// A hold past the full time fires the full charge and ends the glow.
 			Hold(KeyCode.Z, 4.5f);
 			Assert.Equal(new object[] { 1, PlayerEntityEffects.Effect.Normal }, new object[] { Count("High(Clone)"), Get<PlayerEntityEffects>("Player").currentEffect });
@@ -160,10 +177,12 @@ namespace APB.Tests
 				var circle = g.AddComponent<BurstCircularWeapon>();
 				Scenes.Gun(circle, "Circle", Scenes.Shot("Circle"), Vector2.up, 5, 1);
 				circle.NumberOfBullets = 4;
+				circle.numberOfBursts = 3;
 				Host.Set(circle, "rotationAngle", 360f);
 				var fan = g.AddComponent<BurstDirectionalWeapon>();
 				Scenes.Gun(fan, "Fan", Scenes.Shot("Fan"), Vector2.up, 5, 1);
 				fan.NumberOfBullets = 3;
+				fan.numberOfBursts = 3;
 				Host.Set(fan, "rotationAngle", 90f);
 				var line = g.AddComponent<RepeaterWeapon>();
 				Scenes.Gun(line, "Line", Scenes.Shot("Line"), Vector2.up, 5, 0);
@@ -183,6 +202,10 @@ namespace APB.Tests
 			Func<Motor, Vector2> dir = m => new Vector2(Mathf.Round(m.direction.x * 100) / 100, Mathf.Round(m.direction.y * 100) / 100);
 			Assert.Equal(new[] { Vector2.up, Vector2.left, Vector2.down, Vector2.right }, Shots("Circle").Select(dir));
 			Assert.Equal(new[] { Vector2.up, new Vector2(-0.5f, 0.87f), new Vector2(-0.87f, 0.5f) }, Shots("Fan").Select(dir));
+			// The two more bursts of three follow the trigger's one every rateOfFire (0.5 s), then they stop.
+			var shots = new List<int[]>();
+			foreach (var t in new[] { 0.45f, 0.1f, 1.05f }) { Host.RunFor(t); shots.Add(new[] { Shots("Circle").Count, Shots("Fan").Count }); }
+			Assert.Equal(new[] { new[] { 4, 3 }, new[] { 8, 6 }, new[] { 12, 9 } }, shots);
 			// The 360 repeater turns each shot by its offset, which swings back at the rotation.
 			for (int i = 0; i < 4; i++) { arms.FireTagged("Spin"); Host.Step(1); }
 			Assert.Equal(new[] { Vector2.up, Vector2.left, Vector2.up, Vector2.right }, Shots("Spin").Select(dir));
@@ -204,11 +227,16 @@ namespace APB.Tests
 			weapon.CurrentAmmo = new BasicAmmo { ammoCount = 1, infinite = true };
 			for (int i = 0; i < 2; i++) { arms.FireTagged("Line"); Host.Step(1); }
 			Assert.Equal(new[] { 1, 7 }, new[] { weapon.CurrentAmmo.ammoCount, Shots("Line").Count });
+			// Infinite ammo fires also at its default count of zero.
+			weapon.CurrentAmmo = new BasicAmmo { infinite = true };
+			arms.FireTagged("Line");
+			Assert.Equal(8, Shots("Line").Count);
 
-			// The unlocked weapon fires only while active, adding what its bullet lacks.
+			// The unlocked weapon fires only while active (its infinite ammo at zero too), adding what its bullet lacks.
 			arms.FireTagged("Free");
 			Assert.Empty(Shots("Free"));
 			free.WeaponActive = true;
+			free.CurrentAmmo = new BasicAmmo { infinite = true };
 			arms.FireTagged("Free");
 			Assert.NotNull(Shots("Free").Single().GetComponent<BulletDamageReceiver>());
 			Assert.Empty(Host.Exceptions);
@@ -239,7 +267,7 @@ namespace APB.Tests
 
 			var ship = Find("Player");
 			var gun = ship.AddComponent<UpgradableWeapon>();
-			gun.upgradeShotList = new[] { "L0", "L1", "L2" }.Select(n => new UpgradableShotStruct { bullet = Scenes.Shot(n), speed = 1, nextLvlEXPReq = 10 }).ToList();
+			gun.upgradeShotList = new[] { "L0", "L1", "L2" }.Select(n => new UpgradableShotStruct { bullet = Scenes.Shot(n), damageMod = n[1] - '0', speed = 1, nextLvlEXPReq = 10 }).ToList();
 			Host.Step(1);
 			GameCore.Instance.OnEntityEXPAdjust(null, new GameEvent(GameEvent.T.EntityEXPAdjust, "6"));
 			Assert.Equal(0, gun.weaponLevel);
@@ -258,6 +286,11 @@ namespace APB.Tests
 			ship.transform.position = new Vector3(0, 1.2f, 0);
 			Host.Step(2);
 			Assert.Equal(new object[] { 1, "L1" }, new object[] { gun.weaponLevel, gun.Bullet.name });
+			Assert.Equal(1, gun.DamageMod);
+			// Its shots step sideways by ChangePerShot, as the repeater's.
+			gun.Direction = Vector2.up;
+			gun.Fire();
+			Assert.Equal(1f, Shots("L1").Single().transform.position.x - ship.transform.position.x, 3);
 			Assert.Empty(Host.Exceptions);
 		}
 

@@ -172,14 +172,15 @@ namespace TELRATEC.APB.Game
         /// </summary>
         public virtual void Fire()
         {
-            // With no ammo object firing is unlimited; with one, a count of zero blocks firing.
+            // With no ammo object firing is unlimited; with one, a count of zero blocks firing
+            // unless the ammo is infinite.
             if (currentAmmo == null)
             {
                 if (FireReady) { fire(); }  
             }
             else
             {
-                if (FireReady && currentAmmo.ammoCount > 0)
+                if (FireReady && (currentAmmo.infinite || currentAmmo.ammoCount > 0))
                 {
                     fire();
                     currentAmmo.ammoCount -= 1;

@@ -18,8 +18,12 @@ namespace TELRATEC.APB.Game {
             // Bullets are spread evenly by this step, e.g. 90 degrees over 3 bullets puts them at
             // 0, 30 and 60 degrees from Direction.
             float AForBullet = rotationAngle/NumberOfBullets;
-            // The starting rate is saved so the burst timer can be reset after each extra volley.
-            _rof = rateOfFire;
+            // A trigger pull saves the starting rate, so the burst timer can be reset after each
+            // extra volley, and starts the extra bursts; a volley of the burst keeps both.
+            if (!isFiring) {
+                _rof = rateOfFire;
+                isFiring = numberOfBursts > 1;
+            }
 
             createBullet(Bullet, Offset, direction, Speed, Acceleration);
 
@@ -32,20 +36,17 @@ namespace TELRATEC.APB.Game {
 
         void FixedUpdate() {
             if (isFiring == true) {
-                // Starts at 1 because the triggering Fire already counts as the first burst.
-                for (int burst = 1; burst < numberOfBursts; burst++) {
-                    rateOfFire -= Time.fixedDeltaTime;
-                    if (rateOfFire <= 0) {
-                        fire();
-                        rateOfFire = _rof;
-                    }
-                    if (tempBurstCount == numberOfBursts) {
-                        isFiring = false;
-                        tempBurstCount = 0;
-                    }
-                    else {
-                        tempBurstCount += 1;
-                    }
+                // The timer counts down once a physics step; the triggering Fire already counts as
+                // the first burst.
+                rateOfFire -= Time.fixedDeltaTime;
+                if (rateOfFire <= 0) {
+                    fire();
+                    rateOfFire = _rof;
+                    tempBurstCount += 1;
+                }
+                if (tempBurstCount >= numberOfBursts - 1) {
+                    isFiring = false;
+                    tempBurstCount = 0;
                 }
             }
         }

@@ -23,6 +23,13 @@ namespace TELRATEC.APB.Game
 		protected override void fire()
 		{
 			Vector2 alignment = Direction;
+			// A trigger pull saves the starting rate, so the burst timer can be reset after each
+			// extra volley, and starts the extra bursts; a volley of the burst keeps both.
+			if (!isFiring)
+			{
+				_rof = rateOfFire;
+				isFiring = numberOfBursts > 1;
+			}
 			// Each extra bullet turns a further rotationAngle / NumberOfBullets degrees, so 90
 			// over 3 bullets gives shots at 0, 30 and 60 degrees from Direction.
 			float rotateDegrees = rotationAngle / NumberOfBullets;
@@ -46,28 +53,21 @@ namespace TELRATEC.APB.Game
 			if (isFiring == true)
 			{
 
-				for(int i = 1; i < numberOfBursts; i++)
+				rateOfFire -= Time.fixedDeltaTime;
+				// rateOfFire counts down once a physics step as a timer and is refilled from _rof
+				// after each burst.
+				if (rateOfFire <= 0)
 				{
-					rateOfFire -= Time.fixedDeltaTime;
-					// rateOfFire counts down as a timer and is refilled from _rof after each
-					// burst.
-					if (rateOfFire <= 0)
-					{
-						fire();
-						rateOfFire = _rof;
-					}
-				
-					// tempBurstCount goes up once per loop pass, so firing ends after
-					// numberOfBursts + 1 passes.
-					if (tempBurstCount == numberOfBursts)
-					{
-						isFiring = false;
-						tempBurstCount = 0;
-					}
-					else
-					{
-						tempBurstCount++;
-					}
+					fire();
+					rateOfFire = _rof;
+					tempBurstCount++;
+				}
+			
+				// tempBurstCount goes up once per extra burst; the triggering Fire was the first.
+				if (tempBurstCount >= numberOfBursts - 1)
+				{
+					isFiring = false;
+					tempBurstCount = 0;
 				}
 			}
 		}

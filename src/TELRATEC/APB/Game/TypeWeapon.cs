@@ -66,6 +66,11 @@ namespace TELRATEC.APB.Game
 
 		}
 
+		void OnDestroy()
+		{
+			Singleton<GameCore>.Instance.Unregister(GameEvent.T.EntityShotChange, ChangeShotType);
+		}
+
 		/// <summary>
 		/// Switches the character's current weapon and modifies the behavior of the weapon accordingly.
 		/// </summary>
@@ -193,8 +198,6 @@ namespace TELRATEC.APB.Game
 				}
 				_nos++;
 				yield return new WaitForSeconds(spreadShot.fireWait);
-				// Each pass also starts a fresh coroutine that shares the _nos counter.
-				StartCoroutine(SpreadFire());
 			}
 			yield return null;
 			_nos = 0;
@@ -222,25 +225,28 @@ namespace TELRATEC.APB.Game
 
 		/// <summary>
 		/// Up to 1 fires the low bullet, up to chargeMidTime the mid one, up to chargeFullTime the
-		/// high one; longer times fire nothing.
+		/// high one, each with its tier's damage modifier; longer times fire nothing.
 		/// </summary>
 		void ChargeFire()
 		{
 			if (chargeTime <= 1)
 			{
 				Bullet = chargeShot.lowBullet;
+				DamageMod = chargeShot.lowDamageMod;
 				NormalFire();
 				chargeTime = 0;
 			}
 			else if (chargeTime >= 1 & chargeTime <= chargeMidTime)
 			{
 				Bullet = chargeShot.midBullet;
+				DamageMod = chargeShot.midDamageMod;
 				NormalFire();
 				chargeTime = 0;
 			}
 			else if (chargeTime >= chargeMidTime & chargeTime <= chargeFullTime)
 			{
 				Bullet = chargeShot.highBullet;
+				DamageMod = chargeShot.highDamageMod;
 				NormalFire();
 				chargeTime = 0;
 			}

@@ -86,7 +86,7 @@ namespace TELRATEC.APB.Game
 					createBullet();
 				}
 			}
-			else if (fireReady && _currentAmmo.ammoCount > 0)
+			else if (fireReady && (_currentAmmo.infinite || _currentAmmo.ammoCount > 0))
 			{
 				//if the player has ammo, generate a pellet and 
 				//decrement the ammo count

@@ -84,7 +84,8 @@ namespace TELRATEC.APB.Game
 			{
 				ChangePerShot = -ChangePerShot;
 			}
-			createBullet(Bullet, Offset, Direction, Speed, Acceleration);
+			// As RepeaterWeapon: the shot moves sideways to Direction by currentOffset.
+			createBullet(Bullet, Offset + (Vector3)(new Vector2(Direction.y, -Direction.x) * currentOffset), Direction, Speed, Acceleration);
 		}
 
 		/// <summary>
@@ -139,12 +140,13 @@ namespace TELRATEC.APB.Game
 		/// </summary>
 		private void downgradeWerapon()
 		{
-			// Only the bullet, speed and fire wait are restored here, not the damage modifier.
+			// The bullet, damage modifier, speed and fire wait of the level below are restored here.
 			if (weaponLevel >= 1)
 			{
 				weaponLevel--;
 				upgradeListNum--;
 				Bullet = upgradeShotList[upgradeListNum].bullet;
+				damageMod = upgradeShotList[upgradeListNum].damageMod;
 				Speed = upgradeShotList[upgradeListNum].speed;
 				FireWait = upgradeShotList[upgradeListNum].fireWait;
 				magicEXP = 0;
