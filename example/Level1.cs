@@ -59,7 +59,7 @@ namespace APB.Example
 			circle.isTrigger = true;
 			circle.radius = 0;
 			var area = bomb.AddComponent<DestroyAll>();
-			area.updateDelay = 0.5f;
+			area.updateDelay = 0.1f;
 			bomb.AddComponent<Timer>().seconds = 0.5f;
 			bomb.GetComponent<Timer>().timer_tag = "Bomb";
 			bomb.AddComponent<TimedDeath>().timer_tag = "Bomb";

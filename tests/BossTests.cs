@@ -282,6 +282,7 @@ namespace APB.Tests
 				well.transform.position = new Vector3(10, 0);
 				well.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
 				Host.Set(well, "gravityForce", 100f);
+				Host.Set(well, "deathTimer", 0.5f);
 				rock = new GameObject("Rock").AddComponent<Rigidbody2D>();
 				rock.gameObject.AddComponent<CircleCollider2D>();
 				rock.transform.position = new Vector3(11, 0);
@@ -290,7 +291,8 @@ namespace APB.Tests
 			});
 			Assert.Equal(new[] { "UISpellCountUpdate spellcountChange" }, spells);
 			var camera = Camera.main.transform;
-			Host.RunFor(0.45f);
+			// The well detonates once its 0.5 s have run out, not before.
+			Assert.DoesNotContain("Boom!", EnemyTests.Logged(() => Host.RunFor(0.45f)));
 			Assert.True(blast);
 			Assert.Equal(0, UnityEngine.Object.FindObjectsOfType<GameObject>().Count(g => g.name == "Spark(Clone)"));
 			Host.RunFor(0.1f);
@@ -299,7 +301,7 @@ namespace APB.Tests
 			Assert.Equal(2, sparks.Count);
 			Near(new Vector3(1, 2), sparks[0].transform.position);
 			Assert.NotEqual(0, camera.localPosition.y);
-			Host.RunFor(0.3f);
+			Assert.Contains("Boom!", EnemyTests.Logged(() => Host.RunFor(0.3f)));
 			Assert.Equal(Vector3.zero, camera.localPosition);
 
 			// The rock entered the well at once: captured, then pushed back the way it came in.

@@ -266,15 +266,20 @@ namespace APB.Tests
 		{
 			Play.Start("Level1");
 			var seen = Watch(GameEvent.T.EntityHealthChange, GameEvent.T.EntityGlance, GameEvent.T.EntityDeath);
-			for (int i = 0; i < 3; i++) { Play.Tap(KeyCode.Z); Host.RunFor(0.5f); }
+			// A shot 0.6 s after a hit comes within a 40-frame cooldown; each shot lands once.
+			Host.Set(Get<BasicDamageReceiver>("Enemy 1"), "_frameCooldown", 40);
+			for (int i = 0; i < 5; i++) { Play.Tap(KeyCode.Z); Host.RunFor(0.5f); }
 			var hit = "EntityHealthChange Enemy 1 BasicHealth changed, -1";
 			var glance = "EntityGlance Enemy 1 Invulnerability Prevented damage";
-			Assert.Equal(new[] { hit, glance, hit, glance, hit, "EntityDeath Enemy 1 BasicHealth depleted, Enemy 1 died.", glance }, seen);
+			Assert.Equal(new[] { hit, glance, hit, glance, hit, "EntityDeath Enemy 1 BasicHealth depleted, Enemy 1 died." }, seen);
 			Assert.Null(Find("Enemy 1"));
 
 			seen.Clear();
 			var player = Find("Player");
 			Host.Set(Get<BasicHealth>("Player"), "hearts", 1);
+			// With no cooldown on either side, each still takes the other's damage once.
+			Host.Set(Get<BasicDamageReceiver>("Player"), "_frameCooldown", 0);
+			Host.Set(Get<BasicDamageReceiver>("Enemy 2"), "_frameCooldown", 0);
 			player.transform.position = new Vector3(-4, 1.2f, 0);
 			Host.Step(2);
 			Assert.Contains("EntityHealthChange Enemy 2 BasicHealth changed, -1", seen);
@@ -290,12 +295,16 @@ namespace APB.Tests
 			Play.Start("Level1");
 			Host.Set(Get<BasicHealth>("Enemy 3"), "hearts", 10);
 			var seen = Watch(GameEvent.T.TimerNotify);
+			Find("Player").GetComponents<BasicWeapon>().Single(w => w.Bullet.name == "Bomb").Bullet.GetComponent<DestroyAll>().colliderTime = 0.1f;
 			Play.Tap(KeyCode.X);
-			Host.RunFor(0.6f);
-			// The growing circle takes hearts off the enemies it holds, one after the other, until its timer ends it.
+			Host.Step(3);
+			// The growing circle waits its collider time, then takes a heart off the enemies it holds, one after the
+			// other every 0.1 s, until its timer ends it.
+			Assert.Equal(3, Get<BasicHealth>("Enemy 1").Hearts);
+			Host.RunFor(0.4f);
 			Assert.Null(Find("Enemy 1"));
-			Assert.Null(Find("Enemy 2"));
-			Assert.Equal(9, Get<BasicHealth>("Enemy 3").Hearts);
+			Assert.Equal(2, Get<BasicHealth>("Enemy 2").Hearts);
+			Assert.Equal(10, Get<BasicHealth>("Enemy 3").Hearts);
 			Assert.Equal(new[] { "TimerNotify Bomb(Clone) Bomb" }, seen);
 			Assert.Null(Find("Bomb(Clone)"));
 
@@ -414,9 +423,11 @@ namespace APB.Tests
 		public void EndingBombsAndBulletsFreezeBurnAndSlowEnemiesAndHitsFlash()
 		{
 			Play.Start("Level1");
-			foreach (var name in new[] { "Enemy 1", "Enemy 2", "Enemy 3" }) Host.Set(Get<BasicHealth>(name), "hearts", 50);
+			foreach (var name in new[] { "Enemy 1", "Enemy 2", "Enemy 3" }) { Host.Set(Get<BasicHealth>(name), "heartsMax", 50); Host.Set(Get<BasicHealth>(name), "hearts", 50); }
 			var effects = Get<EntityEffects>("Enemy 2");
+			var one = Get<EntityEffects>("Enemy 1");
 			Get<Motor>("Enemy 2").speed = 2;
+			Get<Motor>("Enemy 1").speed = 2;
 			// A destroyed enemy no longer takes effects.
 			var gone = Get<EntityEffects>("Enemy 3");
 			Object.Destroy(gone.gameObject);
@@ -424,20 +435,16 @@ namespace APB.Tests
 			Host.RunFor(0.6f);
 			Assert.Equal(new[] { EntityEffects.Effect.Freeze, EntityEffects.Effect.Normal }, new[] { effects.currentEffect, gone.currentEffect });
 			Assert.Equal(new object[] { Color.cyan, 0f }, new object[] { Get<SpriteRenderer>("Enemy 2").color, Get<Motor>("Enemy 2").speed });
-			// A second freeze starts the 3 s over; then the speed from before and the colour come back.
-			GameCore.Instance.OnEntityEffect(null, new GameEvent(GameEvent.T.EntityEffect, "Freeze"));
-			Host.RunFor(3.1f);
-			Assert.Equal(new object[] { EntityEffects.Effect.Normal, null, Color.white, 2f }, new object[] { effects.currentEffect, effects.updater, Get<SpriteRenderer>("Enemy 2").color, Get<Motor>("Enemy 2").speed });
+			// A burning bullet burns only the enemy it hits, and gives back the speed its freeze took.
 			var sender = Get<TypeWeapon>("Player").Bullet.AddComponent<EntityEffectsSender>();
 			sender.entityEffect = "Burning";
 			Play.Tap(KeyCode.Z);
 			Host.RunFor(0.5f);
-			Assert.Equal(EntityEffects.Effect.Burning, effects.currentEffect);
-			sender.entityEffect = "Slow";
-			Play.Tap(KeyCode.Z);
-			Host.RunFor(0.5f);
-			// Slow ends on its first step, its speed put back.
-			Assert.Equal(new object[] { EntityEffects.Effect.Normal, 2f }, new object[] { effects.currentEffect, Get<Motor>("Enemy 2").speed });
+			Assert.Equal(new object[] { EntityEffects.Effect.Burning, 2f, EntityEffects.Effect.Freeze }, new object[] { one.currentEffect, Get<Motor>("Enemy 1").speed, effects.currentEffect });
+			// A second freeze starts the 3 s over; then the speed from before and the colour come back.
+			Play.Tap(KeyCode.X);
+			Host.RunFor(3.6f);
+			Assert.Equal(new object[] { EntityEffects.Effect.Normal, null, Color.white, 2f }, new object[] { effects.currentEffect, effects.updater, Get<SpriteRenderer>("Enemy 2").color, Get<Motor>("Enemy 2").speed });
 
 			// A hit flashes the enemy red for a moment (GameCore adds the FlashTimer).
 			var colours = new List<Color>();
@@ -447,6 +454,13 @@ namespace APB.Tests
 			Assert.Equal(Color.red, colours.Last());
 			Assert.Equal(Color.white, Get<SpriteRenderer>("Enemy 1").color);
 			Assert.NotNull(Get<FlashTimer>("Enemy 1"));
+			// Slow holds the speed at 100 for 3 s, then puts back the speed from before.
+			sender.entityEffect = "Slow";
+			Play.Tap(KeyCode.Z);
+			Host.RunFor(0.5f);
+			Assert.Equal(new object[] { EntityEffects.Effect.Slow, 100f }, new object[] { one.currentEffect, Get<Motor>("Enemy 1").speed });
+			Host.RunFor(3f);
+			Assert.Equal(new object[] { EntityEffects.Effect.Normal, 2f }, new object[] { one.currentEffect, Get<Motor>("Enemy 1").speed });
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -476,6 +490,12 @@ namespace APB.Tests
 			Host.RunFor(5.1f);
 			Assert.Equal(PlayerEntityEffects.Effect.Normal, player.currentEffect);
 			Assert.True(Get<Collider2D>("Player").enabled);
+			// A Slow message greys the ship for 3 s.
+			player.GetComponent<EntityCore>().OnEvent(player, new GameEvent(GameEvent.T.EntityPlayerEffect, "Slow"));
+			Host.RunFor(2.9f);
+			Assert.Equal(new object[] { PlayerEntityEffects.Effect.Slow, Color.grey }, new object[] { player.currentEffect, Get<SpriteRenderer>("Player").color });
+			Host.RunFor(0.2f);
+			Assert.Equal(PlayerEntityEffects.Effect.Normal, player.currentEffect);
 
 			// A boss's flash colour follows its hearts: yellow, then red at 3/4, orange at 1/2, yellow at 1/4.
 			var boss = Build("Boss", new Vector3(0, 0, 0), g =>

@@ -61,7 +61,9 @@ namespace TELRATEC.APB.Game
             var damage = collision.gameObject.GetComponent<IDamageDealer>();
             if (damage != null)
             {
-                applyHandshake(damage);
+                // The other side's receiver takes its own part of the collision, so this side
+                // takes only the damage dealt to it.
+                applyDamage(damage);
             }
 			
         }

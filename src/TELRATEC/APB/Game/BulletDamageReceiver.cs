@@ -27,7 +27,8 @@ namespace TELRATEC.APB.Game
             var damage = collision.gameObject.GetComponent<IDamageDealer>();
             if (damage != null)
             {
-                applyHandshake(damage);
+                // The other side's receiver takes its own damage from this collision.
+                applyDamage(damage);
             }
             else
             {

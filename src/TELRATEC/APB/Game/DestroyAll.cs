@@ -38,7 +38,7 @@ namespace TELRATEC.APB.Game
         //this continues until the timer run out which the function will be called in the update with parameters
         void ApplyDamage()
         {
-            nextProcessingTime += Time.time;
+            nextProcessingTime += Time.deltaTime;
             if(_damageList.Count > 0)
             {
                 // Iterates a copy so that objects can be removed from the list during the loop.
@@ -69,7 +69,7 @@ namespace TELRATEC.APB.Game
         //the radius of the collider is made bigger every frame to simulate the width of the laser
         void Update()
         {
-            colliderTime -= Time.time;
+            colliderTime -= Time.deltaTime;
             if (colliderTime <= 0)
             {
                 ApplyDamage();

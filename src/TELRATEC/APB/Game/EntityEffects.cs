@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace TELRATEC.APB.Game
@@ -24,6 +25,8 @@ namespace TELRATEC.APB.Game
 
         private float effectTimer;
         private float cachedSpeed;
+        // The effect projectiles that have touched this entity; only their effects apply to it.
+        private HashSet<GameObject> hitBy = new HashSet<GameObject>();
 
         
         void Start()
@@ -37,12 +40,32 @@ namespace TELRATEC.APB.Game
             Singleton<GameCore>.Instance.EntityEffect -= EvaluateMessage;
         }
 
+        void OnCollisionEnter2D(Collision2D coll)
+        {
+            if (coll.gameObject.GetComponent<EntityEffectsSender>() != null)
+            {
+                hitBy.Add(coll.gameObject);
+            }
+        }
+
+        void OnTriggerEnter2D(Collider2D coll)
+        {
+            if (coll.gameObject.GetComponent<EntityEffectsSender>() != null)
+            {
+                hitBy.Add(coll.gameObject);
+            }
+        }
+
         /// <summary>
         /// The message strings must match the effect names exactly, case included. Any other text
-        /// only logs an error.
+        /// only logs an error. An effect whose projectile never touched this entity is not applied.
         /// </summary>
         private void EvaluateMessage(object sender, GameEvent e)
         {
+            if (!hitBy.Remove(((Component)sender).gameObject))
+            {
+                return;
+            }
             switch(e.Message)
             {
                 case "Freeze":
@@ -65,9 +88,9 @@ namespace TELRATEC.APB.Game
         /// </summary>
         private void SetEffect(Effect eft)
         {
-            // The speed from before the effect is kept once; one that replaces Freeze keeps the
-            // speed from before the freeze.
-            if (currentEffect != Effect.Freeze)
+            // The speed from before the effect is kept once; one that replaces Freeze or Slow keeps
+            // the speed from before it.
+            if (currentEffect != Effect.Freeze && currentEffect != Effect.Slow)
             {
                 cachedSpeed = this.motor.speed;
             }
@@ -85,12 +108,16 @@ namespace TELRATEC.APB.Game
                     break;
                 case Effect.Burning:
                     currentEffect = Effect.Burning;
+                    // Burning leaves the speed alone, so one that replaces Freeze or Slow gives it
+                    // back.
+                    this.motor.speed = cachedSpeed;
                     this.effectTimer = 0;
                     updater = new EffectUpdater(Burn);
                     break;
                 case Effect.Slow:
                     currentEffect = Effect.Slow;
-                    this.effectTimer = 0;
+                    // Slow lasts 3 s, as Freeze does.
+                    this.effectTimer = 3f;
                     updater = new EffectUpdater(Slow);
                     break;
             }

@@ -15,6 +15,7 @@ namespace TELRATEC.APB.Game
         public Effect currentEffect;
 
         private float effectTimer = 0.0f;
+        private float cachedSpeed = 0.0f;
         private bool isCharging = false;
         private float partEmRate = 0.0f;
         private static Dictionary<string, int> db;
@@ -91,11 +92,17 @@ namespace TELRATEC.APB.Game
         }
 
         /// <summary>
-        /// Timers are seconds counted down by fixedDeltaTime, so Freeze lasts about 3 s and
-        /// DamageCooldown about 5 s. Burning and Slow start at 0, so Slow ends on its first step.
+        /// Timers are seconds counted down by fixedDeltaTime, so Freeze and Slow last about 3 s and
+        /// DamageCooldown about 5 s. Burning starts at 0.
         /// </summary>
         private void SetEffect(Effect eft)
         {
+            // The speed from before the effect is kept once; one that replaces Freeze or Slow keeps
+            // the speed from before it.
+            if (currentEffect != Effect.Freeze && currentEffect != Effect.Slow)
+            {
+                cachedSpeed = motor.speed;
+            }
             switch (eft)
             {
                 case Effect.Normal:
@@ -114,7 +121,7 @@ namespace TELRATEC.APB.Game
                     break;
                 case Effect.Slow:
                     currentEffect = Effect.Slow;
-                    effectTimer = 0.0f;
+                    effectTimer = 3.0f;
                     updater = Slow;
                     break;
                 case Effect.Charging:
@@ -155,9 +162,6 @@ namespace TELRATEC.APB.Game
         {
             // temps
             SpriteRenderer spriteMod = GetComponent<SpriteRenderer>() as SpriteRenderer;
-            // Read after the previous step already set the slowed speed, so the restore below puts
-            // back 100, not the original speed.
-            float tempSpeed = motor.speed;
 
             // change
             spriteMod.color = Color.grey;
@@ -169,7 +173,7 @@ namespace TELRATEC.APB.Game
             if (effectTimer < 0)
             {
                 // restore
-                motor.speed = tempSpeed;
+                motor.speed = cachedSpeed;
                 spriteMod.color = Color.white;
 
                 // normal
@@ -198,8 +202,6 @@ namespace TELRATEC.APB.Game
         {
             // temps
             SpriteRenderer spriteMod = GetComponent<SpriteRenderer>() as SpriteRenderer;
-            // Same as Slow: after the first step this reads 0, so the restore leaves speed at 0.
-            float tempSpeed = motor.speed;
 
             // change
             spriteMod.color = Color.cyan;
@@ -210,7 +212,7 @@ namespace TELRATEC.APB.Game
             if (effectTimer < 0)
             {
                 // restore
-                motor.speed = tempSpeed;
+                motor.speed = cachedSpeed;
 
                 // normal
                 SetEffect(Effect.Normal);

@@ -23,9 +23,9 @@ namespace TELRATEC.APB.Game.Behaviour.Spells
 		void FixedUpdate()
 		{
 			// The timer counts down by the physics step and goes negative after deathTimer
-			// seconds.
+			// seconds; from then on the well detonates.
 			deathTimer -= Time.fixedDeltaTime;
-			if(deathTimer >= 0)
+			if(deathTimer < 0)
 			{
 				Detonate();
 			}
