@@ -9,9 +9,8 @@ public class LightTriggerScript : MonoBehaviour {
     public string TriggerName;
 
 	void OnTriggerEnter2D(Collider2D coll){
-        // Tests the configured TriggerObject's name, not the collider that entered, so any
-        // entering collider fires once the names match.
-        if (TriggerObject.name == TriggerName)
+        // Only an entering object named TriggerName sets the lights.
+        if (coll.gameObject.name == TriggerName)
         {
             dimLights(dimDirectionalLight);
         }

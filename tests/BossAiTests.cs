@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DG.Tweening;
 using TELRATEC.APB.Game;
 using TELRATEC.APB.Game.Behaviour;
 using TELRATEC.APB.Game.Behaviour.Enemy.Boss;
@@ -163,7 +164,7 @@ namespace APB.Tests
 					piece.AddComponent<CircleCollider2D>().enabled = false;
 					var child = piece.AddComponent<BlackwoodGhostChildAI>();
 					child.duration = 1;
-					child.timeApart = 2;
+					child.timeApart = 5;
 					Host.Set(child, "visibility", Color.white);
 					pieces.Add(piece);
 				}
@@ -194,11 +195,22 @@ namespace APB.Tests
 			Assert.True(weapon.WeaponActive);
 			Assert.True(track.Select(p => p.x).Distinct().Count() > 20);
 			Assert.True(Clones("ecto") > 0);
+			// Paused, it holds its fire; another entity's hits do not count toward its limit.
+			int fired = Clones("ecto");
+			Time.timeScale = 0;
+			Host.Step(50);
+			Assert.Equal(fired, Clones("ecto"));
+			Time.timeScale = 1;
+			var bat = Host.Set(new GameObject("Bat").AddComponent<BasicHealth>(), "hearts", 10);
+			bat.addHearts(-1);
+			bat.addHearts(-1);
 
 			UnityEngine.Object.Instantiate(shot, ghost.transform.position, Quaternion.identity);
 			Host.Step(2);
 			Assert.Equal(9, ghost.GetComponent<BasicHealth>().Hearts);
 			Assert.True(collider.enabled);
+			var other = new GameObject("Other").transform;
+			other.DOMoveX(100, 3);
 			UnityEngine.Object.Instantiate(shot, ghost.transform.position, Quaternion.identity);
 			Host.Step(2);
 
@@ -211,6 +223,14 @@ namespace APB.Tests
 			Assert.False(weapon.WeaponActive);
 			Assert.True(pieces[0].GetComponent<CircleCollider2D>().enabled);
 			Assert.True(wander.Distinct().Count() > 20);
+			// No pattern moves the ghost while split, and other objects' tweens run on.
+			Assert.All(Track(ghost.transform, 3.3f), p => Near(new Vector3(15, 200), p));
+			Assert.Equal(100, other.position.x);
+			// Paused, the pieces' time apart stands still.
+			Time.timeScale = 0;
+			Host.Step(20);
+			Assert.False(collider.enabled);
+			Time.timeScale = 1;
 
 			// After timeApart the pieces go back to where the ghost waits and fade; the ghost comes
 			// back and moves on.
@@ -220,6 +240,10 @@ namespace APB.Tests
 			Assert.Equal(225, sprite.color.a);
 			Assert.True(collider.enabled);
 			Assert.True(weapon.WeaponActive);
+			// Both pieces asked to rejoin, yet one pattern runs: after the main one it waits out the
+			// random spots' delay.
+			Host.RunFor(3.2f);
+			Assert.Single(Track(ghost.transform, 3.6f).Distinct());
 			Assert.Empty(Host.Exceptions);
 		}
 			[Fact]

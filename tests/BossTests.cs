@@ -227,6 +227,11 @@ namespace APB.Tests
 
 			GameCore.Instance.LoadLevel("Next");
 			Assert.Empty(DoPath.Paths);
+			// A scene loaded again without GameCore (as the loading screen does) puts its path in place of the old one.
+			DoPath rail = null;
+			Host.AddScene("Rails", () => { rail = new GameObject("Rail").AddComponent<DoPath>(); rail.PathName = "east"; });
+			for (int i = 0; i < 2; i++) { Host.LoadScene("Rails"); Host.Step(); }
+			Assert.Same(rail, DoPath.Paths["east"]);
 			Assert.Empty(Host.Exceptions);
 		}
 

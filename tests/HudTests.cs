@@ -370,16 +370,23 @@ namespace APB.Tests
 
 			var dim = Area<LightTriggerScript>("Cave", 2);
 			dim.lightController = new GameObject("Lights").AddComponent<Animator>();
-			dim.TriggerObject = dim.gameObject;
-			dim.TriggerName = "Cave";
+			dim.TriggerName = "Zenith";
 			dim.dimDirectionalLight = true;
-			var player = new GameObject("Zenith") { tag = "Player" };
+			var player = dim.TriggerObject = new GameObject("Zenith") { tag = "Player" };
 			player.AddComponent<Rigidbody2D>().isKinematic = true;
 			player.AddComponent<BoxCollider2D>();
 			var probe = player.AddComponent<SwapProbe>();
 			var light = new GameObject("Light");
 			light.transform.SetParent(player.transform);
 			light.SetActive(false);
+			// Another object in the trigger leaves the lights as they are.
+			var bat = new GameObject("Bat");
+			bat.AddComponent<Rigidbody2D>().isKinematic = true;
+			bat.AddComponent<BoxCollider2D>();
+			bat.transform.position = new Vector3(2, 0, 0);
+			Host.Step(2);
+			Assert.False(dim.lightController.GetBool("dimLights"));
+			Assert.Empty(probe.swaps);
 			player.transform.position = new Vector3(2, 0, 0);
 			Host.Step(2);
 			Assert.True(dim.lightController.GetBool("dimLights"));

@@ -78,6 +78,9 @@ namespace APB.Tests
 			line.Continuous = true;
 			Assert.Equal(11 + Mathf.Sqrt(109), line.PathLength, 4);
 			line.Continuous = false;
+			// A distance past either end stops an open path at that end, and wraps a closed loop (below).
+			Near(C, line.InterpolatePosition(30));
+			Near(A, line.InterpolatePosition(-1));
 
 			Assert.Empty(Host.DrawGizmos());
 			path.DebugDraw = true;
@@ -96,6 +99,8 @@ namespace APB.Tests
 			line.Setup();
 			foreach (PathController.PathInterpolator kind in Enum.GetValues(typeof(PathController.PathInterpolator)))
 				Near(A, line.InterpolatePosition(16, kind));
+			Near(new Vector3(1, 0, 0), line.InterpolatePosition(17));
+			Near(new Vector3(0, 1, 0), line.InterpolatePosition(-1));
 			Assert.Equal(16, Host.DrawGizmos().Count);
 		}
 

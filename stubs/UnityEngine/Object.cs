@@ -192,6 +192,7 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
+		public void StopAllCoroutines() { foreach (var co in Engine.coroutines) if ((object)co.owner == this) co.done = true; Engine.coroutines.RemoveAll(co => co.done); }
 	}
 
 	public class Transform : Component, IEnumerable

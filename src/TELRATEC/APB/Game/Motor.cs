@@ -71,8 +71,8 @@ namespace TELRATEC.APB.Game
         {
             get
             {
-                // Throws if the object has no parent, since transform.parent is null then.
-                if (transform.parent.tag == "Train") return true;
+                // An object with no parent is not on the train.
+                if (transform.parent != null && transform.parent.tag == "Train") return true;
                 return false;
             }
             set

@@ -22,8 +22,9 @@ namespace TELRATEC.APB.Game
 		//register the path for later retrieval
 		void Awake() {
 			// Awake runs before any Start in the scene, so a DoTrain loaded alongside finds the
-			// path. Two DoPaths with the same PathName make Add throw.
-			Paths.Add(PathName, this);
+			// path. A later DoPath with the same PathName, such as its own when its scene is loaded
+			// again, takes the place of the earlier one.
+			Paths[PathName] = this;
 		}
 
 		//return a new DOTween sequence moving obj through every point of the path

@@ -355,6 +355,16 @@ namespace TELRATEC.APB.Game.Action
         }
         public Vector3 InterpolatePosition(float dist, PathInterpolator pathType)
         {
+            // A distance past either end, such as a looping object's, wraps around a closed loop
+            // and stops at the end points of an open path, as getP1 does with indexes.
+            if (_ClosedLoop)
+            {
+                dist %= PathLength;
+                if (dist < 0)
+                    dist += PathLength;
+            }
+            else
+                dist = Mathf.Clamp(dist, 0, PathLength);
             switch (pathType)
             {
                 case (PathInterpolator.Linear):

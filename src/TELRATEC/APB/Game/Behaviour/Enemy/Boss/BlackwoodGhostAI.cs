@@ -22,6 +22,7 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
         static int bossHealthSync;
 
         float _weaponTimer;
+        Sequence patternSequence;
         Array movementPatternValues = Enum.GetValues(typeof(movementPatterns));
         [SerializeField] Color visibility;
         public enum EnemyHealthStage
@@ -70,6 +71,11 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
             // StageChange for entrance moves currentStage to joinedTogether before the entrance
             // tween ends, so the tween's callback runs the joinedTogether case.
             StageChange();
+        }
+        void OnDestroy()
+        {
+            Singleton<GameCore>.Instance.TimerNotify -= BossState;
+            Singleton<GameCore>.Instance.EntityHealthChange -= ShotCounter;
         }
         void ReInitializeBoss()
         {
@@ -143,7 +149,7 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
             new Vector3(221f,191f,0),new Vector3(221f,86f,0),new Vector3(-286f,191f,0),new Vector3(-286f,86f,0),
             new Vector3(221f,191f,0),new Vector3(221f,86f,0),new Vector3(-286f,191f,0),new Vector3(-286f,86f,0),
             new Vector3(221f,191f,0),new Vector3(221f,86f,0),new Vector3(-286f,191f,0),new Vector3(-286f,86f,0) };
-            Sequence infinitySeq = DOTween.Sequence();
+            Sequence infinitySeq = patternSequence = DOTween.Sequence();
 
             infinitySeq.Append(transform.DOLocalPath(
             waypoints, duration,
@@ -163,7 +169,7 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
                     UnityEngine.Random.Range(0, camera.pixelRect.height+100), 0));
                 waypoints.Add(point);
             }
-            Sequence randSpotSeq = DOTween.Sequence();
+            Sequence randSpotSeq = patternSequence = DOTween.Sequence();
             randSpotSeq.Append(transform.DOLocalPath(
             waypoints.ToArray(), duration,
             PathType.CatmullRom, PathMode.Full3D, 10, null)).SetEase(Ease.Linear).SetDelay(4);
@@ -183,9 +189,9 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
         {
             if (weapon.WeaponActive)
             {
-                // Counts down by the fixed step once per rendered frame, so the real firing
-                // interval depends on frame rate.
-                _weaponTimer -= Time.fixedDeltaTime;
+                // Counts down by the frame's game time, so the firing interval holds at any frame
+                // rate and stops while the game is paused.
+                _weaponTimer -= Time.deltaTime;
                 if (_weaponTimer < 0)
                 {
                     weapon.Direction = GameCore.Player.transform.localPosition;
@@ -198,16 +204,17 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
         //Counts how many times the boss has been shot and splits if limit is reached
         void ShotCounter(object sender, GameEvent args)
         {
-            // Hits only count while joined together; during entrance the boss is also
-            // invulnerable.
-            if (currentStage == EnemyStages.joinedTogether)
+            // Only the boss's own hits count, and only while joined together; during entrance
+            // the boss is also invulnerable.
+            if (currentStage == EnemyStages.joinedTogether && sender == health)
             {
                 timesShot++;
                 if (timesShot >= shotLimit)
                 {
-                    // Clears every active DOTween tween, including ones on other objects, before
-                    // moving to the split position.
-                    DOTween.Clear();
+                    // Stops the running pattern and its coroutine, so neither moves the boss
+                    // during the split; other objects' tweens run on.
+                    StopAllCoroutines();
+                    patternSequence.Kill();
                     transform.DOLocalMove(new Vector3(15f, 200f, 0), 0.5f);
                     currentStage = EnemyStages.splitApart;
                     // Sends "SplitApart" through the shared timer event; BossState on this object
@@ -232,9 +239,10 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
             }
             if (e.Message == "JoinTogether")
             {
-                // Stops the running pattern tweens so the restarted main pattern does not compete
-                // with them; the fade in below starts after, so it is not cleared with them.
-                DOTween.Clear();
+                // Stops the running pattern and its coroutine (each piece asks to rejoin), so the
+                // restarted main pattern does not compete with them.
+                StopAllCoroutines();
+                patternSequence.Kill();
                 DOTween.Validate();
                 TurnInvisible("visible");
                 currentStage = EnemyStages.joinedTogether;

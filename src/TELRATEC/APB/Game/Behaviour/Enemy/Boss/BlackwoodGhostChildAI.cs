@@ -20,6 +20,7 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
         public int duration;
         public float timeApart;
         private float _timeApart;
+        private Sequence wander;
         [SerializeField]
         private Color visibility;
         public bool timerActive = false;
@@ -38,11 +39,16 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
             parentClass = parentObject.GetComponent<BlackwoodGhostAI>();
         }
 
+        void OnDestroy()
+        {
+            Singleton<GameCore>.Instance.TimerNotify -= BossState;
+        }
+
         void Update()
         {
             if( timerActive )
             {
-                _timeApart -= Time.fixedDeltaTime;
+                _timeApart -= Time.deltaTime;
                 // Raises JoinTogether once when the countdown passes zero, and clearing
                 // timerActive stops it from firing again.
                 if( _timeApart < 0 )
@@ -67,9 +73,9 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
                 pathVectors.Add( generatedSpot );
             }
 
-            Sequence s1moves = DOTween.Sequence();
+            Sequence s1moves = wander = DOTween.Sequence();
             // The path is a Catmull-Rom curve lasting duration seconds. OnComplete starts a new
-            // random path, so the wandering repeats until something kills the tween.
+            // random path, so the wandering repeats until JoinTogether kills the tween.
             s1moves.Append( transform.DOLocalPath( pathVectors.ToArray(), duration, PathType.CatmullRom, PathMode.Full3D, 10, null) ).SetEase( Ease.Linear )
                    .OnComplete( RandomSpot );
         }
@@ -90,7 +96,9 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
             else if ( e.Message == "JoinTogether")
             {
                  
-                // Returns to the parent over half a second and fades out only after it arrives.
+                // Stops wandering, returns to the parent over half a second and fades out only
+                // after it arrives.
+                wander.Kill();
                 transform.DOLocalMove( parentObject.transform.localPosition, 0.5f).OnComplete( () =>
                     {
                         TurnInvisible("turnoff");
