@@ -157,8 +157,10 @@ public class BlueBottleFlyAI : BasicBehaviour
     void FindTargetObject()
     {
         // Aims with local positions, which matches world direction only if both objects share the
-        // same parent space.
-        weapon.Direction = targetObject.transform.localPosition - transform.localPosition;
+        // same parent space. With no object carrying the tag, the last aim is kept.
+        var target = targetObject;
+        if (target != null)
+            weapon.Direction = target.transform.localPosition - transform.localPosition;
     }
 
     /// <summary>

@@ -66,8 +66,8 @@ public class IceSpinnerAI : BasicBehaviour
     void OnTriggerExit2D(Collider2D other)
     {
         // Exiting the inner circle while still in the outer one leaves the phase unchanged, so
-        // attack continues until the outer is left.
-        if (!outerCircleCollider.IsTouching(other))
+        // attack continues until the outer is left. Only PlayerZenith leaving counts, as on enter.
+        if (other.name.Equals("PlayerZenith") && !outerCircleCollider.IsTouching(other))
         {
             EnterPhase(IceSpinnerPhase.Idle);
         }

@@ -86,8 +86,10 @@ public class MosquitoAi : BasicBehaviour
                 {
                     enemyState = enemyStates.charge;
                     // The direction is the raw offset to the target, so the motor must normalise
-                    // it or speed will scale with distance.
-                    motor.direction = targetObject.transform.position - transform.position;
+                    // it or speed will scale with distance. With no target it keeps its direction.
+                    var target = targetObject;
+                    if (target != null)
+                        motor.direction = target.transform.position - transform.position;
                     motor.speed = chargeSpeed;
                 }
                 else
@@ -135,7 +137,7 @@ public class MosquitoAi : BasicBehaviour
     {
         // Alignment is compared exactly, so only the values 0.8 and -0.8 set the animator; any
         // other value leaves it unchanged.
-        if(alignment == 0.8)
+        if(alignment == 0.8f)
         {
             anim.SetFloat("Alignment", 0.8f);
         }

@@ -66,6 +66,7 @@ public class SpokeTracker : MonoBehaviour
         {
             Vector3 basePosition = BeePosition(i);
             Vector3 spokePosition = SpokePosition(i);
+            beeList[i].transform.localPosition = basePosition + spokePosition;
         }
     }
 
@@ -114,11 +115,11 @@ public class SpokeTracker : MonoBehaviour
     /// </summary>
     Vector3 CalculatePosition(float val, float radius, Vector3 center)
     {
-        // This keeps only the fractional part, so the angle passed to Cos and Sin stays under one
-        // radian in magnitude.
+        // The value counts whole turns: only its fractional part is kept, and scaled by two pi
+        // into radians for Cos and Sin.
         val -= (float)Math.Truncate(val);
 
-        return new Vector3(Mathf.Cos(val), Mathf.Sin(val)) * radius + center;
+        return new Vector3(Mathf.Cos(val * 2 * Mathf.PI), Mathf.Sin(val * 2 * Mathf.PI)) * radius + center;
     }
 
     private void Death(object source, GameEvent message)

@@ -19,9 +19,10 @@ public class beehive : MonoBehaviour {
 	
 	}
 	void OnDestroy(){
-		foreach (Transform child in transform) {
+		for (int i = transform.childCount - 1; i >= 0; i--) {
+			Transform child = transform.GetChild(i);
 			// Each child is told hiveDestroyed (a receiver is optional) and unparented, so it
-			// survives the hive.
+			// survives the hive; walked from the last, as unparenting shifts the later ones.
 			child.gameObject.SendMessage ("hiveDestroyed", SendMessageOptions.DontRequireReceiver);
 			child.parent = null;
 		}

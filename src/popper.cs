@@ -37,7 +37,7 @@ public class popper : MonoBehaviour {
 		}
 
 		// An empty magazine removes the popper at once. With broadcastDeath the parent is told, so
-		// a parent is required then.
+		// a parent is required then. Disabled, it takes no fixed step before the destroy lands.
 		if (items.Count == 0)
 		{
 			if(broadcastDeath){
@@ -45,6 +45,7 @@ public class popper : MonoBehaviour {
 				Debug.Log("BroadCast!");
 			}
 			Destroy(gameObject);
+			enabled = false;
 		}
 	}
 
@@ -55,7 +56,8 @@ public class popper : MonoBehaviour {
 			counter = Time.frameCount;
 		}
 
-		// The unlimited modes never empty the queue.
+		// The unlimited modes never empty the queue. Disabled, it takes no more fixed steps
+		// before the destroy lands, so the parent is told once.
 		if (items.Count == 0)
 		{
 			if(broadcastDeath){
@@ -63,6 +65,7 @@ public class popper : MonoBehaviour {
 				Debug.Log("BroadCast!");
 			}
 			Destroy(gameObject);
+			enabled = false;
 		}
 	}
 

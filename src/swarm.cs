@@ -38,10 +38,11 @@ public class swarm : MonoBehaviour {
 
     /// <summary>
     /// Aims straight at targetName at speed units per second; e.g. a target 3 right and 4 up at
-    /// speed 1 gives (0.6, 0.8). Equal positions give zero.
+    /// speed 1 gives (0.6, 0.8). Equal positions, or no object named targetName, give zero.
     /// </summary>
     Vector3 track(){
         GameObject player = GameObject.Find(targetName);
+        if (player == null) return Vector3.zero;
         Transform positionPlayer = (Transform)player.GetComponent("Transform");
         Vector3 playerLocation = positionPlayer.position;
 

@@ -187,6 +187,7 @@ namespace APB.Tests
 						spokes.transform.SetParent(swarm.transform, false);
 						var tracker = common ? (Component)spokes.AddComponent<Common.SpokeTracker>() : spokes.AddComponent<SpokeTracker>();
 						Host.Set(Host.Set(tracker, "numberOfBees", 3), "beePrefab", bee);
+						if (!common) Host.Set(Host.Set(tracker, "aRadius", 15f), "beeRotation", 0.2f);
 					}
 					swarms.Add(swarm);
 
@@ -208,8 +209,14 @@ namespace APB.Tests
 				var before = bees.Select(b => b.localPosition).ToList();
 				var far = Vector3.Distance(player.transform.position, swarm.transform.position);
 				Host.Step(5);
-				// Each bee stays on its 30 by 10 ellipse around the swarm, moving along it.
-				Assert.All(bees, b => Assert.Equal(1f, Mathf.Pow(b.localPosition.x / 30, 2) + Mathf.Pow(b.localPosition.y / 10, 2), 3));
+				// The global tracker sets its bees on its circle of twice aRadius, spread all round; a
+				// common bee stays on its 30 by 10 ellipse around the swarm. Each moves along its path.
+				if (swarm == swarms[0])
+				{
+					Assert.All(bees, b => Assert.Equal(30f, b.localPosition.magnitude, 3));
+					Assert.Contains(bees, b => b.localPosition.x < 0);
+				}
+				else Assert.All(bees, b => Assert.Equal(1f, Mathf.Pow(b.localPosition.x / 30, 2) + Mathf.Pow(b.localPosition.y / 10, 2), 3));
 				Assert.All(bees.Zip(before), p => Assert.NotEqual(p.Second, p.First.localPosition));
 				Assert.Equal(far - 5, Vector3.Distance(player.transform.position, swarm.transform.position), 2);
 
@@ -299,6 +306,15 @@ namespace APB.Tests
 			Host.RunFor(0.5f);
 			// Mosquitoes at 300 a second, ink at 200.
 			Assert.All(chargers.Zip(far, (c, d) => d - Vector3.Distance(At(c), At(player)) - (c is Transform ? 100 : 150)), d => Assert.InRange(d, -1f, 1f));
+
+			// With no object carrying its tag (Respawn), the global fly keeps its aim and flies on, and
+			// the global mosquito's charge clip finds nothing to aim at; a banking charge sets its alignment.
+			var old = (MosquitoAi)mosquitoes[0];
+			((BlueBottleFlyAI)flies[0]).TargetObjectTag = old.TargetObjectTag = "Respawn";
+			old.SendMessage("StateChange", MosquitoAi.enemyStates.charge);
+			(old.autoAim, old.isBanking, old.alignment) = (false, true, 0.8f);
+			old.SendMessage("StateChange", MosquitoAi.enemyStates.charge);
+			Assert.Equal(0.8f, old.GetComponent<Animator>().GetFloat("Alignment"));
 
 			// After the stop, the last leg, then the fly is gone.
 			Host.RunFor(4f);
@@ -501,7 +517,11 @@ namespace APB.Tests
 			Assert.True(spinner.GetComponent<Animator>().GetBool("isAlerted"));
 			Assert.Empty(Named("Shard(Clone)"));
 			player.transform.position = new Vector3(300, -330);
-			Host.RunFor(0.9f);
+			// A shot passing through its circles leaves it attacking.
+			var shot = Make("Shot", 300, -300, typeof(CircleCollider2D), typeof(Rigidbody2D));
+			Host.Step(1);
+			shot.transform.position = Vector3.zero;
+			Host.RunFor(0.88f);
 			var shards = Named("Shard(Clone)");
 			Assert.Equal(8, shards.Length);
 			Assert.Equal(new[] { 0f, 90f, 180f, 270f }, shards.Take(4).Select(b => Mathf.Round(Vector2.SignedAngle(Vector2.right, b.GetComponent<Rigidbody2D>().velocity) + 360) % 360));
@@ -604,6 +624,12 @@ namespace APB.Tests
 			Assert.Equal(new[] { "Warning: BasicBehaviour: the parameters array has the wrong number of arguments", "BasicBehaviour: shout not implemented in class",
 				"Warning: BasicBehaviour: the parameters array does not match the function signature" }, log.Trim().Split(Environment.NewLine));
 			Assert.Equal("hello world", relay.said);
+
+			// With the player gone the hive holds its fire.
+			Object.Destroy(player);
+			var fired = Named("Sting(Clone)");
+			Host.RunFor(1f);
+			Assert.Empty(Named("Sting(Clone)").Except(fired));
 			Assert.Empty(Host.Exceptions);
 		}
 

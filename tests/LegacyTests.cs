@@ -103,7 +103,7 @@ namespace APB.Tests
 		public void HiveBoardsItsSwarmAndTheBeehiveShowsItsHitsAndOutlivesADyingSpoke()
 		{
 			Host.Reset();
-			GameObject player = null, swarm = null, nest = null, spoke = null, bees = null;
+			GameObject player = null, swarm = null, nest = null, spoke = null, bees = null, drones = null;
 			life shot = null, guard = null;
 			Host.Build(() =>
 			{
@@ -128,6 +128,8 @@ namespace APB.Tests
 				bees = new GameObject("Bees");
 				bees.transform.position = new Vector3(-1.5f, 2);
 				bees.transform.SetParent(nest.transform);
+				drones = new GameObject("Drones");
+				drones.transform.SetParent(nest.transform);
 				guard = Life("Guard", 3, 3, 1);
 				guard.transform.SetParent(spoke.transform);
 				shot = Life("Shot", 0, -10, 9);
@@ -158,9 +160,14 @@ namespace APB.Tests
 			shot.transform.position = nest.transform.position;
 			Host.Step(6);
 			Assert.False(nest);
-			// The beehive lets its bees go as it dies, where they were.
-			Assert.True(bees);
+			// The beehive lets all its bees go as it dies, where they were.
+			Assert.True(bees && drones);
 			Assert.Equal(new Vector3(-1.5f, 2), bees.transform.position);
+
+			// With Zenith gone the swarm stops.
+			Object.Destroy(player);
+			Host.Step(2);
+			Assert.Equal(Vector2.zero, swarm.GetComponent<Rigidbody2D>().velocity);
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -239,10 +246,18 @@ namespace APB.Tests
 			});
 			scroll.speed = 0;
 
-			// More than 2 frames after Start: a shot each, then a second one.
-			Host.Step(4);
+			// A popper with an empty magazine goes at once, telling its parent once.
+			var empty = new GameObject("Empty popper").AddComponent<popper>();
+			empty.broadcastDeath = true;
+			empty.transform.SetParent(new GameObject("Hold").transform);
+
+			// More than 2 frames after Start: a shot each, then a second one. Two physics steps a
+			// frame, the emptied limited popper also tells its level once.
+			var log = EnemyTests.Logged(() => Host.Step(4));
 			Assert.Equal(0f, scroll.speed);
-			Host.Step(3);
+			Time.timeScale = 2;
+			log += EnemyTests.Logged(() => Host.Step(3));
+			Assert.Equal(2, log.Split('\n').Count(l => l.Trim() == "BroadCast!"));
 			var shots = Enumerable.Range(0, 4).Select(i => string.Concat(Object.FindObjectsOfType<Transform>()
 				.Where(t => t.name.EndsWith("(Clone)") && t.position.x == i).Select(t => t.name[0]))).ToArray();
 			// Limited: one each shot; all at once; non-stop cycling; the whole magazine each shot.

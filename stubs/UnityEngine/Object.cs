@@ -264,6 +264,7 @@ namespace UnityEngine
 			return current;
 		}
 
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+		/// <summary>Walks the live children by index, as Unity's does: a child let go on the way shifts the later ones.</summary>
+		public IEnumerator GetEnumerator() { for (int i = 0; i < children.Count; i++) yield return children[i]; }
 	}
 }

@@ -22,20 +22,28 @@ namespace TELRATEC.APB.Game.Example
 			if(rifle != null)
 			{
 				targetZenith();
-				rifle.Fire();
+				if(zenith != null)
+				{
+					rifle.Fire();
+				}
 			}
 
 			base.Update();
 		}
 
 		/// <summary>
-		/// Looks up the tag only once and caches it, so the player must exist on the first fire.
+		/// Looks up the tag while none is cached (or the cached one is destroyed) and caches it; with
+		/// no player there is nothing to aim at.
 		/// </summary>
 		private void targetZenith ()
 		{
 			if(zenith == null)
 			{
 				zenith = GameObject.FindGameObjectWithTag("Player");
+				if(zenith == null)
+				{
+					return;
+				}
 			}
 
 			// Aims from this object toward the player; acceleration grows bullets along the same
