@@ -186,7 +186,7 @@ namespace APB.Tests
 						var spokes = Make("Spokes", 0, 0);
 						spokes.transform.SetParent(swarm.transform, false);
 						var tracker = common ? (Component)spokes.AddComponent<Common.SpokeTracker>() : spokes.AddComponent<SpokeTracker>();
-						Host.Set(Host.Set(tracker, "numberOfBees", 3), "beePrefab", bee);
+						Host.Set(Host.Set(Host.Set(tracker, "numberOfBees", 3), "beePrefab", bee), "aRadius", 10f);
 					}
 					swarms.Add(swarm);
 
@@ -208,9 +208,18 @@ namespace APB.Tests
 				var before = bees.Select(b => b.localPosition).ToList();
 				var far = Vector3.Distance(player.transform.position, swarm.transform.position);
 				Host.Step(5);
-				// Each bee stays on its 30 by 10 ellipse around the swarm, moving along it.
-				Assert.All(bees, b => Assert.Equal(1f, Mathf.Pow(b.localPosition.x / 30, 2) + Mathf.Pow(b.localPosition.y / 10, 2), 3));
-				Assert.All(bees.Zip(before), p => Assert.NotEqual(p.Second, p.First.localPosition));
+				// Each bee stays on its 30 by 10 ellipse around the swarm, moving along it; the Common
+				// tracker places its bees instead, evenly round a circle of twice aRadius.
+				if (swarm == swarms[1])
+				{
+					Assert.All(bees, b => Assert.Equal(20f, b.localPosition.magnitude, 3));
+					Assert.All(rings, r => Assert.Equal(0f, r.Cast<Transform>().Aggregate(Vector3.zero, (sum, b) => sum + b.localPosition).magnitude, 3));
+				}
+				else
+				{
+					Assert.All(bees, b => Assert.Equal(1f, Mathf.Pow(b.localPosition.x / 30, 2) + Mathf.Pow(b.localPosition.y / 10, 2), 3));
+					Assert.All(bees.Zip(before), p => Assert.NotEqual(p.Second, p.First.localPosition));
+				}
 				Assert.Equal(far - 5, Vector3.Distance(player.transform.position, swarm.transform.position), 2);
 
 				// A ring goes with its last bee; the swarm lives while one bee does. A bee killed twice
@@ -304,6 +313,14 @@ namespace APB.Tests
 			Host.RunFor(4f);
 			Assert.False(flies[0] || flies[1]);
 			Assert.Equal(new[] { 2, 2, 1, 1, 1 }, new[] { "move", "fire", "entrance", "prepare", "charge" }.Select(m => heard.Count(h => h == "EntityFire:" + m)));
+
+			// A banking mosquito charging its set way turns to its alignment.
+			var bank = Enemy<Common.MosquitoAi>(0, 0);
+			bank.isBanking = true;
+			bank.alignment = 0.8f;
+			Host.Step(1);
+			bank.SendMessage("StageChange", Common.MosquitoAi.enemyStates.charge);
+			Assert.Equal(0.8f, bank.GetComponent<Animator>().GetFloat("Alignment"));
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -373,7 +390,8 @@ namespace APB.Tests
 			var heard = Heard(GameEvent.T.EntityHealthChange);
 			GameObject player = null;
 			var dolls = new List<BasicBehaviour>();
-			BasicBehaviour eye = null, skull = null;
+			BasicBehaviour eye = null, each = null, skull = null;
+			var lit = false;
 			Host.Build(() =>
 			{
 				player = Player(-400, -200);
@@ -400,6 +418,11 @@ namespace APB.Tests
 					phaseInfo = new EnemyPhaseInfo { moveSpeed = 200, fireMethod = EnemyPhaseInfo.fireType.fireContinuously, timeBetweenContinuousShots = 0.5f },
 				}).ToArray();
 				Host.Set(eye, "phasesVersionForInspector", phases);
+				// A second eye, from the right, fires at the end of each move.
+				each = Enemy<EvilEyeAi>(0, 0, typeof(BasicDamageDealer));
+				Make("Laser", 0, 0, typeof(LineRenderer)).transform.SetParent(each.transform, false);
+				Host.Set(Host.Set(Host.Set(each, "playingFieldDimensions", new Vector2(800, 600)), "verticalOffset", 100), "horizontalOffset", 100);
+				Host.Set(each, "phasesVersionForInspector", phases.Select(p => { p.phaseInfo.fireMethod = EnemyPhaseInfo.fireType.fireEachMove; return p; }).ToArray());
 
 				skull = Enemy<HorseSkullAi>(400, -200, typeof(BasicHealth));
 				Host.Set(Host.Set(skull, "TargetObjectTag", "Player"), "dropList", new List<GameObject> { Host.Prefab("Bone") });
@@ -426,6 +449,7 @@ namespace APB.Tests
 			for (int i = 0; i < 400; i++)
 			{
 				Host.Step();
+				lit |= At(each).x < 0 && each.GetComponentInChildren<LineRenderer>().enabled;
 				foreach (var head in Named("Doll head(Clone)"))
 				{
 					thrown.TryAdd(head, At(head));
@@ -437,10 +461,14 @@ namespace APB.Tests
 			Assert.All(back, h => Assert.Equal(Vector3.Distance(h.Value, At(player)) - 540, nearest[h.Key], 10f));
 			Assert.All(dolls, d => Assert.True(d.GetComponent<Animator>().GetBool("Attack")));
 
-			// After its six moves, stopping to fire on the way, the eye is off the field's left edge and done.
-			for (int i = 0; i < 5000 && eye.GetComponent<EvilEyeAi>() != null; i++) Host.Step();
+			// After its six moves, stopping to fire on the way, the eye is off the field's left edge and done;
+			// the second eye, its laser lit at the end of its first move, is off the right edge.
+			for (int i = 0; i < 5000 && (eye.GetComponent<EvilEyeAi>() != null || each.GetComponent<EvilEyeAi>() != null); i++) Host.Step();
 			Assert.Null(eye.GetComponent<EvilEyeAi>());
 			Assert.Equal(-600f, At(eye).x, 10f);
+			Assert.True(lit);
+			Assert.Null(each.GetComponent<EvilEyeAi>());
+			Assert.Equal(600f, At(each).x, 10f);
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -476,9 +504,12 @@ namespace APB.Tests
 				Host.Set(Host.Set(spectre, "invisible", new Color(1, 1, 1, 0)), "visible", Color.white);
 				old = Enemy<SpectreAi>(-300, 200);
 			});
-			// The spirit strafes its path to the far side and back, turning at each end.
+			// The spirit strafes its path to the far side and back, turning at each end; it strafes for 3 s,
+			// locks on for 3 s, then charges.
+			string Stage() { return ((Delegate)typeof(IceSpiritAi).GetField("updater", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(spirit)).Method.Name; }
 			Host.RunFor(1f);
 			Assert.True(Mathf.Abs(At(spirit).x) < 1000 && At(spirit).y == 0);
+			Assert.Equal("UpdateStrafe", Stage());
 			Assert.False(spirit.GetComponent<Animator>().GetBool("turningLeft"));
 
 			// The spectre blinks out: it fades, loses its collider and moves to a random point in view.
@@ -517,6 +548,9 @@ namespace APB.Tests
 			Play.Tap(KeyCode.Space, 1);
 			Host.Step(2);
 			Assert.NotEqual(new Vector3(-300, 200), At(old));
+			Assert.Equal("UpdateLockOn", Stage());
+			Host.RunFor(0.6f);
+			Assert.Equal("UpdateCharge", Stage());
 			Assert.Empty(Host.Exceptions);
 		}
 

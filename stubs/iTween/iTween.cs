@@ -157,6 +157,7 @@ public static class iTween
     static void Setup(Job job, GameObject go, Hashtable a, float time)
     {
         job.go = go;
+        job.args = a;
         job.time = Math.Max(0f, time);
         job.delay = GetFloat(a, "delay", 0f);
         job.ease = GetEnum(a, "easetype", DefaultEase);
@@ -176,10 +177,19 @@ public static class iTween
             runner = host.AddComponent<iTweenRunner>();
             Object.DontDestroyOnLoad(host);
         }
-        // A new job of the same kind on the same object replaces the old one (which stops where it is).
+        // As iTween's conflict check does, a new job of the same kind on the same object replaces the old one (which
+        // stops where it is), unless all its arguments are the same: then the running one goes on and the new one is dropped.
+        foreach (Job j in jobs) if (j.go == job.go && j.GetType() == job.GetType() && !j.done && Same(j.args, job.args)) return;
         foreach (Job j in jobs) if (j.go == job.go && j.GetType() == job.GetType()) j.done = true;
         jobs.RemoveAll(j => j.done);
         jobs.Add(job);
+    }
+
+    static bool Same(Hashtable a, Hashtable b)
+    {
+        if (a.Count != b.Count) return false;
+        foreach (DictionaryEntry e in a) if (!b.ContainsKey(e.Key) || !Equals(e.Value, b[e.Key])) return false;
+        return true;
     }
 
     static void FinishPrevious(GameObject go, Type kind)
@@ -270,6 +280,7 @@ public static class iTween
     abstract class Job
     {
         public GameObject go;
+        public Hashtable args;
         public float time, delay, elapsed;
         public EaseType ease;
         public LoopType loop;

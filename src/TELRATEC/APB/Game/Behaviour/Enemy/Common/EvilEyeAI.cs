@@ -232,7 +232,7 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Common
                 if (timeToNextAttack < 0)
                 {
                     EnemyPhaseInfo currPhaseInfo = phases[currPhase];
-                    if (currPhaseInfo.fireMethod == EnemyPhaseInfo.fireType.fireContinuously)
+                    if (currPhaseInfo.fireMethod == EnemyPhaseInfo.fireType.fireContinuously || currPhaseInfo.fireMethod == EnemyPhaseInfo.fireType.fireEachMove)
                     {
                         timeToNextAttack = -1;
                         // The laser stays on for up to one second, or until it first hits.
@@ -286,7 +286,15 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Common
                     laserRenderer.enabled = false;
                     timeLaserIsFired = -1;
                     motor.speed = phases[currPhase].moveSpeed;
-                    timeToNextAttack = phases[currPhase].timeBetweenContinuousShots;
+                    if (phases[currPhase].fireMethod == EnemyPhaseInfo.fireType.fireEachMove)
+                    {
+                        // A per-move shot ends the stop at the end of a move: on to the next move.
+                        this.ProceedToNextMovement();
+                    }
+                    else
+                    {
+                        timeToNextAttack = phases[currPhase].timeBetweenContinuousShots;
+                    }
                 }
             }
             else
@@ -296,9 +304,8 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Common
                     timeToNextMove -= Time.fixedDeltaTime;
                     if (timeToNextMove < 0f)
                     {
-                        // For per-move firing, the eye stops and sets a zero attack timer, so it
-                        // fires on the next step; that same step it sees
-                        // performingAnAttackAnimation and proceeds to the next move.
+                        // For per-move firing, the eye stops and sets a zero attack timer, so its
+                        // laser fires on the next step; the next move begins when the laser ends.
                         if (phases[currPhase].fireMethod == EnemyPhaseInfo.fireType.fireEachMove && !performingAnAttackAnimation)
                         {
                             motor.speed = 0f;

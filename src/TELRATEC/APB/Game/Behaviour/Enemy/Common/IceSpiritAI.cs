@@ -57,6 +57,7 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Common
                     break;
 
                 case EnemyStage.lockOn:
+                    stageTimer = 3f;
                     updater = this.UpdateLockOn;
                     break;
 
@@ -77,18 +78,16 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Common
                 "easetype", iTween.EaseType.easeInOutCubic,
                 "looptype", iTween.LoopType.pingPong));
 
-            // The timer was just set to 3, so this is true on the first step and strafe lasts one
-            // step.
-            if (stageTimer > 0) StageChange(EnemyStage.lockOn);
+            // Strafe lasts until the timer set to 3 runs out, about three seconds.
+            if (stageTimer < 0) StageChange(EnemyStage.lockOn);
         }
 
         private void UpdateLockOn()
         {
             stageTimer -= Time.fixedDeltaTime;
 
-            // Without a timer reset, the positive strafe timer sends lockOn straight to charge on
-            // its next step.
-            if (stageTimer > 0) StageChange(EnemyStage.charge);
+            // Lock-on lasts until its own timer of 3 runs out, then the charge begins.
+            if (stageTimer < 0) StageChange(EnemyStage.charge);
         }
 
         private void UpdateCharge()

@@ -184,7 +184,7 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Common
         private void CheckAlignment()
         {
             // Alignment is compared exactly, so only 0.8 and -0.8 change the animator float.
-            if (alignment == 0.8)
+            if (alignment == 0.8f)
             {
                 anim.SetFloat("Alignment", 0.8f);
             }

@@ -61,6 +61,7 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Common
             {
                 Vector3 basePosition = BeePosition(i);
                 Vector3 spokePosition = SpokePosition(i);
+                beeList[i].transform.localPosition = basePosition + spokePosition;
             }
         }
 
@@ -108,9 +109,9 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Common
         /// </summary>
         Vector3 CalculatePosition(float val, float radius, Vector3 center)
         {
-            // The angle is cut to its fractional part before Cos and Sin, which limits it to under
-            // one radian.
-            val -= (float)Math.Truncate(val);
+            // The value counts turns: its fractional part is turned into an angle in radians
+            // before Cos and Sin.
+            val = (val - (float)Math.Truncate(val)) * 2 * Mathf.PI;
 
             return new Vector3(Mathf.Cos(val), Mathf.Sin(val)) * radius + center;
         }
