@@ -71,7 +71,8 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Common
         {
             stageTimer -= Time.fixedDeltaTime;
 
-            // Called every fixed step while in strafe, so a new tween is started each step.
+            // Called every fixed step while in strafe; iTween drops a call identical to the move
+            // already running, so the first tween goes on.
             iTween.MoveTo(gameObject, iTween.Hash(
                 "path", strafePoints,
                 "speed", movementSpeed,
