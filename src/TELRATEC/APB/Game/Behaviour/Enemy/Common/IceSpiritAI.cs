@@ -57,6 +57,7 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Common
                     break;
 
                 case EnemyStage.lockOn:
+                    stageTimer = 3f;
                     updater = this.UpdateLockOn;
                     break;
 
@@ -70,25 +71,24 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Common
         {
             stageTimer -= Time.fixedDeltaTime;
 
-            // Called every fixed step while in strafe, so a new tween is started each step.
+            // Called every fixed step while in strafe; iTween drops a call identical to the move
+            // already running, so the first tween goes on.
             iTween.MoveTo(gameObject, iTween.Hash(
                 "path", strafePoints,
                 "speed", movementSpeed,
                 "easetype", iTween.EaseType.easeInOutCubic,
                 "looptype", iTween.LoopType.pingPong));
 
-            // The timer was just set to 3, so this is true on the first step and strafe lasts one
-            // step.
-            if (stageTimer > 0) StageChange(EnemyStage.lockOn);
+            // Strafe lasts until the timer set to 3 runs out, about three seconds.
+            if (stageTimer < 0) StageChange(EnemyStage.lockOn);
         }
 
         private void UpdateLockOn()
         {
             stageTimer -= Time.fixedDeltaTime;
 
-            // Without a timer reset, the positive strafe timer sends lockOn straight to charge on
-            // its next step.
-            if (stageTimer > 0) StageChange(EnemyStage.charge);
+            // Lock-on lasts until its own timer of 3 runs out, then the charge begins.
+            if (stageTimer < 0) StageChange(EnemyStage.charge);
         }
 
         private void UpdateCharge()
