@@ -106,9 +106,16 @@ public class FlameTrain : MonoBehaviour {
 	}
 	/// <summary>
 	/// Only the horizontal offset is kept, so the boss moves along x at full speed. A target 3
-	/// units left gives (-speed, 0). A zero offset normalizes to zero, which stops the boss.
+	/// units left gives (-speed, 0). A zero offset normalizes to zero, which stops the boss, and so
+	/// does a target that is gone and not found again by name.
 	/// </summary>
 	Vector3 trackDirection(){
+		if (Tracker == null) {
+			renewTargetTracker();
+			if (Tracker == null) {
+				return Vector3.zero;
+			}
+		}
 		Vector3 trackVector = Tracker.transform.position - transform.position;
 		trackVector.y = 0;
 		trackVector.z = 0;
@@ -122,6 +129,9 @@ public class FlameTrain : MonoBehaviour {
     float distanceToTarget(){
         if (Tracker == null) {
           renewTargetTracker();  
+          if (Tracker == null) {
+            return Mathf.Infinity;
+          }
         }
         return Mathf.Abs(transform.position.x - Tracker.transform.position.x);
     }

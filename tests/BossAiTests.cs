@@ -73,27 +73,31 @@ namespace APB.Tests
 				Stage S(QueenBeeAi.EnemyStages stage, float x, float y, Fire fire, params Vector2[] moves) => new Stage
 				{
 					enemyStage = stage,
-					StageInfo = new EnemyPhaseInfo { startingPoint = new Vector3(x, y), moveSpeed = 100, moveVectors = moves, fireMethod = fire, timeBetweenContinuousShots = 0.2f, loopCycles = stage == QueenBeeAi.EnemyStages.movePattern1 ? 1 : 0 }
+					StageInfo = new EnemyPhaseInfo { startingPoint = new Vector3(x, y), moveSpeed = 100, moveVectors = moves, fireMethod = fire, timeBetweenContinuousShots = 0.2f, loopCycles = stage <= QueenBeeAi.EnemyStages.movePattern1 ? 1 : 0 }
 				};
 				queen.StagesVersionForInspector = new[]
 				{
-					S(QueenBeeAi.EnemyStages.entrance, 0, 50, Fire.noFire),
+					S(QueenBeeAi.EnemyStages.entrance, 0, 50, Fire.noFire, new Vector2(0, 10)),
 					S(QueenBeeAi.EnemyStages.wait, 0, 0, Fire.fireContinuously, new Vector2(0, -20), new Vector2(0, -20), new Vector2(0, -20)),
 					S(QueenBeeAi.EnemyStages.movePattern1, -100, 50, Fire.fireContinuously, new Vector2(200, 0)),
 					S(QueenBeeAi.EnemyStages.movePattern2, 100, 50, Fire.fireOnce, new Vector2(-100, 0), new Vector2(-100, 0)),
 					S(QueenBeeAi.EnemyStages.movePattern3, 0, 100, Fire.noFire, new Vector2(0, -50)),
 				};
 			});
-			// Entrance, then the first wait, which ends before its three moves are done; the swarm comes out while it waits.
-			var track = Track(queen.transform, 2.1f);
-			Visits(track, new Vector3(0, 50));
+			// Entrance (its move once more for its loop cycle), then the first wait, which ends before its
+			// three moves are done; the swarm comes out while it waits.
+			var track = Track(queen.transform, 2.3f);
+			Visits(track, new Vector3(0, 50), new Vector3(0, 60), new Vector3(0, 70));
 			Assert.Equal(1, Clones("Swarm"));
 			// The move patterns fire acid (pattern 1 runs its move once more for its loop cycle), and
 			// the round starts over with pattern 1 (each stage begins at its first move).
 			Track(queen.transform, 20, track);
 			Visits(track, new Vector3(0, 50), new Vector3(-100, 50), new Vector3(100, 50), new Vector3(300, 50), new Vector3(100, 50), new Vector3(0, 100), new Vector3(-100, 50), new Vector3(300, 50));
 			Assert.True(Clones("acid") > 0);
-			Assert.Equal(1, Clones("Swarm"));
+			Assert.True(Clones("Swarm") >= 6, "each wait lasts its time and swarms");
+			// At half the hearts or fewer each wait picks pattern 1 or 2, never pattern 3.
+			queen.GetComponent<BasicHealth>().addHearts(-6);
+			Assert.DoesNotContain(Track(queen.transform, 10), p => (p - new Vector3(0, 100)).magnitude < 1);
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -132,6 +136,11 @@ namespace APB.Tests
 				new Vector3(10, 12), new Vector3(-278, 12), new Vector3(0, 80), new Vector3(-278, 90), new Vector3(278, 15));
 			Assert.True(Clones("acid") > 0);
 			Assert.True(Clones("Swarm") > 0);
+
+			// Below half the hearts the wait picks a stage at random and keeps the rotation's place,
+			// so the boss goes back to (278, 129) and not on to (300, 12).
+			queen.GetComponent<BasicHealth>().addHearts(-6);
+			Visits(Track(queen.transform, 6.5f), new Vector3(0, 80), new Vector3(278, 129));
 
 			var hidden = Events(GameEvent.T.UIHide);
 			queen.GetComponent<BasicHealth>().addHearts(-10);
@@ -250,15 +259,19 @@ namespace APB.Tests
 					says.middleRightThreshold = 0.5f;
 					says.phases = new List<WendigoPhaseInfo>
 					{
-						new WendigoPhaseInfo { actionCount = 3, attackPerAction = 2, timeBetweenGesture = 0.5f, phaseEndThreshold = 5 },
-						new WendigoPhaseInfo { actionCount = 5, attackPerAction = 2, timeBetweenGesture = 0.5f, phaseEndThreshold = 0 },
+						new WendigoPhaseInfo { actionCount = 3, attackPerAction = 2, timeBetweenGesture = 0.2f, timeBetweenAttack = 0.25f, timeBetweenTransition = 2, phaseEndThreshold = 5 },
+						new WendigoPhaseInfo { actionCount = 5, attackPerAction = 2, timeBetweenGesture = 0.2f, timeBetweenAttack = 0.25f, timeBetweenTransition = 2, phaseEndThreshold = 0 },
 					};
 				}
 			});
-			// It waits, then gestures through its queue: nothing is fired yet.
-			Host.RunFor(1.4f);
+			// It waits, then gestures through its queue, one gesture each timeBetweenGesture: nothing
+			// is fired yet.
+			Host.RunFor(1.5f);
 			Assert.Equal(0, Clones("Spit"));
-			Host.RunFor(0.6f);
+			// The boss with 3 actions attacks from 1.62 s, one shot each timeBetweenAttack.
+			Host.RunFor(0.5f);
+			Assert.Equal(2, Clones("Spit"));
+			Host.RunFor(2.5f);
 			var shots = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == "Spit(Clone)").OrderBy(g => g.GetInstanceID()).Select(g => g.transform.position).ToList();
 			// Each action fires its band (left, middle or right weapon) attackPerAction times; the
 			// boss above half its hearts runs the first phase's 3 actions, the other the second's 5.
@@ -272,6 +285,11 @@ namespace APB.Tests
 					Assert.Equal(xs[i], xs[i + 1]);
 				}
 			}
+			// timeBetweenTransition after its last attack (2.9 s), the first boss gestures through a
+			// new queue and fires again.
+			int last = UnityEngine.Object.FindObjectsOfType<GameObject>().Max(g => g.GetInstanceID());
+			Host.RunFor(1.5f);
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<GameObject>(), g => g.name == "Spit(Clone)" && g.transform.position.y == 0 && g.GetInstanceID() > last);
 			Assert.Empty(Host.Exceptions);
 		}
 
@@ -282,14 +300,14 @@ namespace APB.Tests
 			FlameTrain train = null;
 			flameTrainOther neck = null;
 			life head = null;
-			GameObject bite = null;
+			GameObject bite = null, player = null;
 			Host.Build(() =>
 			{
 				bite = Host.Prefab("Bite");
 				bite.AddComponent<Rigidbody2D>();
 				bite.AddComponent<CircleCollider2D>();
 				bite.AddComponent<life>().health = 1;
-				var player = new GameObject("Zenith") { tag = "Player" };
+				player = new GameObject("Zenith") { tag = "Player" };
 				player.transform.position = new Vector3(3, -5);
 				player.AddComponent<life>();
 				var serpent = new GameObject("FlameTrain");
@@ -308,8 +326,12 @@ namespace APB.Tests
 			});
 			var anim = train.GetComponent<Animator>();
 			var body = train.GetComponent<Rigidbody2D>();
-			Host.Step(5);
+			// No target of its name when the aim starts: it waits where it is until one shows up.
+			player.name = "Away";
+			Host.Step(15);
 			Assert.Equal(0, train.transform.position.x);
+			Assert.Empty(Host.Exceptions);
+			player.name = "Zenith";
 			Host.RunFor(0.3f);
 			Assert.InRange(train.transform.position.x, 0.1f, 2.9f);
 			Host.RunFor(1);

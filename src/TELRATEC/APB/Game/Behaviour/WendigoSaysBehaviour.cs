@@ -37,8 +37,8 @@ namespace TELRATEC.APB.Game.Behaviour
 		}
 
 		public override void Update () {
-			// currentWaitTime is measured from lastActionTime, which only transitionToAction
-			// resets.
+			// currentWaitTime is measured from lastActionTime, which transitionToAction and each
+			// gesture reset.
 			if (ready(currentWaitTime)) {
 				moveDelegate();
 			}
@@ -66,17 +66,20 @@ namespace TELRATEC.APB.Game.Behaviour
 					}
 
 
-			// Overrides the default 1000 second delay set by the transition above.
+			// The next gesture, or the first attack, comes timeBetweenGesture from now; this also
+			// overrides the default 1000 second delay set by the transition above.
 			currentWaitTime = activePhase.timeBetweenGesture;
+			lastActionTime = Time.time;
 		}
 
 		public void actionAttack() {
 			weaponManager.FireActive();
 			actionRepeats++;
+			transitionToAction(actionAttack, activePhase.timeBetweenAttack);
 			// Each queued direction fires attackPerAction times before moving to the next.
 			if(actionRepeats >= activePhase.attackPerAction) {
 				if (!actionEnumerator.MoveNext()){
-					transitionToAction(actionGesture);
+					transitionToAction(actionGesture, activePhase.timeBetweenTransition);
 					//regenerate action queue
 					generateActionQueue();
 				} else {

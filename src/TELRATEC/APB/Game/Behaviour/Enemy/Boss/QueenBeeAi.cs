@@ -61,6 +61,7 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
         float loopCycles;
         int currentMoveIndex = -1;
         float timeToNextMove = -1f;
+        float waitTimeElapsed;
         float timeToNextAttack = -1f;
         Color spriteColor = Color.white;
         /// <summary>
@@ -106,9 +107,9 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
         void StageChange()
         {
             bool newMoveToMake = false;
-            // A new move starts when the stage changes or when the next stage is entrance (value
-            // 0), and then the boss heads to the stage's starting point.
-            if(currStage != nextStage || (int) nextStage == 0)
+            // A new move starts when the stage changes or when entrance (value 0) begins, and then
+            // the boss heads to the stage's starting point.
+            if(currStage != nextStage || ((int) nextStage == 0 && currentMoveIndex == -1))
             {
                 newMoveToMake = true;
                 if(Stages[nextStage].fireMethod == EnemyPhaseInfo.fireType.fireContinuously)
@@ -185,15 +186,14 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
         {
             if (waitstage)
             {
-                // The countdown runs per rendered frame by the fixed step, and waitTimer is never
-                // reset here, so after the first wait it stays at or below zero.
-                waitTimer -= Time.fixedDeltaTime;
-                if (waitTimer <= 0)
+                // Counted per rendered frame, and from zero again for each wait.
+                waitTimeElapsed += Time.deltaTime;
+                if (waitTimeElapsed >= waitTimer)
                 {
+                    waitTimeElapsed = 0;
                     currentMoveIndex = -1; //the next stage begins at its first move
-                    // Exact float comparison: a random stage is only picked when the hearts are
-                    // exactly half the maximum, e.g. 5 of 10.
-                    if(health.Hearts == health.HeartsMax / 2f)
+                    // At half the hearts or fewer a random stage is picked, e.g. at 5 of 10 or 4 of 9.
+                    if(health.Hearts <= health.HeartsMax / 2f)
                     {
                         waitstage = false;
                         nextStage = randomStage;

@@ -224,7 +224,7 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
                 if (waitTimer <= 0)
                 {
                     //half of their hp, enemies go crazy and can repeat stages
-                    if (health.Hearts == health.HeartsMax / 2f)
+                    if (health.Hearts <= health.HeartsMax / 2f)
                     {
                         currStage = randomStage;
                     }
