@@ -76,12 +76,13 @@ namespace APB.Tests
 					enemyStage = stage,
 					StageInfo = new EnemyPhaseInfo { startingPoint = new Vector3(x, y), moveSpeed = 100, moveVectors = moves, fireMethod = fire, timeBetweenContinuousShots = 0.2f, loopCycles = stage <= QueenBeeAi.EnemyStages.movePattern1 ? 1 : 0 }
 				};
+				// Pattern 2 ends with no loop cycle left on its fourth move, more than the wait after it has.
 				queen.StagesVersionForInspector = new[]
 				{
 					S(QueenBeeAi.EnemyStages.entrance, 0, 50, Fire.noFire, new Vector2(0, 10)),
 					S(QueenBeeAi.EnemyStages.wait, 0, 0, Fire.fireContinuously, new Vector2(0, -20), new Vector2(0, -20), new Vector2(0, -20)),
 					S(QueenBeeAi.EnemyStages.movePattern1, -100, 50, Fire.fireContinuously, new Vector2(200, 0)),
-					S(QueenBeeAi.EnemyStages.movePattern2, 100, 50, Fire.fireOnce, new Vector2(-100, 0), new Vector2(-100, 0)),
+					S(QueenBeeAi.EnemyStages.movePattern2, 100, 50, Fire.fireOnce, new Vector2(-50, 0), new Vector2(-50, 0), new Vector2(-50, 0), new Vector2(-50, 0)),
 					S(QueenBeeAi.EnemyStages.movePattern3, 0, 100, Fire.noFire, new Vector2(0, -50)),
 				};
 			});
