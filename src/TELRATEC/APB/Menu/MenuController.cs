@@ -129,18 +129,17 @@ namespace TELRATEC.APB.Menu
                         Selectable down = null;
                         Selectable up = null;
     
-                        // A row past the end of a shorter column goes to that column's last item.
                         if (isLooped)
                         {
-                            left = x == 0 ? menuMatrix[menuMatrix.Length - 1][System.Math.Min(y, menuMatrix[menuMatrix.Length - 1].Length - 1)] : menuMatrix[x - 1][System.Math.Min(y, menuMatrix[x - 1].Length - 1)];
-                            right = x >= menuMatrix.Length - 1 ? menuMatrix[0][System.Math.Min(y, menuMatrix[0].Length - 1)] : menuMatrix[x + 1][System.Math.Min(y, menuMatrix[x + 1].Length - 1)];
+                            left = x == 0 ? ItemAt(menuMatrix[menuMatrix.Length - 1], y) : ItemAt(menuMatrix[x - 1], y);
+                            right = x >= menuMatrix.Length - 1 ? ItemAt(menuMatrix[0], y) : ItemAt(menuMatrix[x + 1], y);
                             down = y == 0 ? menuMatrix[x][menuMatrix[x].Length - 1] : menuMatrix[x][y - 1];
                             up = y >= menuMatrix[x].Length - 1 ? menuMatrix[x][0] : menuMatrix[x][y + 1];
                         }
                         else
                         {
-                            left = x == 0 ? menuMatrix[x][y] : menuMatrix[x - 1][System.Math.Min(y, menuMatrix[x - 1].Length - 1)];
-                            right = x >= menuMatrix.Length - 1 ? menuMatrix[x][y] : menuMatrix[x + 1][System.Math.Min(y, menuMatrix[x + 1].Length - 1)];
+                            left = x == 0 ? menuMatrix[x][y] : ItemAt(menuMatrix[x - 1], y);
+                            right = x >= menuMatrix.Length - 1 ? menuMatrix[x][y] : ItemAt(menuMatrix[x + 1], y);
                             down = y == 0 ? menuMatrix[x][y] : menuMatrix[x][y - 1];
                             up = y >= menuMatrix[x].Length - 1 ? menuMatrix[x][y] : menuMatrix[x][y + 1];
                         }
@@ -160,6 +159,14 @@ namespace TELRATEC.APB.Menu
             }
         }
     
+        /// <summary>
+        /// The item at this row of a column; a row past the end of a shorter column gives its last item.
+        /// </summary>
+        private static Selectable ItemAt(Selectable[] column, int row)
+        {
+            return column[System.Math.Min(row, column.Length - 1)];
+        }
+
         private Selectable[][] GenerateMatrix()
         {
             List<float> xCoords = new List<float>();
