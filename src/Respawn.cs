@@ -34,7 +34,7 @@ public class Respawn : MonoBehaviour {
 		// lives counts respawns left. With 5, the player is replaced five times and the sixth
 		// death ends the game.
 		if (lives > 0) {
-			watchedObject = (GameObject)Instantiate(respawnObject, transform.position, transform.rotation); 
+			watchedObject = Instantiate(respawnObject, transform.position, transform.rotation); 
 			watchedObject.transform.parent = transform;
 			watchedObject.name = "Player";
 			// Decremented before EntitySpawn is raised, so APBUILivesCounter reads the new value.

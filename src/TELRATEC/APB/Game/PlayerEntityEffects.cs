@@ -27,9 +27,9 @@ namespace TELRATEC.APB.Game
             SpriteRenderer spite = gameObject.GetComponent<SpriteRenderer>();
 
             // gets
-            particles = GetComponent<ParticleSystem>() as ParticleSystem;
-            coll = GetComponent<Collider2D>() as Collider2D;
-            sprite = GetComponent<SpriteRenderer>() as SpriteRenderer;
+            particles = GetComponent<ParticleSystem>();
+            coll = GetComponent<Collider2D>();
+            sprite = GetComponent<SpriteRenderer>();
 
             // registers
             Core.Register(GameEvent.T.EntityCollide, EvaluateSource);
@@ -161,7 +161,7 @@ namespace TELRATEC.APB.Game
         private void Slow()
         {
             // temps
-            SpriteRenderer spriteMod = GetComponent<SpriteRenderer>() as SpriteRenderer;
+            SpriteRenderer spriteMod = GetComponent<SpriteRenderer>();
 
             // change
             spriteMod.color = Color.grey;
@@ -201,7 +201,7 @@ namespace TELRATEC.APB.Game
         private void Freeze()
         {
             // temps
-            SpriteRenderer spriteMod = GetComponent<SpriteRenderer>() as SpriteRenderer;
+            SpriteRenderer spriteMod = GetComponent<SpriteRenderer>();
 
             // change
             spriteMod.color = Color.cyan;

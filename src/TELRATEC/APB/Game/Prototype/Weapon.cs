@@ -47,7 +47,7 @@ namespace TELRATEC.APB.Game.Prototype
         protected GameObject Fire(Vector2 location)
         {
             // Rotation looks along a 2D direction; Motor.SetDirection then sets the final heading.
-            GameObject created = (GameObject)Instantiate(this.bullet, location + offset, Quaternion.LookRotation(direction));
+            GameObject created = Instantiate(this.bullet, location + offset, Quaternion.LookRotation(direction));
             Motor motor = created.GetComponent<Motor>();
             motor.SetDirection(direction);
             motor.SetSpeed(speed);
