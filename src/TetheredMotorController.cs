@@ -10,7 +10,7 @@ public class TetheredMotorController : EntityMonoBehaviour
 
     private GameObject target;
     private Rigidbody2D targetBody;
-    private Motor targetMotor;
+    private Motor ownMotor;
 
     public void Start()
     {
@@ -18,9 +18,9 @@ public class TetheredMotorController : EntityMonoBehaviour
         // zeroed so it does not also drive movement.
         target = GameCore.Player;
         targetBody = target.GetComponent<Rigidbody2D>();
-        targetMotor = GetComponent<Motor>();
-        targetMotor.direction = Vector2.zero;
-        targetMotor.speed = 0;
+        ownMotor = GetComponent<Motor>();
+        ownMotor.direction = Vector2.zero;
+        ownMotor.speed = 0;
         // Listens on the player's core so this follower destroys itself when the player dies.
         target.GetComponent<EntityCore>().Register(GameEvent.T.EntityDeath, targetDeathListener);
         Core.Register(GameEvent.T.EntityDeath, deathListener);
@@ -43,13 +43,13 @@ public class TetheredMotorController : EntityMonoBehaviour
 
         // Moves at most 10 units per physics step toward the tether end, so large jumps are caught
         // up over several steps.
-        targetMotor.transform.position = Vector2.MoveTowards(targetMotor.transform.position, end, 10);
+        ownMotor.transform.position = Vector2.MoveTowards(ownMotor.transform.position, end, 10);
 
-        var direction = (Vector2)targetMotor.transform.position - targetBody.position;
+        var direction = (Vector2)ownMotor.transform.position - targetBody.position;
         // Same -90 degree offset as Motor, so the follower's up axis points away from the player.
         float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg - 90f;
         Quaternion angleAxis = Quaternion.AngleAxis(angle, Vector3.forward);
-        targetMotor.transform.rotation = angleAxis;
+        ownMotor.transform.rotation = angleAxis;
     }
     
     /// <summary>

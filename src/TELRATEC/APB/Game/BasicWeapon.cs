@@ -249,10 +249,10 @@ namespace TELRATEC.APB.Game
 
         private IDamageDealer createDamageDealer(GameObject obj)
         {
-            IDamageDealer dialer = obj.AddComponent<BasicDamageDealer>();
-            dialer.damageType = "Bullet";
-            dialer.strength = 0;
-            return dialer;
+            IDamageDealer dealer = obj.AddComponent<BasicDamageDealer>();
+            dealer.damageType = "Bullet";
+            dealer.strength = 0;
+            return dealer;
         }
         private IMotor createMotor(GameObject obj)
         {

@@ -17,7 +17,7 @@ namespace TELRATEC.APB.Game {
             var direction = Direction;
             // Bullets are spread evenly by this step, e.g. 90 degrees over 3 bullets puts them at
             // 0, 30 and 60 degrees from Direction.
-            float AForBullet = rotationAngle/NumberOfBullets;
+            float rotateDegrees = rotationAngle/NumberOfBullets;
             // A trigger pull saves the starting rate, so the burst timer can be reset after each
             // extra volley, and starts the extra bursts; a volley of the burst keeps both.
             if (!isFiring) {
@@ -29,7 +29,7 @@ namespace TELRATEC.APB.Game {
 
             // The first bullet goes straight along Direction; each later one turns a further step.
             for (int i = 1; i < NumberOfBullets; i++) {
-                direction = Quaternion.AngleAxis(AForBullet, Vector3.forward) * direction;
+                direction = Quaternion.AngleAxis(rotateDegrees, Vector3.forward) * direction;
                 createBullet(Bullet, Offset, direction, Speed, Acceleration);
             }
         }

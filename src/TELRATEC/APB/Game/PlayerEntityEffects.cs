@@ -83,8 +83,8 @@ namespace TELRATEC.APB.Game
             // damage test
             if (sender.GetType() == typeof(Collision2D))
             {
-                Collision2D temp = (Collision2D)sender;
-                if ((temp.gameObject.tag == "Enemy") || (temp.gameObject.tag == "Boss"))
+                Collision2D collision = (Collision2D)sender;
+                if ((collision.gameObject.tag == "Enemy") || (collision.gameObject.tag == "Boss"))
                 {
                     SetEffect(Effect.DamageCooldown);
                 }

@@ -136,9 +136,9 @@ namespace TELRATEC.APB.Game
 		}
 
 		/// <summary>
-		/// Downgrades the werapon.
+		/// Downgrades the weapon.
 		/// </summary>
-		private void downgradeWerapon()
+		private void downgradeWeapon()
 		{
 			// The bullet, damage modifier, speed and fire wait of the level below are restored here.
 			if (weaponLevel >= 1)
@@ -176,7 +176,7 @@ namespace TELRATEC.APB.Game
 				// At level 1 or lower a hit only clears experience.
 				if (weaponLevel > 1)
 				{
-					downgradeWerapon();
+					downgradeWeapon();
 				}
 				else
 				{
