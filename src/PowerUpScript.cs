@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using TELRATEC.APB.Game;
 
@@ -19,8 +18,6 @@ public class PowerUpScript : EntityMonoBehaviour
         SpreadShot,
         ChargeShot
     }
-
-    private static Dictionary<string, int> dc;
 
     void Start()
     {

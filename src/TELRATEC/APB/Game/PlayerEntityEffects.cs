@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace TELRATEC.APB.Game
@@ -18,7 +17,6 @@ namespace TELRATEC.APB.Game
         private float cachedSpeed = 0.0f;
         private bool isCharging = false;
         private float partEmRate = 0.0f;
-        private static Dictionary<string, int> db;
 
         // Use this for initialization
         private void Start()
