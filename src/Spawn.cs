@@ -36,8 +36,7 @@ public class Spawn : MonoBehaviour {
 		popping = !popping;
 	}
 	private void pop(){
-		GameObject spawned;
-		spawned = (GameObject)Instantiate (spawnMe, transform.position, transform.rotation);
+		Instantiate (spawnMe, transform.position, transform.rotation);
 		Singleton<GameCore>.Instance.OnEvent (this, new GameEvent (GameEvent.T.EntitySpawn));
 	}
 }
