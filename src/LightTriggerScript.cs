@@ -26,18 +26,18 @@ public class LightTriggerScript : MonoBehaviour {
         return false;
     }
 
-    void dimLights(bool pos)
+    void dimLights(bool dim)
     {
-        lightController.SetBool("dimLights", pos);
+        lightController.SetBool("dimLights", dim);
         // FindWithTag returns null when no object is tagged Player.
         GameObject player = GameObject.FindWithTag("Player");
         foreach (Transform child in player.transform)
         {
             if (child.gameObject.name == "Light")
-                child.gameObject.SetActive(pos);
+                child.gameObject.SetActive(dim);
         }
 
-        player.SendMessage("weaponSwap", pos);
+        player.SendMessage("weaponSwap", dim);
     }
 
 
