@@ -423,11 +423,11 @@ namespace TELRATEC.APB.Game.Action
             Vector3 p1 = getN1(index);
             Vector3 p2 = getP1(index);
             //smooth the start/stop connection
-            float muij = -(mu * mu) * (mu - 1.5f) * 2;
+            float smoothMu = -(mu * mu) * (mu - 1.5f) * 2;
             return new Vector3(
-                (p1.x * (1 - muij) + p2.x * (muij)),
-                (p1.y * (1 - muij) + p2.y * (muij)),
-                (p1.z * (1 - muij) + p2.z * (muij))
+                (p1.x * (1 - smoothMu) + p2.x * (smoothMu)),
+                (p1.y * (1 - smoothMu) + p2.y * (smoothMu)),
+                (p1.z * (1 - smoothMu) + p2.z * (smoothMu))
                 );
         }
         public Vector3 InterpolateCatmullRom(float dist)
