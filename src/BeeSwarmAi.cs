@@ -27,7 +27,7 @@ public class BeeSwarmAi : BasicBehaviour
         if (GameCore.Player != null)
         {
             // Steers straight at the player each physics step; the target parameter is not used.
-            motor.direction = (Vector2)(GameCore.Player.transform.localPosition - transform.localPosition);
+            motor.direction = GameCore.Player.transform.localPosition - transform.localPosition;
         }
     }
 

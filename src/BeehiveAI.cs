@@ -51,7 +51,7 @@ public class BeehiveAi : BasicBehaviour
     {
         // Ratio of hearts left, for example 3 of 4 gives 0.75, which counts as damaged, and 2 of 5
         // gives 0.4, which is critical.
-        float hpPercentage = (float)health.Hearts / (float)health.HeartsMax;
+        float hpPercentage = (float)health.Hearts / health.HeartsMax;
         if (hpPercentage <= 0.4f)
         {
             // Called every physics step, so the trigger is set again on every step while health

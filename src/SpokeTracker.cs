@@ -83,7 +83,7 @@ public class SpokeTracker : MonoBehaviour
 
     BeeAi MakeBee()
     {
-        GameObject newBee = Instantiate(beePrefab) as GameObject;
+        GameObject newBee = Instantiate(beePrefab);
         newBee.transform.parent = this.transform;
         BeeAi s = newBee.GetComponent<BeeAi>();
         if (s == null)

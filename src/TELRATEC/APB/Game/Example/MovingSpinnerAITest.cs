@@ -26,8 +26,8 @@ namespace TELRATEC.APB.Game.Example
 			scheduleCallback(()=>{fireWeapon();},.25f,true);
 			// Patrol needs at least two points; positions are offsets from the spawn point.
 			if (positions.Count > 1){
-				startPosition = (Vector2)transform.position;
-				motor.MoveTo((Vector2)positions[positionIndex]+startPosition,360,10,true,()=>{nextMove();});
+				startPosition = transform.position;
+				motor.MoveTo(positions[positionIndex]+startPosition,360,10,true,()=>{nextMove();});
 			}
 		}
 
@@ -68,7 +68,7 @@ namespace TELRATEC.APB.Game.Example
 			if (positionIndex >= positions.Count){
 				positionIndex = 0;
 			}
-			motor.MoveTo((Vector2)positions[positionIndex]+startPosition,360,10,true,()=>{nextMove();});
+			motor.MoveTo(positions[positionIndex]+startPosition,360,10,true,()=>{nextMove();});
 
 		}
 		

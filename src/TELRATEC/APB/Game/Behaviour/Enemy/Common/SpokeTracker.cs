@@ -77,7 +77,7 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Common
         BeeAi MakeBee()
         {
             // The bee is made a child of the tracker, so it moves with this transform.
-            GameObject newBee = Instantiate(beePrefab) as GameObject;
+            GameObject newBee = Instantiate(beePrefab);
             newBee.transform.parent = this.transform;
             BeeAi s = newBee.GetComponent<BeeAi>();
             if (s == null)
