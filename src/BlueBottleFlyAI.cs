@@ -164,7 +164,7 @@ public class BlueBottleFlyAI : BasicBehaviour
     }
 
     /// <summary>
-    /// Called by the shooting animation, as in the namespaced copy.
+    /// Called by the shooting animation.
     /// </summary>
     void FireWithSound()
     {

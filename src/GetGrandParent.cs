@@ -53,10 +53,10 @@ public static class GetGrandParent
         var parentTransform = gameObject.transform;
         while (parentTransform.parent != null)
         {
-            var component = parentTransform.parent.gameObject;
-            if (component != null)
+            var parentObject = parentTransform.parent.gameObject;
+            if (parentObject != null)
             {
-                return component;
+                return parentObject;
             }
             parentTransform = parentTransform.parent;
         }

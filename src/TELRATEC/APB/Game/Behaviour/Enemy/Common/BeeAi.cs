@@ -19,8 +19,8 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Common
 
         private void Start()
         {
-            // Uses the grandparent's EntityCore as the swarm, so a bee has to be nested two levels
-            // below its swarm object.
+            // Uses the nearest ancestor's EntityCore as the swarm, searching from the parent
+            // upwards.
             swarmCore = GetGrandParent.GetComponentInGrandParent<EntityCore>(gameObject);
             Core.EntityDeath += Death;
             // A random starting angle spreads the bees around the ellipse.
