@@ -107,9 +107,9 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
         void StageChange()
         {
             bool newMoveToMake = false;
-            // A new move starts when the stage changes or when entrance (value 0) begins, and then
+            // A new move starts when the stage changes or when entrance begins, and then
             // the boss heads to the stage's starting point.
-            if(currStage != nextStage || ((int) nextStage == 0 && currentMoveIndex == -1))
+            if(currStage != nextStage || (nextStage == EnemyStages.entrance && currentMoveIndex == -1))
             {
                 newMoveToMake = true;
                 if(Stages[nextStage].fireMethod == EnemyPhaseInfo.fireType.fireContinuously)
