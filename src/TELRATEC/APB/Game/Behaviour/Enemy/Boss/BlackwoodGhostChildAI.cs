@@ -73,10 +73,10 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Boss
                 pathVectors.Add( generatedSpot );
             }
 
-            Sequence s1moves = wander = DOTween.Sequence();
+            wander = DOTween.Sequence();
             // The path is a Catmull-Rom curve lasting duration seconds. OnComplete starts a new
             // random path, so the wandering repeats until JoinTogether kills the tween.
-            s1moves.Append( transform.DOLocalPath( pathVectors.ToArray(), duration, PathType.CatmullRom, PathMode.Full3D, 10, null) ).SetEase( Ease.Linear )
+            wander.Append( transform.DOLocalPath( pathVectors.ToArray(), duration, PathType.CatmullRom, PathMode.Full3D, 10, null) ).SetEase( Ease.Linear )
                    .OnComplete( RandomSpot );
         }
 
