@@ -52,9 +52,6 @@ namespace TELRATEC.APB.Game.Behaviour
 		}
 
 		public void actionGesture() {
-			// Read before advancing; the gesture shown is the current queue entry.
-			actionEnum current = actionEnumerator.Current;
-
 					// After the last gesture, restarts the same queue from the first entry for the
 					// attack run.
 					if (!actionEnumerator.MoveNext()) {
