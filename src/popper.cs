@@ -85,7 +85,7 @@ public class popper : MonoBehaviour {
 	//infinite ammo
 	void fireNonStop ()
 	{
-		GameObject item = items.Dequeue() as GameObject;
+		GameObject item = items.Dequeue();
 		Instantiate(item, transform.position, transform.rotation);
 		// Re-queued at the back, so the items cycle in magazine order.
 		items.Enqueue(item);
