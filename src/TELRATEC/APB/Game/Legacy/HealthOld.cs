@@ -44,8 +44,6 @@ namespace TELRATEC.APB.Game.Legacy
             }
         }
 
-        private static System.Collections.Generic.Dictionary<string, int> bz;
-
         void Awake()
         {
             // Starts an invulnerability window at spawn, the same as right after taking damage.
