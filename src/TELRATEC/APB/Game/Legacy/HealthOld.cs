@@ -319,18 +319,18 @@ namespace TELRATEC.APB.Game.Legacy
 
             // Format is "Command:value". A missing value throws IndexOutOfRangeException, and a
             // non-numeric SetHeart or SetDamage throws from int.Parse.
-            string[] nam = message.Split(':');
-            string command = nam[0];
+            string[] parts = message.Split(':');
+            string command = parts[0];
             switch(command)
             {
                 case "SetResistTag":
-                    setResistTag(nam[1]);
+                    setResistTag(parts[1]);
                     break;
                 case "SetHeart":
-                    setHeart(int.Parse(nam[1]));
+                    setHeart(int.Parse(parts[1]));
                     break;
                 case "SetDamage":
-                    setDamage(int.Parse(nam[1]));
+                    setDamage(int.Parse(parts[1]));
                     break;
                 default:
                     Debug.Log("Message not implemented for Health");
