@@ -333,15 +333,15 @@ namespace TELRATEC.APB.Game
             // throws on GetType.
             if (typeof(IHealth).IsAssignableFrom(source.GetType()))
             {
-                var iCourse = (MonoBehaviour)source;
-                if (iCourse.tag == "Enemy" || iCourse.tag == "Player")
+                var entity = (MonoBehaviour)source;
+                if (entity.tag == "Enemy" || entity.tag == "Player")
                 {
                     // At most one FlashTimer per object: a second flash while one is attached is
                     // ignored.
-                    if (iCourse.gameObject.GetComponent<FlashTimer>() == null)
+                    if (entity.gameObject.GetComponent<FlashTimer>() == null)
                     {
-                        var aCourse = iCourse.gameObject.AddComponent<FlashTimer>();
-                        aCourse.FlashStart(source, e);
+                        var flashTimer = entity.gameObject.AddComponent<FlashTimer>();
+                        flashTimer.FlashStart(source, e);
                     }
                 }
             }
@@ -457,7 +457,7 @@ namespace TELRATEC.APB.Game
             OnSceneEnd(this, new GameEvent("Load Level: " + level));
             // The returned AsyncOperation is discarded, so the caller has no way to track progress
             // or completion.
-            var scene = SceneManager.LoadSceneAsync(level);
+            SceneManager.LoadSceneAsync(level);
         }
 
         /// <summary>
@@ -478,7 +478,7 @@ namespace TELRATEC.APB.Game
         public void LoadLevelAsync(string level)
         {
             OnSceneEnd(this, new GameEvent("Load Level: " + level));
-            var scene = SceneManager.LoadSceneAsync(level);
+            SceneManager.LoadSceneAsync(level);
         }
 
         /// <summary>

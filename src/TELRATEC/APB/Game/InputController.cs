@@ -273,18 +273,18 @@ namespace TELRATEC.APB.Game {
 
 		// Joystick keycodes can be found as Joystick1Button0, Joystick2Button0
 		private UnityEngine.KeyCode getJoystickKeycode(int joynumber, int button) {
-			string button_open;
+			string buttonName;
 
 			// Unity doesn't count toward 1 for a joystick's index when you're using the bare JoystickButton# keycode...
 			if(joynumber == -1) {
-				button_open = "JoystickButton" + button;
+				buttonName = "JoystickButton" + button;
 			} else {
-				button_open = "Joystick" + joynumber + "Button" + button;
+				buttonName = "Joystick" + joynumber + "Button" + button;
 			} 
 
 			// Enum.Parse throws ArgumentException when the built name is not a KeyCode member, for
 			// example when the button number is too high.
-			return (KeyCode)Enum.Parse(typeof(KeyCode), button_open);
+			return (KeyCode)Enum.Parse(typeof(KeyCode), buttonName);
 		}
 
 		// JoyStick axes are confusingly not named the same as Buttons, Joystick1Axis0 is incorrect
