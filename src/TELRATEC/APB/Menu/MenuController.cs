@@ -133,23 +133,23 @@ namespace TELRATEC.APB.Menu
                         {
                             left = x == 0 ? ItemAt(menuMatrix[menuMatrix.Length - 1], y) : ItemAt(menuMatrix[x - 1], y);
                             right = x >= menuMatrix.Length - 1 ? ItemAt(menuMatrix[0], y) : ItemAt(menuMatrix[x + 1], y);
-                            down = y == 0 ? menuMatrix[x][menuMatrix[x].Length - 1] : menuMatrix[x][y - 1];
-                            up = y >= menuMatrix[x].Length - 1 ? menuMatrix[x][0] : menuMatrix[x][y + 1];
+                            up = y == 0 ? menuMatrix[x][menuMatrix[x].Length - 1] : menuMatrix[x][y - 1];
+                            down = y >= menuMatrix[x].Length - 1 ? menuMatrix[x][0] : menuMatrix[x][y + 1];
                         }
                         else
                         {
                             left = x == 0 ? menuMatrix[x][y] : ItemAt(menuMatrix[x - 1], y);
                             right = x >= menuMatrix.Length - 1 ? menuMatrix[x][y] : ItemAt(menuMatrix[x + 1], y);
-                            down = y == 0 ? menuMatrix[x][y] : menuMatrix[x][y - 1];
-                            up = y >= menuMatrix[x].Length - 1 ? menuMatrix[x][y] : menuMatrix[x][y + 1];
+                            up = y == 0 ? menuMatrix[x][y] : menuMatrix[x][y - 1];
+                            down = y >= menuMatrix[x].Length - 1 ? menuMatrix[x][y] : menuMatrix[x][y + 1];
                         }
     
                         //Assign new navigation
                         Navigation newNav = new Navigation()
                         {
                             mode = Navigation.Mode.Explicit,
-                            selectOnUp = down,
-                            selectOnDown = up,
+                            selectOnUp = up,
+                            selectOnDown = down,
                             selectOnLeft = left,
                             selectOnRight = right
                         };
