@@ -62,10 +62,10 @@ public class LevelSelectController : MonoBehaviour
 		{
 			// Starts on the last interactable item; if none is interactable it falls back to the
 			// first item.
-			Selectable firstSelectable = menuItems.LastOrDefault (e => e.interactable);
-			if (firstSelectable != null) 
+			Selectable initialSelectable = menuItems.LastOrDefault (e => e.interactable);
+			if (initialSelectable != null) 
 			{
-				eventSystem.SetSelectedGameObject (firstSelectable.gameObject,new BaseEventData(eventSystem));
+				eventSystem.SetSelectedGameObject (initialSelectable.gameObject,new BaseEventData(eventSystem));
 			} 
 			else 
 			{

@@ -177,12 +177,12 @@ namespace TELRATEC.APB.Game
                 ld.Add(button, new List<Trigger>());
             ld[button].Add(newTrigger);
         }
-        public static void releaseBinding(APBButtons button, Trigger newTrigger)
+        public static void releaseBinding(APBButtons button, Trigger trigger)
         {
             // Only the held-handler table is searched, and Remove drops one matching delegate.
             if (!Instance.triggers.ContainsKey(button))
                 return;
-            Instance.triggers[button].Remove(newTrigger);
+            Instance.triggers[button].Remove(trigger);
         }
         /// <summary>
         /// Only a bound button that reaches a registered handler changes this, so input with no

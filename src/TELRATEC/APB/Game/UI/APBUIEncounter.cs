@@ -415,21 +415,21 @@ namespace TELRATEC.APB.Game.UI
             {
                 case ("success"):
                     encSuccess = true;
-                    // Random.Range with int arguments excludes the maximum, so rn is always a
+                    // Random.Range with int arguments excludes the maximum, so the index is always a
                     // valid key from 0 to Count-1.
-                    int rn = Random.Range(0, successText.Keys.Count);
+                    int successIndex = Random.Range(0, successText.Keys.Count);
                     // The text starts fully transparent; the DOTween sequence supplies the visible
                     // flashes.
                     resultText.color = new Color(0,255,0,0);
-                    resultText.text = successText[rn].ToString();
+                    resultText.text = successText[successIndex];
                     StartCoroutine(SuccessSequence());
                     break;
 
                 case ("failure"):
                     encSuccess = false;
-                    int rn2 = Random.Range(0, failureText.Keys.Count);
+                    int failureIndex = Random.Range(0, failureText.Keys.Count);
                     resultText.color = new Color(255, 0, 0, 0);
-                    resultText.text = failureText[rn2].ToString();
+                    resultText.text = failureText[failureIndex];
                     StartCoroutine(FailureSequence());
                     break;
                 default:
