@@ -28,9 +28,8 @@ public class APBUIScore : MonoBehaviour
 
     public void Display ()
     {
-        string temp = currentScore.ToString();
         // Left-pads with zeros to 12 digits, e.g. 450 becomes "000000000450". Longer numbers are
         // left as they are.
-        scoreText.text = temp.PadLeft(12,'0');
+        scoreText.text = currentScore.ToString().PadLeft(12,'0');
     }
 }

@@ -39,10 +39,9 @@ namespace TypeSwitching
         /// </summary>
         public static void Do(Type source, params CaseInfo[] cases)
         {
-            var type = source;
             foreach (var entry in cases)
             {
-                if (entry.IsDefault || entry.Target.IsAssignableFrom(type))
+                if (entry.IsDefault || entry.Target.IsAssignableFrom(source))
                 {
                     entry.Action(source);
                     break;
