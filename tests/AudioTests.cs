@@ -15,10 +15,10 @@ namespace APB.Tests
 		/// <summary>AudioGod is static and subscribes to SceneEnd once, on the GameCore of its first use: as on a fresh start of the game.</summary>
 		static void FreshAudioGod()
 		{
-			AudioGod.deathListener(null, null);
+			AudioGod.sceneEndListener(null, null);
 			AudioGod.SetSFXVolume(1);
-			GameCore.Instance.SceneEnd -= AudioGod.deathListener;
-			GameCore.Instance.SceneEnd += AudioGod.deathListener;
+			GameCore.Instance.SceneEnd -= AudioGod.sceneEndListener;
+			GameCore.Instance.SceneEnd += AudioGod.sceneEndListener;
 		}
 
 		/// <summary>What the game logs while run goes.</summary>

@@ -19,10 +19,10 @@ namespace TELRATEC.APB.Game
         {
             // Runs on first use of AudioGod and clears the registry at every scene end, so effects
             // from the old scene are dropped.
-            Singleton<GameCore>.Instance.Register(GameEvent.T.SceneEnd, deathListener);
+            Singleton<GameCore>.Instance.Register(GameEvent.T.SceneEnd, sceneEndListener);
         }
 
-        public static void deathListener(System.Object source, GameEvent message)
+        public static void sceneEndListener(System.Object source, GameEvent message)
         {
             effectIndex = 1;
             effectDict = new Dictionary<int, AudioEffect>();

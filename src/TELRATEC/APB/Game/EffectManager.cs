@@ -25,7 +25,6 @@ namespace TELRATEC.APB.Game.Effects
             sprite.color = color;
 
             Animator animator = go.AddComponent<Animator>();
-            RuntimeAnimatorController controller = animator.runtimeAnimatorController;
 
             //Create the source
             UnityEngine.Object.Destroy(go, clip.length);

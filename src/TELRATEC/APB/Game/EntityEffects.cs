@@ -31,7 +31,6 @@ namespace TELRATEC.APB.Game
         
         void Start()
         {
-            SpriteRenderer sm = this.gameObject.GetComponent<SpriteRenderer>();
             Singleton<GameCore>.Instance.EntityEffect += EvaluateMessage;
         }
 

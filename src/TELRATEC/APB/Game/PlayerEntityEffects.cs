@@ -21,9 +21,6 @@ namespace TELRATEC.APB.Game
         // Use this for initialization
         private void Start()
         {
-            // var
-            SpriteRenderer spite = gameObject.GetComponent<SpriteRenderer>();
-
             // gets
             particles = GetComponent<ParticleSystem>();
             coll = GetComponent<Collider2D>();
