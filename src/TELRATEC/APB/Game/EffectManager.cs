@@ -24,7 +24,7 @@ namespace TELRATEC.APB.Game.Effects
             SpriteRenderer sprite = go.AddComponent<SpriteRenderer>();
             sprite.color = color;
 
-            Animator animator = go.AddComponent<Animator>();
+            go.AddComponent<Animator>();
 
             //Create the source
             UnityEngine.Object.Destroy(go, clip.length);
