@@ -66,7 +66,6 @@ public class SpokeTracker : MonoBehaviour
         {
             Vector3 basePosition = BeePosition(i);
             Vector3 spokePosition = SpokePosition(i);
-            beeList[i].transform.localPosition = basePosition + spokePosition;
         }
     }
 

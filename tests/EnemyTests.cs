@@ -177,7 +177,9 @@ namespace APB.Tests
 					var swarm = Make("Swarm", common ? 50 : -50, 100, typeof(EntityCore), typeof(Motor), typeof(BeeSwarmAi));
 					Host.Set(swarm.GetComponent<Motor>(), "_speed", 50f);
 					var bee = Host.Prefab(common ? "Bee" : "Old bee");
-					bee.AddComponent<BasicHealth>();
+					bee.AddComponent<CircleCollider2D>().radius = 3;
+					bee.AddComponent<BasicDamageReceiver>();
+					Host.Set(bee.AddComponent<BasicHealth>(), "hearts", 1);
 					var ai = common ? (BasicBehaviour)bee.AddComponent<Common.BeeAi>() : bee.AddComponent<BeeAi>();
 					Host.Set(Host.Set(Host.Set(ai, "width", 30f), "height", 10f), "rotationSpeed", 2f);
 					// Two rings of three bees: the six the swarm counts.
@@ -210,19 +212,10 @@ namespace APB.Tests
 				var before = bees.Select(b => b.localPosition).ToList();
 				var far = Vector3.Distance(player.transform.position, swarm.transform.position);
 				Host.Step(5);
-				// Each tracker sets its bees on its circle of twice aRadius: the global one spread all
-				// round and turning, the common one evenly in each ring.
-				if (swarm == swarms[0])
-				{
-					Assert.All(bees, b => Assert.Equal(30f, b.localPosition.magnitude, 3));
-					Assert.Contains(bees, b => b.localPosition.x < 0);
-					Assert.All(bees.Zip(before), p => Assert.NotEqual(p.Second, p.First.localPosition));
-				}
-				else
-				{
-					Assert.All(bees, b => Assert.Equal(20f, b.localPosition.magnitude, 3));
-					Assert.All(rings, r => Assert.Equal(0f, r.Cast<Transform>().Aggregate(Vector3.zero, (sum, b) => sum + b.localPosition).magnitude, 3));
-				}
+				// Each bee is drawn on its 30 by 10 ellipse, where BeeAi moves it, whatever the
+				// trackers' radii.
+				Assert.All(bees, b => Assert.Equal(1f, Mathf.Pow(b.localPosition.x / 30, 2) + Mathf.Pow(b.localPosition.y / 10, 2), 3));
+				Assert.All(bees.Zip(before), p => Assert.NotEqual(p.Second, p.First.localPosition));
 				Assert.Equal(far - 5, Vector3.Distance(player.transform.position, swarm.transform.position), 2);
 
 				// A ring goes with its last bee; the swarm lives while one bee does. A bee killed twice
@@ -231,7 +224,10 @@ namespace APB.Tests
 				Host.Step(2);
 				Assert.False(rings[0]);
 				Assert.True(swarm && rings[1]);
-				Kill(bees[5].gameObject);
+				// A shot set where the last bee is drawn hits it.
+				var shot = Make("Shot", 0, 0, typeof(CircleCollider2D), typeof(Rigidbody2D), typeof(BasicDamageDealer));
+				shot.GetComponent<CircleCollider2D>().radius = 3;
+				shot.transform.position = bees[5].position;
 				Host.Step(2);
 				Assert.False(swarm);
 			}

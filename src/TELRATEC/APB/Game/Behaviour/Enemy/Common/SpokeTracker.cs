@@ -61,7 +61,6 @@ namespace TELRATEC.APB.Game.Behaviour.Enemy.Common
             {
                 Vector3 basePosition = BeePosition(i);
                 Vector3 spokePosition = SpokePosition(i);
-                beeList[i].transform.localPosition = basePosition + spokePosition;
             }
         }
 
